@@ -1,0 +1,6 @@
+namespace Assets.Scripts.GUIv2
+{
+    class LockedBuildingController
+    {
+    }
+}

@@ -1,0 +1,154 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using Object = UnityEngine.Object;
+
+/// <summary>
+/// Tree node holding a value, its children and a copy of the parent's value; the parent is stored
+/// as a value, not as a tree reference.
+/// </summary>
+[Serializable]
+internal class Tree<T>
+{
+	public List<Tree<T>> Nodes;
+	public T Node;
+	public T ParentNode;
+
+	public Tree(T value)
+	{
+		Node = value;
+		Nodes = new List<Tree<T>>();
+	}
+
+	public Tree(T value, IEnumerable<T> nodes)
+	{
+		Node = value;
+		Nodes = new List<Tree<T>>();
+		foreach (var node in nodes)
+			Nodes.Add(new Tree<T>(node));
+	}
+
+	public void AddNode(Tree<T> obj)
+	{
+		// Records the parent by value, so later edits to this node's Node field do not reach
+		// children already added.
+		obj.ParentNode = Node;
+		Nodes.Add(obj);
+	}
+
+	public void RemoveNode(Tree<T> obj)
+	{
+		obj.ParentNode = default(T);
+		Nodes.Remove(obj);
+	}
+
+	public void Traverse(Action<T> action)
+	{
+		action(Node);
+		foreach (var child in Nodes)
+			child.Traverse(action);
+	}
+
+	/// <summary>
+	/// Post-order search: matching descendants come before this node in the result, and this node
+	/// itself is tested too.
+	/// </summary>
+	public IEnumerable<Tree<T>> Where(Func<Tree<T>, bool> query)
+	{
+		var matches = new List<Tree<T>>();
+		foreach (var kid in Nodes)
+			matches.AddRange(kid.Where(query));
+		if (query(this))
+			matches.Add(this);
+		return matches;
+	}
+
+	public override int GetHashCode()
+	{
+		return base.GetHashCode();
+	}
+}
+
+class DataExporeter : MonoBehaviour {
+
+	static int counter = 0;
+
+	public static void DoStuff()
+	{
+		var RocksBought = 0;
+		var TarBought = 0;
+		var totalValueBought = 0f;
+		// Works on a copy, so marking nodes bought here leaves the static hierarchy unchanged
+		// between runs.
+		var tmpUpgradeHierarchy = upgradeHierarchy.DeepClone();
+		var fs = new FileStream(@"%APPDATA%\DJOutput\dumpyLevelCurve" + counter + ".txt", FileMode.OpenOrCreate);
+		counter++;
+		var writer = new StreamWriter(fs);
+
+		// Simulates 192 purchases; each step needs at least one buyable node or the indexing below
+		// throws.
+		for (int i = 0; i < 192; i++)
+		{
+			// A node is buyable when it is unbought and either has no parent or its parent is
+			// already bought.
+			var validBuys = tmpUpgradeHierarchy.Where(node => (node.ParentNode != null ?
+					(!node.Node.AlreadyBought && (node.ParentNode.AlreadyBought)) :
+					!node.Node.AlreadyBought))
+				.ToArray().OrderByDescending(n => n.Node.TarCost + n.Node.RockCost).ToArray();
+
+			// The int overload of Random.Range excludes its upper bound, so with 3 candidates only
+			// indices 0 and 1 can come out.
+			var itemNumberToBuy = UnityEngine.Random.Range(0, validBuys.Length - 1);
+			var upgradeNodeToBuy = validBuys[itemNumberToBuy];
+
+			// Marks the bought node by name, so every node needs a distinct name or the first
+			// match is marked instead.
+			tmpUpgradeHierarchy.Where(n => n.Node.Name == upgradeNodeToBuy.Node.Name).First().Node.AlreadyBought = true;
+
+			RocksBought += upgradeNodeToBuy.Node.RockCost;
+			TarBought += upgradeNodeToBuy.Node.TarCost;
+			totalValueBought += upgradeNodeToBuy.Node.Value;
+
+			// One line per purchase holding running rocks, tar and value, then the item name,
+			// separated by pipes.
+			writer.WriteLine($"{RocksBought}|{TarBought}|{totalValueBought}|({upgradeNodeToBuy.Node.Name})");
+		}
+
+		writer.Flush();
+		fs.Close();
+	}
+
+	static Tree<UpgradeNode> upgradeHierarchy = new Tree<UpgradeNode>(new UpgradeNode()
+	{
+		AlreadyBought = true,
+		Name = "Base",
+		RockCost = 0,
+		TarCost = 0,
+		Value = 0
+	});
+
+	void Start()
+	{
+	}
+}
+
+[Serializable]
+public class UpgradeNode
+{
+	public string Name;
+	public float Value;
+	public int RockCost;
+	public int TarCost;
+	public bool AlreadyBought;
+
+	public void GetValues(string name, int rockCost, int tarCost)
+	{
+		this.Name = name;
+		this.Value = 0f;
+		this.RockCost = rockCost;
+		this.TarCost = tarCost;
+	}
+}

@@ -1,0 +1,82 @@
+using UnityEngine;
+using System;
+
+[Serializable]
+public class GameResources
+{
+    public int Amber;
+    public int Rock;
+    public int Tar;
+    public int Experience;
+    public int Points;
+    public byte Rank;
+
+    public override string ToString()
+    {
+        // Experience and Rank are not printed.
+        return string.Format("Amber : {0}, Tar : {1}, Rock : {2}, Points {3}", Amber, Tar, Rock, Points);
+    }
+
+    public int GetAmberCost()
+    {
+        int val1 = 0;
+
+        return val1;
+    }
+
+
+    public static GameResources Lerp(GameResources one, GameResources two, float t)
+    {
+        one = one * (1 - t) + two * t;
+        return one;
+    }
+
+
+    public bool CanBuy(GameResources other)
+    {
+        return true;
+    }
+
+    /// <summary>
+    /// Only Amber, Tar, Rock and Points are combined; Experience and Rank in the result are always
+    /// 0.
+    /// </summary>
+    public static GameResources operator +(GameResources one, GameResources two)
+    {
+        return new GameResources
+        {
+            Amber = one.Amber + two.Amber,
+            Tar = one.Tar + two.Tar,
+            Rock = one.Rock + two.Rock,
+            Points = one.Points + two.Points
+        };
+    }
+
+    /// <summary>
+    /// Points are copied from the left operand rather than subtracted.
+    /// </summary>
+    public static GameResources operator -(GameResources one, GameResources two)
+    {
+        return new GameResources
+        {
+            Amber = one.Amber - two.Amber,
+            Tar = one.Tar - two.Tar,
+            Rock = one.Rock - two.Rock,
+            Points = one.Points
+        };
+    }
+
+    /// <summary>
+    /// Each product is truncated toward zero, so 5 Amber times 0.5 gives 2.
+    /// </summary>
+    public static GameResources operator *(GameResources one, float two)
+    {
+        return new GameResources
+        {
+            Amber = (int)(one.Amber * two),
+            Tar = (int)(one.Tar * two),
+            Rock = (int)(one.Rock * two),
+            Points = (int)(one.Points * two)
+        };
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty placeholder type with no state.
+/// </summary>
+public class PersistentQuestManager 
+{
+	public PersistentQuestManager () 
+	{
+	}
+}

@@ -1,0 +1,37 @@
+using System.Collections;
+using UnityEngine;
+
+public class StartZoomer : MonoBehaviour {
+    public Vector3 StartScale, EndScale, Offset;
+    public bool AnimateFromStart;
+    public float AnimationTime = 0.5f;
+
+    public void Start() {
+        if (AnimateFromStart) {
+            StartCoroutine(Zoom(StartScale, EndScale));
+        }
+    }
+
+    /// <summary>
+    /// Vector3 fields are passed here as Vector2, so the z scale is set to 0.
+    /// </summary>
+    public IEnumerator Zoom(Vector2 startScale, Vector2 endScale, float delay = 0) {
+        if (delay > 0) {
+            yield return new WaitForSeconds(delay);
+        }
+
+        transform.localPosition = Offset;
+        gameObject.SetActive(true);
+        float elapsed = 0;
+        float t = 0;
+        // Steps by fixed time per physics tick; the last step can overshoot t beyond 1, and Lerp
+        // clamps it.
+        while (elapsed < AnimationTime) {
+            elapsed += Time.fixedDeltaTime;
+            t = elapsed / AnimationTime;
+
+            transform.localScale = Vector2.Lerp(startScale, endScale, t);
+            yield return new WaitForFixedUpdate();
+        }
+    }
+}
