@@ -1,0 +1,40 @@
+// Stands in for the Unity player: loads "Intro" (or the scene named first), runs frames and follows
+// the scripted input given as arguments:
+//   wait S | tap OBJECT | click BUTTON | key KEYCODE | event OBJECT METHOD | print | fresh
+// With no script it runs ten seconds of play. The save lives in GAME_DATA (default: a temp folder).
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        var list = args.ToList();
+        bool fresh = list.Remove("fresh");
+        string scene = list.Count > 0 && SceneTable.Order.Contains(list[0]) ? list[0] : "Intro";
+        if (list.Count > 0 && list[0] == scene) list.RemoveAt(0);
+        var data = Environment.GetEnvironmentVariable("GAME_DATA") ?? Path.Combine(Path.GetTempPath(), "game-example");
+        var runner = new Runner(data, fresh);
+        runner.Load(scene);
+        if (list.Count == 0) list.AddRange(new[] { "wait", "10" });
+        for (int i = 0; i < list.Count && !runner.Stopped; i++)
+        {
+            switch (list[i])
+            {
+                case "wait": runner.Wait(float.Parse(list[++i], CultureInfo.InvariantCulture)); break;
+                case "tap": runner.Tap(list[++i]); break;
+                case "click": runner.Click(list[++i]); break;
+                case "key": runner.Key((KeyCode)Enum.Parse(typeof(KeyCode), list[++i])); break;
+                case "event": runner.Event(list[++i], list[++i]); break;
+                case "print": runner.PrintScene(); break;
+                default: Console.Error.WriteLine("unknown command: " + list[i]); return 2;
+            }
+        }
+        Engine.Frame(0f);
+        PlayerPrefs.Save();
+        return 0;
+    }
+}

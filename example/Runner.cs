@@ -1,0 +1,174 @@
+// The host's frame loop and scripted input: loads a scene, steps frames, and prints what the scene does
+// (animator triggers, objects shown and hidden, scaling, scene requests) with the time it happens.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Runner
+{
+    public const float FrameTime = 1f / 60f;
+    public bool Stopped { get; private set; }
+    public string MissingScene { get; private set; }
+    public bool Watch { get; set; } = true;
+    private readonly Dictionary<Animator, int> triggersSeen = new Dictionary<Animator, int>();
+    private readonly Dictionary<GameObject, bool> activeSeen = new Dictionary<GameObject, bool>();
+    private readonly Dictionary<Transform, (Vector3 scale, float changed, bool moving)> scaleSeen = new Dictionary<Transform, (Vector3, float, bool)>();
+    private int loadsSeen;
+
+    /// <summary>Clears the engine, points the save at dataPath and registers the scene table.</summary>
+    public Runner(string dataPath, bool fresh)
+    {
+        Engine.Reset();
+        Application.persistentDataPath = dataPath;
+        if (fresh && Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
+        Directory.CreateDirectory(dataPath);
+        PlayerPrefs.DeleteAll();
+        PlayerPrefs.Save();
+        SceneTable.Register();
+        Engine.OnMissingScene = name => MissingScene = name;
+    }
+
+    public static string Stamp => "[" + Time.time.ToString("0.00", CultureInfo.InvariantCulture) + "s] ";
+    public void Print(string s) => Console.WriteLine(Stamp + s);
+
+    public void Load(string scene)
+    {
+        Print("loading \"" + scene + "\"");
+        Engine.LoadNow(scene);
+        loadsSeen = Engine.LoadRequests.Count;
+        Observe(initial: true);
+    }
+
+    public void Frame()
+    {
+        Engine.Frame(FrameTime);
+        Observe(initial: false);
+    }
+
+    /// <summary>Runs frames for the given game seconds of real time (or until the run stops).</summary>
+    public void Wait(float seconds)
+    {
+        int frames = Mathf.CeilToInt(seconds / FrameTime - 0.001f);
+        for (int i = 0; i < frames && !Stopped; i++) Frame();
+    }
+
+    private void Observe(bool initial)
+    {
+        for (; loadsSeen < Engine.LoadRequests.Count; loadsSeen++)
+            Print("scene \"" + Engine.LoadRequests[loadsSeen] + "\" requested");
+        if (Watch) WatchObjects(initial);
+        if (MissingScene != null && !Stopped)
+        {
+            Print("\"" + MissingScene + "\" is not built yet; the example stops here.");
+            Stopped = true;
+        }
+    }
+
+    private void WatchObjects(bool initial)
+    {
+        foreach (var anim in UnityEngine.Object.FindObjectsOfType<Animator>())
+        {
+            triggersSeen.TryGetValue(anim, out int seen);
+            for (int i = seen; i < anim.Triggers.Count; i++) Print("'" + anim.name + "' animator trigger \"" + anim.Triggers[i] + "\"");
+            triggersSeen[anim] = anim.Triggers.Count;
+        }
+        foreach (var go in AllObjects())
+        {
+            bool now = go.activeSelf;
+            if (activeSeen.TryGetValue(go, out bool was) && was != now) Print("'" + go.name + "' " + (now ? "shown" : "hidden"));
+            activeSeen[go] = now;
+            var t = go.transform;
+            // A scaling ends once the scale has held for two frames.
+            if (scaleSeen.TryGetValue(t, out var s) && !initial)
+            {
+                if (s.scale != t.localScale)
+                {
+                    if (!s.moving) Print("'" + go.name + "' scaling from " + s.scale);
+                    scaleSeen[t] = (t.localScale, Time.time, true);
+                }
+                else if (s.moving && Time.time - s.changed >= 0.03f)
+                {
+                    Print("'" + go.name + "' scaled to " + t.localScale);
+                    scaleSeen[t] = (t.localScale, s.changed, false);
+                }
+            }
+            else scaleSeen[t] = (t.localScale, Time.time, false);
+        }
+    }
+
+    /// <summary>Every object of the loaded scenes, active or not.</summary>
+    public static IEnumerable<GameObject> AllObjects() =>
+        UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject)
+            .Concat(Hidden()).Distinct().ToList();
+    private static IEnumerable<GameObject> Hidden()
+    {
+        var roots = UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.root).Distinct();
+        foreach (var r in roots) foreach (var go in Descendants(r)) yield return go;
+    }
+    private static IEnumerable<GameObject> Descendants(Transform t)
+    {
+        yield return t.gameObject;
+        foreach (Transform c in t) foreach (var go in Descendants(c)) yield return go;
+    }
+
+    /// <summary>Finds an object by name, active or not.</summary>
+    public static GameObject Named(string name) =>
+        GameObject.Find(name) ?? AllObjects().FirstOrDefault(g => g.name == name) ?? throw new ArgumentException("no object named " + name);
+
+    /// <summary>A touch that begins and ends on the named object (its world position on screen).</summary>
+    public void Tap(string name)
+    {
+        var cam = UnityEngine.Camera.main;
+        var p = (Vector2)cam.WorldToScreenPoint(Named(name).transform.position);
+        TapScreen(p);
+    }
+    public void TapScreen(Vector2 p)
+    {
+        Input.SetTouches(new Touch { position = p, phase = TouchPhase.Began, tapCount = 1 });
+        Input.SetMouse(p, true);
+        Frame();
+        Input.SetTouches(new Touch { position = p, phase = TouchPhase.Ended, tapCount = 1 });
+        Input.SetMouse(p, false);
+        Frame();
+    }
+
+    /// <summary>Clicks the UI button on the named object.</summary>
+    public void Click(string name)
+    {
+        var button = Named(name).GetComponent<Button>() ?? throw new ArgumentException(name + " has no Button");
+        Print("click '" + name + "'" + (button.Click() ? "" : " (ignored)"));
+        Frame();
+    }
+
+    public void Key(KeyCode key)
+    {
+        Input.PressKey(key);
+        Frame();
+    }
+
+    /// <summary>An animation event: the named object's scripts receive the message.</summary>
+    public void Event(string name, string method)
+    {
+        Named(name).SendMessage(method, null, SendMessageOptions.DontRequireReceiver);
+        Frame();
+    }
+
+    /// <summary>The active objects of the scene, as a tree, with their scripts.</summary>
+    public void PrintScene()
+    {
+        Print("scene \"" + Application.loadedLevelName + "\":");
+        foreach (var root in AllObjects().Where(g => g.transform.parent == null && g.activeInHierarchy))
+            PrintTree(root.transform, 1);
+    }
+    private static void PrintTree(Transform t, int depth)
+    {
+        if (depth > 3 || !t.gameObject.activeSelf) return;
+        var scripts = t.GetComponents<MonoBehaviour>().Select(m => m.GetType().Name).ToList();
+        Console.WriteLine(new string(' ', depth * 2) + t.name + (scripts.Count > 0 ? " [" + string.Join(", ", scripts) + "]" : ""));
+        foreach (Transform c in t) PrintTree(c, depth + 1);
+    }
+}
