@@ -84,7 +84,9 @@ class DataExporeter : MonoBehaviour {
 		// Works on a copy, so marking nodes bought here leaves the static hierarchy unchanged
 		// between runs.
 		var tmpUpgradeHierarchy = upgradeHierarchy.DeepClone();
-		var fs = new FileStream(@"%APPDATA%\DJOutput\dumpyLevelCurve" + counter + ".txt", FileMode.OpenOrCreate);
+		var folder = Path.Combine(Application.persistentDataPath, "DJOutput");
+		Directory.CreateDirectory(folder);
+		var fs = new FileStream(Path.Combine(folder, "dumpyLevelCurve" + counter + ".txt"), FileMode.Create);
 		counter++;
 		var writer = new StreamWriter(fs);
 
@@ -121,14 +123,55 @@ class DataExporeter : MonoBehaviour {
 		fs.Close();
 	}
 
-	static Tree<UpgradeNode> upgradeHierarchy = new Tree<UpgradeNode>(new UpgradeNode()
+	static Tree<UpgradeNode> upgradeHierarchy = BuildUpgradeHierarchy();
+
+	/// <summary>
+	/// Under the bought root, each building's levels in a chain; each weapon's upgrades in a chain
+	/// under the building level that allows it; each of its skills under its first upgrade.
+	/// </summary>
+	static Tree<UpgradeNode> BuildUpgradeHierarchy()
 	{
-		AlreadyBought = true,
-		Name = "Base",
-		RockCost = 0,
-		TarCost = 0,
-		Value = 0
-	});
+		var root = new Tree<UpgradeNode>(new UpgradeNode()
+		{
+			AlreadyBought = true,
+			Name = "Base",
+			RockCost = 0,
+			TarCost = 0,
+			Value = 0
+		});
+		foreach (var building in StaticData.VillageBuildings.Values)
+		{
+			var parent = root;
+			var levels = new List<Tree<UpgradeNode>>();
+			for (int level = 0; level < building.ResourceCost.Length; level++)
+			{
+				parent = AddUpgrade(parent, building.Id + " level " + (level + 1), building.ResourceCost[level]);
+				levels.Add(parent);
+			}
+			for (int w = 0; building.Weapons != null && w < building.Weapons.Length; w++)
+			{
+				var weapon = building.Weapons[w];
+				var weaponParent = levels[Math.Min(w, levels.Count - 1)];
+				for (int level = 0; level < weapon.ResourceCost.Length; level++)
+				{
+					weaponParent = AddUpgrade(weaponParent, weapon.Id + " level " + (level + 1), weapon.ResourceCost[level]);
+					if (level == 0 && weapon.Skills != null)
+						foreach (var skill in weapon.Skills)
+							AddUpgrade(weaponParent, skill.Id, skill.Cost);
+				}
+			}
+		}
+		return root;
+	}
+
+	static Tree<UpgradeNode> AddUpgrade(Tree<UpgradeNode> parent, string name, GameResources cost)
+	{
+		var node = new UpgradeNode();
+		node.GetValues(name, cost.Rock, cost.Tar);
+		var tree = new Tree<UpgradeNode>(node);
+		parent.AddNode(tree);
+		return tree;
+	}
 
 	void Start()
 	{

@@ -17,9 +17,13 @@ public class GameResources
         return string.Format("Amber : {0}, Tar : {1}, Rock : {2}, Points {3}", Amber, Tar, Rock, Points);
     }
 
+    /// <summary>
+    /// The amber that this rock and tar are worth, at StaticData.AmberForResourcesConversionRate
+    /// resources per amber, rounded up.
+    /// </summary>
     public int GetAmberCost()
     {
-        int val1 = 0;
+        int val1 = Mathf.CeilToInt((Rock + Tar) / StaticData.AmberForResourcesConversionRate);
 
         return val1;
     }
@@ -32,9 +36,12 @@ public class GameResources
     }
 
 
+    /// <summary>
+    /// Whether these resources cover the other's amber, rock and tar.
+    /// </summary>
     public bool CanBuy(GameResources other)
     {
-        return true;
+        return Amber >= other.Amber && Rock >= other.Rock && Tar >= other.Tar;
     }
 
     /// <summary>

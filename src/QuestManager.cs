@@ -24,9 +24,8 @@ internal static class QuestManager
             // there are fewer eligible types than slots.
             while (!StaticData.QuestsByType[(QuestType)randomType].IsEligible() || usedQuests.Contains((QuestType)randomType))
             {
-                // Unity's integer Random.Range excludes the max, so with the extra -1 the last
-                // QuestType is never drawn.
-                randomType = Random.Range(0, Enum.GetValues(typeof(QuestType)).Length - 1);
+                // Unity's integer Random.Range excludes the max, so every QuestType can be drawn.
+                randomType = Random.Range(0, Enum.GetValues(typeof(QuestType)).Length);
             }
 
             usedQuests.Add((QuestType)randomType);

@@ -6,9 +6,10 @@ using UnityEngine;
 internal static class TimeManager
 {
     /// <summary>
-    /// Expects a JSON object whose values parse as DateTime.
+    /// Expects a JSON object whose values parse as DateTime. The TIME_SERVER_API environment
+    /// variable points the game at another server.
     /// </summary>
-    private static string TIME_SERVER_API = "http://time.example/now.php";
+    private static string TIME_SERVER_API = System.Environment.GetEnvironmentVariable("TIME_SERVER_API") ?? "http://time.example/now.php";
 
     public static IEnumerator UpdateServerTime()
     {

@@ -26,6 +26,16 @@ namespace UnityEngine
         private Texture2D() : this(4, 4) { }
         public Color GetPixel(int x, int y) => x >= 0 && y >= 0 && x < width && y < height ? pixels[y * width + x] : Color.clear;
         public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
+        public Color[] GetPixels(int x, int y, int w, int h)
+        {
+            var r = new Color[w * h];
+            for (int j = 0; j < h; j++) for (int i = 0; i < w; i++) r[j * w + i] = GetPixel(x + i, y + j);
+            return r;
+        }
+        public void SetPixels(int x, int y, int w, int h, Color[] colors)
+        {
+            for (int j = 0; j < h; j++) for (int i = 0; i < w; i++) SetPixel(x + i, y + j, colors[j * w + i]);
+        }
         /// <summary>Nothing is rendered, so reading the screen gives clear pixels.</summary>
         public void ReadPixels(Rect source, int destX, int destY) { }
         public void Apply() { }
@@ -170,6 +180,7 @@ namespace UnityEngine
         public int PlayCount { get; private set; }
         public void Play() { isPlaying = true; PlayCount++; }
         public void Play(ulong delay) => Play();
+        public void PlayDelayed(float delay) => Play();
         public void PlayOneShot(AudioClip c, float scale = 1f) => PlayCount++;
         public void Stop() => isPlaying = false;
         public void Pause() => isPlaying = false;

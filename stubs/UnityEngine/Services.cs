@@ -219,6 +219,9 @@ namespace UnityEngine
             return Placeholder(type, path);
         }
         public static T[] LoadAll<T>(string path) where T : Object => new T[0];
+        /// <summary>Objects of the loaded scenes, active or not.</summary>
+        public static Object[] FindObjectsOfTypeAll(Type type) => Engine.FindComponents(type, true).ToArray();
+        public static T[] FindObjectsOfTypeAll<T>() where T : Object => Engine.FindComponents(typeof(T), true).Cast<T>().ToArray();
         /// <summary>Missing art: a blank asset named after its path.</summary>
         public static Object Placeholder(Type type, string name)
         {
@@ -240,11 +243,12 @@ namespace UnityEngine
     }
 
     public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
+    public enum FullScreenMovieScalingMode { None, AspectFit, AspectFill, Fill }
     public static class Handheld
     {
         /// <summary>Every movie the game asked to play (nothing is played).</summary>
         public static readonly List<string> PlayedMovies = new List<string>();
-        public static bool PlayFullScreenMovie(string path, Color bg = default(Color), FullScreenMovieControlMode mode = FullScreenMovieControlMode.Full)
+        public static bool PlayFullScreenMovie(string path, Color bg = default(Color), FullScreenMovieControlMode mode = FullScreenMovieControlMode.Full, FullScreenMovieScalingMode scaling = FullScreenMovieScalingMode.AspectFit)
         {
             PlayedMovies.Add(path);
             Debug.Log("PlayFullScreenMovie " + path);

@@ -1,0 +1,108 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// UI buttons pass the panel's number, so the order is fixed.
+/// </summary>
+public enum VillagePanel
+{
+    Repairs,
+    Buildings,
+    Boosters,
+    Home,
+    Equipment
+}
+
+/// <summary>
+/// Opens one village panel at a time. SelectedBuilding is set before the panel's Open and before
+/// OnVillagePanelOpen; opening the panel that is already open raises nothing.
+/// </summary>
+public static class VillageInterfaceManager
+{
+    private static readonly Dictionary<VillagePanel, Type> panelTypes = new Dictionary<VillagePanel, Type>
+    {
+        { VillagePanel.Home, typeof(HomeTentController) }
+    };
+
+    private static VillagePanel? activePanel;
+    private static bool opening;
+
+    public static event Action<VillagePanel> OnVillagePanelOpen;
+    public static event Action<VillagePanel> OnVillagePanelClose;
+
+    public static string SelectedBuilding { get; private set; }
+
+    public static bool ThereIsActivePanel
+    {
+        get { return activePanel != null; }
+    }
+
+    public static void OpenPanel(VillagePanel panel)
+    {
+        OpenPanel(panel, SelectedBuilding, false);
+    }
+
+    public static void OpenPanel(VillagePanel panel, bool reopen)
+    {
+        OpenPanel(panel, SelectedBuilding, reopen);
+    }
+
+    /// <summary>
+    /// reopen opens the panel again (to refresh it) when it is already the open one. A panel that
+    /// hands over to another while opening (Buildings to Repairs) is replaced without a close.
+    /// </summary>
+    public static void OpenPanel(VillagePanel panel, string buildingId, bool reopen)
+    {
+        if (activePanel == panel && !opening && !reopen)
+            return;
+
+        bool alreadyOpen = activePanel == panel && !opening;
+        if (activePanel != null && !alreadyOpen && !opening)
+            ClosePanel();
+
+        SelectedBuilding = buildingId;
+        activePanel = panel;
+        bool outer = !opening;
+        opening = true;
+        try
+        {
+            Find(panel).Open();
+        }
+        finally
+        {
+            if (outer) opening = false;
+        }
+
+        if (activePanel == panel && !alreadyOpen)
+        {
+            var handler = OnVillagePanelOpen;
+            if (handler != null) handler(panel);
+        }
+    }
+
+    public static void ClosePanel()
+    {
+        if (activePanel == null)
+            return;
+
+        var panel = activePanel.Value;
+        activePanel = null;
+        Find(panel).Close();
+
+        var handler = OnVillagePanelClose;
+        if (handler != null) handler(panel);
+    }
+
+    public static void UnsubscribeListeners()
+    {
+        OnVillagePanelOpen = null;
+        OnVillagePanelClose = null;
+    }
+
+    private static IToggleablePanel Find(VillagePanel panel)
+    {
+        return (IToggleablePanel)UnityEngine.Resources.FindObjectsOfTypeAll(panelTypes[panel]).First();
+    }
+}
