@@ -38,7 +38,11 @@ namespace UnityEngine
         /// <summary>Clears the whole world and the clock (a test starts from here).</summary>
         public static void Reset()
         {
-            foreach (var go in objects.ToList()) go.destroyed = true;
+            foreach (var go in objects.ToList())
+            {
+                go.destroyed = true;
+                foreach (var c in go.components) c.destroyed = true;
+            }
             objects.Clear(); coroutines.Clear(); pendingDestroy.Clear(); invokes.Clear(); pendingLoads.Clear();
             awoken.Clear(); enabledCalled.Clear(); started.Clear(); deferred = null;
             Scenes.Clear(); SceneOrder.Clear(); LoadRequests.Clear(); Exceptions.Clear();

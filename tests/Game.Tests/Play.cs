@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -8,13 +9,35 @@ using Xunit;
 /// <summary>A fresh engine, save folder and scene table for each test; scenes run through the example's host.</summary>
 public abstract class Play : IDisposable
 {
+    /// <summary>The time server stand-in, on this machine, that TimeManager is pointed at.</summary>
+    protected static readonly TimeServer Clock = StartClock();
     protected readonly Runner Run;
     private readonly string data = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 
     protected Play()
     {
         Debug.Quiet = true;
+        Clock.Offset = TimeSpan.Zero;
         Run = new Runner(data, fresh: true) { Watch = false };
+    }
+
+    private static TimeServer StartClock()
+    {
+        var clock = new TimeServer();
+        Environment.SetEnvironmentVariable("TIME_SERVER_API", clock.Url);
+        return clock;
+    }
+
+    /// <summary>Runs frames until the condition holds (or fails after the given seconds of real time).</summary>
+    protected void WaitFor(Func<bool> condition, float seconds = 5f)
+    {
+        var end = DateTime.UtcNow.AddSeconds(seconds);
+        while (!condition())
+        {
+            Assert.True(DateTime.UtcNow < end, "timed out " + string.Join("; ", Engine.Exceptions.Select(e => e.Message)));
+            Run.Frame();
+            System.Threading.Thread.Sleep(1);
+        }
     }
 
     public void Dispose()

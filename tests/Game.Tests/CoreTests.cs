@@ -1,0 +1,232 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class CoreTests : Play
+{
+    private static void Wallet(int amber, int rock, int tar)
+    {
+        PlayerPrefs.SetInt("PlayerAmber", amber);
+        PlayerPrefs.SetInt("PlayerRock", rock);
+        PlayerPrefs.SetInt("PlayerTar", tar);
+    }
+
+    [Fact]
+    public void BuildingAPurchaseChargesTheCostWritesTheLevelAndRaisesTheEvent()
+    {
+        var home = StaticData.VillageBuildings["Home"];
+        Wallet(0, 100, 130);
+        VillageBuildingV2 bought = null;
+        Action<VillageBuildingV2> onBought = b => bought = b;
+        LevelsManager.OnBuildingPurchased += onBought;
+        try
+        {
+            LevelsManager.BuildBuilding(home);
+            Assert.Same(home, bought);
+            Assert.Equal(1, home.Level);
+            Assert.Equal(10, CurrencyManager.Resources.Rock);
+            Assert.Equal(10, CurrencyManager.Resources.Tar);
+
+            // Level 2 costs 2500 of each: the failed check changes nothing.
+            bought = null;
+            LevelsManager.BuildBuilding(home);
+            Assert.Null(bought);
+            Assert.Equal(1, home.Level);
+            Assert.Equal(10, CurrencyManager.Resources.Rock);
+        }
+        finally { LevelsManager.OnBuildingPurchased -= onBought; }
+    }
+
+    [Fact]
+    public void AmberPurchasesPayTheConvertedCostAndFallBackToResources()
+    {
+        var skill = StaticData.Skills["Weapon-1-Skill-1"];
+        // 80 rock + 80 tar at 30 a piece of amber is 6 amber (rounded up).
+        Assert.Equal(6, skill.Cost.GetAmberCost());
+        Wallet(6, 0, 0);
+        LevelsManager.LearnSkill(skill, true);
+        Assert.Equal(1, PlayerPrefs.GetInt(skill.Id));
+        Assert.Equal(0, CurrencyManager.PlayerAmber);
+
+        var weapon = StaticData.Weapons["Attack-Weapon-1"];
+        Wallet(1, weapon.ResourceCost[0].Rock, weapon.ResourceCost[0].Tar);
+        LevelsManager.LevelUpWeapon(weapon, true);
+        Assert.Equal(1, weapon.Level);
+        Assert.Equal(1, CurrencyManager.PlayerAmber);
+        Assert.Equal(0, CurrencyManager.Resources.Rock);
+    }
+
+    [Fact]
+    public void CanBuyNeedsEveryResourceCovered()
+    {
+        var wallet = new GameResources { Amber = 5, Rock = 100, Tar = 50 };
+        Assert.True(wallet.CanBuy(new GameResources { Amber = 5, Rock = 100, Tar = 50 }));
+        Assert.False(wallet.CanBuy(new GameResources { Rock = 101 }));
+        Assert.False(wallet.CanBuy(new GameResources { Tar = 51 }));
+        Assert.False(wallet.CanBuy(new GameResources { Amber = 6 }));
+        Assert.Equal(0, new GameResources().GetAmberCost());
+        Assert.Equal(1, new GameResources { Rock = 30 }.GetAmberCost());
+        Assert.Equal(2, new GameResources { Rock = 30, Tar = 1 }.GetAmberCost());
+    }
+
+    [Fact]
+    public void WalletChangesAreAnnouncedAfterTheirDelay()
+    {
+        var seen = new List<int>();
+        Action<GameResources> onUpdate = r => seen.Add(r.Tar);
+        CurrencyManager.OnResourcesUpdate += onUpdate;
+        try
+        {
+            CurrencyManager.AddResources(new GameResources { Tar = 40 }, 0.5f, 0f);
+            Assert.Equal(40, CurrencyManager.Resources.Tar);
+            Assert.Empty(seen);
+            Run.Wait(0.6f);
+            Assert.Equal(new[] { 40 }, seen);
+        }
+        finally { CurrencyManager.OnResourcesUpdate -= onUpdate; }
+    }
+
+    /// <summary>Checks the quests and waits until the server's time has been handled.</summary>
+    private void CheckQuests()
+    {
+        bool arrived = false;
+        Action<DateTime> onTime = t => arrived = true;
+        QuestManager.CheckActiveQuests();
+        StaticMethods.OnServerTimeUpdated += onTime;
+        try { WaitFor(() => arrived); }
+        finally { StaticMethods.OnServerTimeUpdated -= onTime; }
+    }
+
+    [Fact]
+    public void DailyQuestsAreIssuedByServerTimeCountAndPay()
+    {
+        CheckQuests();
+        var types = StaticData.ActiveQuests.Select(q => q.Type).ToList();
+        Assert.Equal(3, types.Distinct().Count());
+        Assert.All(types, t => Assert.NotEqual(QuestType.CompleteLevel20, t));
+
+        // Checked again the same day: the quests stay.
+        var issued = StaticData.QuestsIssueDateTime;
+        CheckQuests();
+        Assert.Equal(issued, StaticData.QuestsIssueDateTime);
+
+        var quest = StaticData.QuestsByType[QuestType.Kill30Enemies];
+        PlayerPrefs.SetInt("ActiveQuest1", (int)QuestType.Kill30Enemies);
+        QuestData.NumberOfEnemiesKilledToday.PersistentVal = 30;
+        Assert.True(quest.IsComplete);
+        int amber = CurrencyManager.PlayerAmber;
+        QuestManager.CompleteQuest(0);
+        Assert.Equal(amber + quest.RewardAmount, CurrencyManager.PlayerAmber);
+        Assert.True(StaticData.IsQuestFinnish(1));
+    }
+
+    [Fact]
+    public void QuestsRenewAfterADayUnlessACompletedOneIsUnclaimed()
+    {
+        StaticData.QuestsIssueDateTime = DateTime.Now - TimeSpan.FromDays(2);
+        PlayerPrefs.SetInt("ActiveQuest1", (int)QuestType.Kill30Enemies);
+        QuestData.NumberOfEnemiesKilledToday.PersistentVal = 30;
+        var old = StaticData.QuestsIssueDateTime;
+        CheckQuests();
+        Assert.Equal(old, StaticData.QuestsIssueDateTime);
+
+        PlayerPrefs.SetInt("ActiveQuest1Completed", 1);
+        CheckQuests();
+        Assert.NotEqual(old, StaticData.QuestsIssueDateTime);
+        Assert.Equal(0, QuestData.NumberOfEnemiesKilledToday.PersistentVal);
+        Assert.False(StaticData.IsQuestFinnish(1));
+    }
+
+    [Fact]
+    public void EveryEligibleQuestTypeCanBeDrawn()
+    {
+        // With Attack built to level 1, BuildAttack1 is no longer eligible and BuildAttack2 is.
+        PlayerPrefs.SetInt("Attack", 1);
+        var drawn = new HashSet<QuestType>();
+        for (int i = 0; i < 300; i++)
+        {
+            QuestManager.GenerateQuests();
+            foreach (var q in StaticData.ActiveQuests) drawn.Add(q.Type);
+        }
+        Assert.Contains(QuestType.Match5TilesInRow, drawn);
+        Assert.Contains(QuestType.BuildAttack2, drawn);
+        Assert.DoesNotContain(QuestType.BuildAttack1, drawn);
+        Assert.DoesNotContain(QuestType.CastTripleOfEachType, drawn);
+        Assert.DoesNotContain(QuestType.Use1Booster, drawn);
+    }
+
+    [Fact]
+    public void BoostersTakenIntoARunCountForTheQuestsAndEndWithIt()
+    {
+        BoosterManager.ActivateBooster(BoosterType.Rock);
+        BoosterManager.ActivateBooster(BoosterType.Tar);
+        Assert.True(StaticData.IsBoosterActive(BoosterType.Rock));
+        BoosterManager.OnGameStart();
+        Assert.Equal(2, QuestData.BoostersUsedToday.PersistentVal);
+        Assert.True(BoosterManager.BoosterIsActive(BoosterType.Tar));
+        BoosterManager.OnGameEnd();
+        Assert.False(BoosterManager.BoosterIsActive(BoosterType.Rock));
+        Assert.False(BoosterManager.BoosterIsActive(BoosterType.Tar));
+    }
+
+    [Fact]
+    public void ChangingLanguageSwitchesTextsMergesAndAnnounces()
+    {
+        LanguageManager.ActiveLanguage = new Dictionary<string, string> { { "kept-key", "kept" } };
+        int raised = 0;
+        Action onChanged = () => raised++;
+        LanguageManager.OnLanguageChanged += onChanged;
+        try
+        {
+            LanguageManager.ChangeLanguage(LanguageType.English);
+            Assert.Equal(1, raised);
+            Assert.Equal(LanguageType.English, StaticData.ActiveLanguage);
+            Assert.Equal("kept", LanguageManager.Get("kept-key"));
+            Assert.Equal("Repair building", LanguageManager.Get("repair-building"));
+            Assert.Equal("Green Meadow", StaticData.GetZone(Zone.GreenMeadow));
+            Assert.Equal("NO-SUCH-KEY_ph", LanguageManager.Get("no-such-key"));
+            Assert.Equal(StaticData.Weapons["Attack-Weapon-1"].Name, LanguageManager.Get("weapon-Attack-Wood-Club"));
+        }
+        finally { LanguageManager.OnLanguageChanged -= onChanged; }
+    }
+
+    [Fact]
+    public void NotificationsAreScheduledAndCancelled()
+    {
+        ELANManager.CancelAllNotifications();
+        int id = PushNotificationManager.AddNotification(StaticData.Notifications[0]);
+        var sent = Assert.Single(ELANManager.Pending);
+        Assert.Equal((long)TimeSpan.FromDays(3).TotalSeconds, sent.Seconds);
+        PushNotificationManager.CancelNotification(id);
+        Assert.Empty(ELANManager.Pending);
+    }
+
+    [Fact]
+    public void AnalyticsReachTheStandIns()
+    {
+        var ga = new GameObject("GA").AddComponent<GoogleAnalyticsV3>();
+        StaticMethods.InitAnalytics();
+        Assert.Equal("Loaded", ga.Events.Last().Action);
+        StaticMethods.LogEvent("OpenBuilding", "Player", "Click", new Dictionary<CustomDimension, string> { { CustomDimension.BuildingType, "Home" } });
+        Assert.Equal("Home", ga.Events.Last().Dimensions[(int)CustomDimension.BuildingType]);
+        Assert.Equal("OpenBuilding", Mixpanel.Sent.Last().name);
+        StaticMethods.LogScreen("VillageScreen");
+        Assert.Contains("VillageScreen", ga.Screens);
+        StaticMethods.LogPurchase("Stone Axe");
+        Assert.Equal("purchase:Stone Axe", IQU.SDK.IQUSDK.Instance.Tracked.Last());
+    }
+
+    [Fact]
+    public void UpgradeCurveExportWritesItsLines()
+    {
+        DataExporeter.DoStuff();
+        var file = Directory.GetFiles(Path.Combine(Application.persistentDataPath, "DJOutput")).Single();
+        var lines = File.ReadAllLines(file);
+        Assert.Equal(192, lines.Length);
+        Assert.Matches(@"^\d+\|\d+\|0\|\(.+\)$", lines[0]);
+        Assert.Equal(192, lines.Select(l => l.Substring(l.IndexOf('('))).Distinct().Count());
+    }
+}
