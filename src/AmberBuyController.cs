@@ -55,7 +55,8 @@ public class AmberBuyController : MonoBehaviour, IToggleablePanel
     public void InititalizeAmberPurchase(GameResources priceOfItem, System.Action<bool> callback)
     {
         var minAmber = priceOfItem.GetAmberCost();
-        AmberBuyController.Instance.InitPrices(minAmber);
+        InitPrices(minAmber);
+        sucessfulTransaction = false;
 
         this.openedViaPopup = true;
         this.transform.GetComponent<Animator>().SetTrigger("Open");

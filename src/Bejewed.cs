@@ -506,7 +506,7 @@ public class Bejewed : MonoBehaviour
                         1f) + UnityEngine.Random.insideUnitSphere * 0.015f * theGameLogic.ScaleWidth;
 
         #region Bananna
-        if (theGameLogic.currentState != GameLogic.GameplayState.StateLocked)
+        if (theGameLogic.currentState != (int)GameLogic.PlayerState.Dead)
         {
             // Runs a no-move check about every checkInterval seconds. currentInterval grows by 0.2
             // after each check, so checks fall at 0.2, 0.4, 0.6 s after lastBoom. Both branches
@@ -546,7 +546,7 @@ public class Bejewed : MonoBehaviour
             // but only once the finger has left the source tile.
             if (Input.touches[0].phase == TouchPhase.Began || Input.touches[0].phase == TouchPhase.Moved)
             {
-                if (theGameLogic.currentState != GameLogic.GameplayState.StateLocked)
+                if (theGameLogic.currentState != (int)GameLogic.PlayerState.Dead)
                 {
                     RaycastHit2D theHit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.touches[0].position), Vector2.zero);
                     if (theHit.collider != null && theHit.transform.GetComponent<Tile>() != null)

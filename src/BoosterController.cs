@@ -132,7 +132,7 @@ public class BoosterController : MonoBehaviour, IToggleablePanel
 
         item.Icon.overrideSprite = Icons[i];
 
-        if (BoosterManager.BoosterIsActive(data))
+        if (BoosterManager.BoosterIsActive(data.Type))
         {
             item.Status.gameObject.SetActive(true);
             item.Status.color = Color.green;

@@ -225,7 +225,7 @@ public class GameLogic : MonoBehaviour
     {
         PermanentBlurTexture.SetActive(false);
         // Hero movement stays blocked until the revive animation ends.
-        yield return new WaitForSeconds(HeroSkeleton.state.GetCurrent(0).endTime);
+        yield return new WaitForSeconds(HeroSkeleton.state.GetCurrent(0).EndTime);
         isRessurecting = false;
     }
 
@@ -237,7 +237,7 @@ public class GameLogic : MonoBehaviour
         ShowHPBars = false;
         OnPause = true;
         // Waits 1.3 times the death animation before pausing the timer and showing rewards.
-        yield return new WaitForSeconds(HeroSkeleton.state.GetCurrent(0).endTime * 1.3f);
+        yield return new WaitForSeconds(HeroSkeleton.state.GetCurrent(0).EndTime * 1.3f);
         MoveCounter.EndTimer();
         if (FB.IsInitialized && FB.IsLoggedIn)
             WEB.UpdateScore();

@@ -153,7 +153,7 @@ internal class GameTutorialController : MonoBehaviour
 	{
 		// Waits until the walking phase ends, so the obstacle and hero positions used for the
 		// spotlight are settled.
-		while (GameLogic.currentState == GameLogic.CombatState.Walking)
+		while (GameLogic.currentState == (int)GameLogic.PlayerState.Moving)
 			yield return new WaitForEndOfFrame();
 
 		yield return new WaitForSeconds(1f);
@@ -297,7 +297,7 @@ internal class GameTutorialController : MonoBehaviour
 		// Counts as complete only when charges are used during the player's summon phase.
 		ChargeManager.OnChargesUsed += () =>
 		{
-			if (GameLogic.currentState == GameLogic.CombatState.PlayerSummon)
+			if (GameLogic.currentState == (int)GameLogic.PlayerState.Fighting)
 				chargeTutorialComplete = true;
 
 		};
@@ -305,7 +305,7 @@ internal class GameTutorialController : MonoBehaviour
 		while (!chargeTutorialReachEnemy)
 		{
 			yield return new WaitForEndOfFrame();
-			if (GameLogic.currentState == GameLogic.CombatState.PlayerSummon)
+			if (GameLogic.currentState == (int)GameLogic.PlayerState.Fighting)
 			{
 				// The tutorial waits for the summon phase together with at least one attack, spell
 				// or shield charge.

@@ -12,7 +12,10 @@ public enum VillagePanel
     Buildings,
     Boosters,
     Home,
-    Equipment
+    Equipment,
+    AmberShop,
+    Options,
+    Facebook
 }
 
 /// <summary>
@@ -23,7 +26,14 @@ public static class VillageInterfaceManager
 {
     private static readonly Dictionary<VillagePanel, Type> panelTypes = new Dictionary<VillagePanel, Type>
     {
-        { VillagePanel.Home, typeof(HomeTentController) }
+        { VillagePanel.Repairs, typeof(RepairBuildingMenu) },
+        { VillagePanel.Buildings, typeof(BuildingController) },
+        { VillagePanel.Boosters, typeof(BoosterController) },
+        { VillagePanel.Home, typeof(HomeTentController) },
+        { VillagePanel.Equipment, typeof(EquipmentMenuController) },
+        { VillagePanel.AmberShop, typeof(AmberBuyController) },
+        { VillagePanel.Options, typeof(PanelToggle) },
+        { VillagePanel.Facebook, typeof(FacebookMenuController) }
     };
 
     private static VillagePanel? activePanel;
@@ -93,6 +103,22 @@ public static class VillageInterfaceManager
 
         var handler = OnVillagePanelClose;
         if (handler != null) handler(panel);
+    }
+
+    /// <summary>
+    /// For a cost that rock and tar don't cover: with amber enough for the whole cost it answers
+    /// true at once (the caller pays in amber); otherwise the amber shop opens as a popup for the
+    /// amber needed, and the answer is whether the amber is there after it. done is always called.
+    /// </summary>
+    public static void Popup(GameResources cost, Action<bool> done)
+    {
+        if (CurrencyManager.CanBuyWithAmber(cost))
+        {
+            done(true);
+            return;
+        }
+        var shop = UnityEngine.Resources.FindObjectsOfTypeAll<AmberBuyController>().First();
+        shop.InititalizeAmberPurchase(cost, bought => done(bought && CurrencyManager.CanBuyWithAmber(cost)));
     }
 
     public static void UnsubscribeListeners()

@@ -77,6 +77,8 @@ namespace UnityEngine
         public void SetFloat(string prop, float f) => props[prop] = f;
         public float GetFloat(string prop) => props.TryGetValue(prop, out var v) ? (float)v : 0f;
         public void SetTexture(string prop, Texture t) => props[prop] = t;
+        public void SetVector(string prop, Vector4 v) => props[prop] = v;
+        public Vector4 GetVector(string prop) => props.TryGetValue(prop, out var v) ? (Vector4)v : Vector4.zero;
     }
 
     public struct Bounds

@@ -1,0 +1,7 @@
+/// <summary>
+/// The argument a menu event hands to its handler.
+/// </summary>
+public class EventHandlerParam
+{
+    public object Value;
+}

@@ -1,0 +1,9 @@
+// Stand-in for the EasyFontTextMesh plug-in (text drawn as a mesh): it keeps its text and draws nothing.
+using UnityEngine;
+
+public class EasyFontTextMesh : MonoBehaviour
+{
+    public string Text { get; set; } = "";
+    public Color FontColorTop { get; set; } = Color.white;
+    public Color FontColorBottom { get; set; } = Color.white;
+}
