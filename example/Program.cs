@@ -1,6 +1,6 @@
 // Stands in for the Unity player: loads "Intro" (or the scene named first), runs frames and follows
 // the scripted input given as arguments:
-//   wait S | tap OBJECT | click BUTTON | key KEYCODE | event OBJECT METHOD | print | fresh
+//   wait S | tap OBJECT | click BUTTON | key KEYCODE | event OBJECT METHOD | print | tree | fresh
 // With no script it runs ten seconds of play. The save lives in GAME_DATA (default: a temp folder).
 using System;
 using System.Globalization;
@@ -16,6 +16,10 @@ public static class Program
         bool fresh = list.Remove("fresh");
         string scene = list.Count > 0 && SceneTable.Order.Contains(list[0]) ? list[0] : "Intro";
         if (list.Count > 0 && list[0] == scene) list.RemoveAt(0);
+        // The game's time server is not here: its stand-in answers on this machine.
+        using var clock = new TimeServer();
+        if (Environment.GetEnvironmentVariable("TIME_SERVER_API") == null)
+            Environment.SetEnvironmentVariable("TIME_SERVER_API", clock.Url);
         var data = Environment.GetEnvironmentVariable("GAME_DATA") ?? Path.Combine(Path.GetTempPath(), "game-example");
         var runner = new Runner(data, fresh);
         runner.Load(scene);
@@ -29,7 +33,8 @@ public static class Program
                 case "click": runner.Click(list[++i]); break;
                 case "key": runner.Key((KeyCode)Enum.Parse(typeof(KeyCode), list[++i])); break;
                 case "event": runner.Event(list[++i], list[++i]); break;
-                case "print": runner.PrintScene(); break;
+                case "print": runner.PrintState(); break;
+                case "tree": runner.PrintScene(); break;
                 default: Console.Error.WriteLine("unknown command: " + list[i]); return 2;
             }
         }

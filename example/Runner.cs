@@ -60,7 +60,8 @@ public class Runner
     {
         for (; loadsSeen < Engine.LoadRequests.Count; loadsSeen++)
             Print("scene \"" + Engine.LoadRequests[loadsSeen] + "\" requested");
-        if (Watch) WatchObjects(initial);
+        // What a scene's first frames set up is not news.
+        if (Watch) WatchObjects(initial || Time.timeSinceLevelLoad < 0.05f);
         if (MissingScene != null && !Stopped)
         {
             Print("\"" + MissingScene + "\" is not built yet; the example stops here.");
@@ -79,7 +80,7 @@ public class Runner
         foreach (var go in AllObjects())
         {
             bool now = go.activeSelf;
-            if (activeSeen.TryGetValue(go, out bool was) && was != now) Print("'" + go.name + "' " + (now ? "shown" : "hidden"));
+            if (activeSeen.TryGetValue(go, out bool was) && was != now && !initial) Print("'" + go.name + "' " + (now ? "shown" : "hidden"));
             activeSeen[go] = now;
             var t = go.transform;
             // A scaling ends once the scale has held for two frames.
@@ -155,6 +156,23 @@ public class Runner
     {
         Named(name).SendMessage(method, null, SendMessageOptions.DontRequireReceiver);
         Frame();
+    }
+
+    /// <summary>What a player sees of the game's state: the wallet, the village or the battle.</summary>
+    public void PrintState()
+    {
+        var w = CurrencyManager.Resources;
+        Print("state of \"" + Application.loadedLevelName + "\":");
+        Console.WriteLine("  wallet: amber " + w.Amber + ", rock " + w.Rock + ", tar " + w.Tar + "; level " + StaticData.CurrentPlayerLevel);
+        if (Application.loadedLevelName == "Main")
+        {
+            Console.WriteLine("  buildings: " + string.Join(", ", StaticData.VillageBuildings.Values.Select(b => b.Id + " " + b.Level)));
+            Console.WriteLine("  weapons: " + string.Join(", ", StaticData.Weapons.Values.Where(x => x.Level > 0).Select(x => x.Id + " " + x.Level)));
+            Console.WriteLine("  started: " + StaticData.GameStarted + ", intro comic: " + StaticData.BeginingIntroEnabled
+                + ", panel open: " + VillageInterfaceManager.ThereIsActivePanel + " (" + VillageInterfaceManager.SelectedBuilding + ")");
+            var hero = new[] { "Hero_Idle", "Hero_Forward", "Hero_Backward", "Hero_Left", "Hero_Right" }.Select(n => AllObjects().FirstOrDefault(g => g.name == n)).FirstOrDefault(g => g != null && g.activeSelf);
+            if (hero != null) Console.WriteLine("  hero: " + hero.name + " at " + hero.transform.position);
+        }
     }
 
     /// <summary>The active objects of the scene, as a tree, with their scripts.</summary>

@@ -3,8 +3,9 @@
 // scene files are not here; this builds the same objects in their place.
 using System;
 using UnityEngine;
+using UnityEngine.UI;
 
-public static class SceneTable
+public static partial class SceneTable
 {
     /// <summary>Scene names in build order.</summary>
     public static readonly string[] Order = { "Intro", "Main", "Game" };
@@ -14,7 +15,34 @@ public static class SceneTable
         Engine.SceneOrder.Clear();
         Engine.SceneOrder.AddRange(Order);
         Engine.Scenes["Intro"] = Intro;
+        Engine.Scenes["Main"] = Village;
+        SceneReferences.Lengths.Clear();
+        foreach (var length in Lengths) SceneReferences.Lengths[length.Key] = length.Value;
     }
+
+    /// <summary>Lengths of the arrays and lists that the scenes give and the code indexes.</summary>
+    private static readonly (string field, int length)[] LengthList =
+    {
+        ("MenuLogic.SmokePositions", 6),
+        ("RandomAnimationManager.Animations", 3),
+        ("BuildingController.Skills", 3), ("BuildingController.ChangeTabButtons", 3), ("BuildingController.BuildingLockedTexts", 3),
+        ("BuildingController.AttackSprites", 4), ("BuildingController.SpellSprites", 4), ("BuildingController.DinoSprites", 4),
+        ("BuildingController.ShieldSprites", 4), ("BuildingController.BoosterSprites", 4), ("BuildingController.HomeSprites", 4),
+        ("BuildingController.DinoLevels", 4),
+        ("BoosterController.Items", 9), ("BoosterController.Icons", 9),
+        ("HomeTentController.ZoneBubbles", 7),
+        ("VillageTutorialController.Masks", 3),
+        ("EquipmentMenuController.SignAnimators", 4), ("EquipmentMenuController.SpellButtons", 4), ("EquipmentMenuController.AttackButtons", 4),
+        ("EquipmentMenuController.ShieldButtons", 4), ("EquipmentMenuController.DinoButtons", 4), ("EquipmentMenuController.LittleWeapons", 4),
+        ("EquipmentMenuController.LittleShields", 4), ("EquipmentMenuController.LittleDinos", 4), ("EquipmentMenuController.LittleSpells", 4),
+        ("EquipmentMenuController.ShieldLevels", 4), ("EquipmentMenuController.WeaponLevels", 4), ("EquipmentMenuController.SpellColors", 4),
+        ("EquipmentMenuController.DinoSkeletons", 4), ("EquipmentMenuController.WeaponDisplacementX", 4),
+        ("FacebookMenuController.InvitedFriendIcons", 7), ("FacebookMenuController.UnjoinedRedundantObjects", 2),
+        ("QuestScreenController.Panels", 3), ("QuestScreenController.Icons", 3),
+        ("BottomPanelController.BottomPanelIcons", 4),
+    };
+    private static System.Collections.Generic.IEnumerable<System.Collections.Generic.KeyValuePair<string, int>> Lengths =>
+        System.Linq.Enumerable.Select(LengthList, l => new System.Collections.Generic.KeyValuePair<string, int>(l.field, l.length));
 
     /// <summary>A new object under parent (or at the root), active unless told otherwise.</summary>
     public static GameObject Child(GameObject parent, string name, bool active = true, Vector3? position = null)
@@ -40,6 +68,41 @@ public static class SceneTable
         cam.AddComponent<Camera>();
         cam.AddComponent<AudioListener>();
         return cam;
+    }
+
+    /// <summary>A scene panel: script T on an object with the Animator its transitions use.</summary>
+    public static T Panel<T>(GameObject parent, string name, Action<T> configure = null) where T : Component
+    {
+        var go = Child(parent, name);
+        go.AddComponent<Animator>();
+        return Engine.AddScript(go, configure);
+    }
+
+    /// <summary>A UI button under parent whose click runs onClick (the listener a scene stores).</summary>
+    public static Button Button(GameObject parent, string name, UnityEngine.Events.UnityAction onClick)
+    {
+        var go = Child(parent, name);
+        go.AddComponent<Image>();
+        var b = go.AddComponent<Button>();
+        b.onClick.AddListener(onClick);
+        return b;
+    }
+
+    /// <summary>A tappable object with a box collider at a world position.</summary>
+    public static GameObject Collider(GameObject parent, string name, Vector3 position, float size = 1.2f)
+    {
+        var go = Child(parent, name);
+        go.transform.position = position;
+        go.AddComponent<BoxCollider2D>().size = new Vector2(size, size);
+        return go;
+    }
+
+    private static GameObject[] Waypoints(GameObject parent, string path, params float[] xy)
+    {
+        var points = new GameObject[xy.Length / 2];
+        for (int i = 0; i < points.Length; i++)
+            points[i] = Child(parent, path + i, position: new Vector3(xy[2 * i], xy[2 * i + 1], 0));
+        return points;
     }
 
     private static void Intro()

@@ -564,7 +564,7 @@ public class GameLogic : MonoBehaviour
     {
         moveSpeed = StaticData.DumpyMoveSpeed;
         skipObstacles = false;
-        SessionsCount = PlayerPrefs.GetInt("SessionsCount");
+        SessionsCount = PlayerPrefs.GetInt("SessionCount");
     }
 
     private void InitGameObjects()

@@ -238,7 +238,9 @@ public class HeroVilageMovement : MonoBehaviour{
 			}
 		}
 		else if(buildingId == 8){
-			points.Clear();
+			if(points != null){
+				points.Clear();
+			}
 			FindWayHome();
 		}
 		#endregion

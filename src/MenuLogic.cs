@@ -172,8 +172,7 @@ public class MenuLogic : MonoBehaviour {
 				WEB.InitializeFacebook();
 				WEB.RefreshScores();
 			}
-			// The key "SessionCount" is incremented at the end of InitGame. It is separate from
-			// the "SessionsCount" key read into SessionsCount.
+			// The key "SessionCount" is incremented at the end of InitGame.
 			if(PlayerPrefs.GetInt("SessionCount", 0) < 2){
 				WEB.UpdateLanguage();
 			}
@@ -197,7 +196,7 @@ public class MenuLogic : MonoBehaviour {
 		HeroMove.AnimationSpeed = 4f * ScaleWidth;
 
 		#region Initializing GameVariables
-		SessionsCount = PlayerPrefs.GetInt("SessionsCount");
+		SessionsCount = PlayerPrefs.GetInt("SessionCount");
 		// BuildingNumber indexes a 7-slot array, so it must be 0–6.
 		foreach(KeyValuePair<string, VillageBuildingV2> village in StaticData.VillageBuildings){
 			BuildingLevels[(int)village.Value.BuildingNumber] = village.Value.Level;

@@ -66,7 +66,7 @@ public class OptionsManager : MonoBehaviour
         PlayerPrefs.SetInt("CurrentQuest_2", 0);
         PlayerPrefs.SetInt("CurrentQuest_3", 0);
         PlayerPrefs.SetInt("GAME_VERSION", StaticData.GAME_VERSION);
-        PlayerPrefs.SetInt("SessionsCount", 1);
+        PlayerPrefs.SetInt("SessionCount", 1);
         // This later write replaces the 0 stored for the same key a few lines above, so the final
         // value is 11.
         PlayerPrefs.SetInt("CurrentQuest_1", 11);

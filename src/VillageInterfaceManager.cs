@@ -36,8 +36,22 @@ public static class VillageInterfaceManager
         { VillagePanel.Facebook, typeof(FacebookMenuController) }
     };
 
-    private static VillagePanel? activePanel;
+    private static VillagePanel? openPanel;
+    private static UnityEngine.Object openPanelObject;
     private static bool opening;
+
+    /// <summary>
+    /// The open panel; none once its scene is gone.
+    /// </summary>
+    private static VillagePanel? activePanel
+    {
+        get { return openPanelObject ? openPanel : null; }
+        set
+        {
+            openPanel = value;
+            openPanelObject = value == null ? null : (UnityEngine.Object)Find(value.Value);
+        }
+    }
 
     public static event Action<VillagePanel> OnVillagePanelOpen;
     public static event Action<VillagePanel> OnVillagePanelClose;

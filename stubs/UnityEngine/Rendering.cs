@@ -104,7 +104,8 @@ namespace UnityEngine
     }
     public class SpriteRenderer : Renderer
     {
-        public Sprite sprite { get; set; }
+        /// <summary>Missing art: a blank sprite until a script sets one.</summary>
+        public Sprite sprite { get; set; } = (Sprite)Resources.Placeholder(typeof(Sprite), "blank");
         public Color color { get; set; } = Color.white;
         public bool flipX { get; set; }
         public bool flipY { get; set; }

@@ -26,7 +26,7 @@ namespace UnityEngine
         private static bool IsReference(Type t) => typeof(GameObject) == t || typeof(Component).IsAssignableFrom(t) || IsArt(t);
         private static bool IsArt(Type t) => typeof(Sprite) == t || typeof(Texture).IsAssignableFrom(t) || typeof(AudioClip) == t || typeof(Material) == t;
 
-        /// <summary>Fills c's empty references: a game script or camera already in the scene is used; else
+        /// <summary>Fills c's empty references: a game script already in the scene is used; else
         /// a new child object named after the field carries the component (and is filled in turn).</summary>
         public static void Fill(Component c, int depth)
         {
@@ -45,6 +45,13 @@ namespace UnityEngine
                     for (int i = 0; i < arr.Length; i++)
                         if (!(arr.GetValue(i) is Object o) || !o) arr.SetValue(Make(c, ft.GetElementType(), f.Name + i, depth, false), i);
                 }
+                else if (f.GetValue(c) != null) continue;
+                // Like Unity's serializer: no serialized string, array, list or plain class is null.
+                else if (ft == typeof(string)) f.SetValue(c, "");
+                else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), LengthOf(c, f)));
+                else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+                else if (ft.IsClass && ft.IsSerializable && !typeof(Delegate).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
+                    f.SetValue(c, Activator.CreateInstance(ft));
                 else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsReference(ft.GetGenericArguments()[0]))
                 {
                     var list = (IList)f.GetValue(c);
@@ -66,7 +73,7 @@ namespace UnityEngine
 
         private static Object Make(Component owner, Type type, string name, int depth, bool shareScripts)
         {
-            if (shareScripts && type != typeof(GameObject) && (type.Assembly != typeof(Engine).Assembly || type == typeof(Camera)))
+            if (shareScripts && type != typeof(GameObject) && type.Assembly != typeof(Engine).Assembly)
             {
                 var existing = Engine.FindComponents(type, true).FirstOrDefault();
                 if (existing != null) return existing;

@@ -30,6 +30,6 @@ namespace UnityEngine
     {
         public static SocialPlatforms.ISocialPlatform Active { get; set; } = new SocialPlatforms.Platform();
         public static int AchievementsShown { get; private set; }
-        public static void ShowAchievementsUI() => AchievementsShown++;
+        public static void ShowAchievementsUI() { AchievementsShown++; Debug.Log("Social: the achievements UI is asked for (no one is signed in)"); }
     }
 }

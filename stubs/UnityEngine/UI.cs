@@ -90,7 +90,8 @@ namespace UnityEngine.UI
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
         public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
-        public Sprite sprite { get; set; }
+        /// <summary>Missing art: a blank sprite until a script sets one.</summary>
+        public Sprite sprite { get; set; } = (Sprite)Resources.Placeholder(typeof(Sprite), "blank");
         public Sprite overrideSprite { get => overrideValue ?? sprite; set => overrideValue = value; }
         private Sprite overrideValue;
         public Type type { get; set; }

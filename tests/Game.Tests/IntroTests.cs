@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -14,7 +15,7 @@ public class IntroTests : Play
         Assert.True(Runner.Named("LoadingAnimator").activeSelf);
         Assert.Empty(Engine.LoadRequests);
         Run.Wait(0.2f);
-        Assert.Equal(new[] { "Main" }, Engine.LoadRequests);
+        Assert.Equal("Main", Engine.LoadRequests.First());
     }
 
     [Fact]

@@ -18,6 +18,11 @@ public abstract class Play : IDisposable
     {
         Debug.Quiet = true;
         Clock.Offset = TimeSpan.Zero;
+        StaticData.GameStarted = false;
+        VillageTutorialController.BonkoIsActive = false;
+        VillageTutorialController.Enabled = false;
+        DinoPopup.HasPoppedUp = false;
+        FB.Reset();
         Run = new Runner(data, fresh: true) { Watch = false };
     }
 
@@ -38,6 +43,18 @@ public abstract class Play : IDisposable
             Run.Frame();
             System.Threading.Thread.Sleep(1);
         }
+    }
+
+    /// <summary>A returning player's village: the save is current and the comic was seen; Play is pressed.</summary>
+    protected void EnterVillage(Action<int> seed = null)
+    {
+        PlayerPrefs.SetInt("GAME_VERSION", StaticData.GAME_VERSION);
+        StaticData.BeginingIntroEnabled = false;
+        seed?.Invoke(0);
+        Run.Load("Main");
+        Run.Wait(0.1f);
+        Run.Click("Play");
+        Run.Wait(1.2f);
     }
 
     public void Dispose()

@@ -1,0 +1,171 @@
+// The "Main" scene: the village. The camera carries the village's scripts; "GameObjects" holds the
+// buildings' level objects, the tappable building colliders, the hero's five sprites and the walking
+// paths; the canvas holds the title screen with the comic, the panels and the resource bar.
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.EventSystems;
+
+public static partial class SceneTable
+{
+    /// <summary>Where each building stands (Colider1 to Colider7: Home, Attack, Spell, Shield, Dino,
+    /// Booster, the jungle).</summary>
+    public static readonly Vector3[] BuildingPositions =
+    {
+        new Vector3(-2f, 2.5f), new Vector3(2f, 2.5f), new Vector3(-2f, -0.5f), new Vector3(2f, -0.5f),
+        new Vector3(2f, -2.5f), new Vector3(-2f, -2.5f), new Vector3(0f, 4.5f)
+    };
+
+    private static void Village()
+    {
+        var cam = Camera();
+        cam.AddComponent<WebCommunication>();
+        cam.AddComponent<GoogleAnalyticsV3>();
+        var world = Child(null, "GameObjects");
+        var ambient = Child(world, "Ambient");
+
+        Script<OptionsManager>(null, "OptionsManager");
+        Script<VillageSoundManager>(null, "VillageSounds");
+        Script<GameSoundsManager>(null, "GameSounds");
+
+        for (int i = 0; i < BuildingPositions.Length; i++)
+            Collider(world, "Colider" + (i + 1), BuildingPositions[i]);
+        foreach (var hero in new[] { "Hero_Forward", "Hero_Backward", "Hero_Left", "Hero_Right", "Hero_Idle" })
+            Child(world, hero).AddComponent<SpriteRenderer>();
+
+        Engine.AddScript<RandomAnimationManager>(cam, r =>
+            r.Animations = Enumerable.Range(0, 3).Select(i => Child(ambient, "Ambient" + i).AddComponent<Animator>()).ToArray());
+        Engine.AddScript<MenuLogic>(cam, m =>
+        {
+            var levels = Child(world, "BuildingLevels");
+            m.TrainerLevels = Levels(levels, "Home", 5);
+            m.BlacksmithLevels = Levels(levels, "Attack", 4);
+            m.StaffLevels = Levels(levels, "Spell", 4);
+            m.ShieldLevels = Levels(levels, "Shield", 4);
+            m.DinoLevels = Levels(levels, "Dino", 4);
+            m.AlchemistLevels = Levels(levels, "Booster", 2);
+            m.SmokePositions = BuildingPositions.Take(6).Select((p, i) => Child(world, "Smoke" + (i + 1), position: p)).ToArray();
+        });
+        var paths = Child(world, "Paths");
+        Engine.AddScript<HeroVilageMovement>(cam, h =>
+        {
+            h.BaseToTrainerGameObjects = Waypoints(paths, "BaseToTrainer", 0, -1.5f, 0, 0.5f, -1, 1.5f, -2, 2.5f);
+            h.BaseToBlacksmithGameObjects = Waypoints(paths, "BaseToBlacksmith", 0, -1.5f, 0, 0.5f, 1, 1.5f, 2, 2.5f);
+            h.BlacksmithToTrainerGameObjects = Waypoints(paths, "BlacksmithToTrainer", 2, 2.5f, 0, 3f, -2, 2.5f);
+            h.BaseToStaffGameObjects = Waypoints(paths, "BaseToStaff", 0, -1.5f, -1, -1f, -2, -0.5f);
+            h.BaseToShieldGameObjects = Waypoints(paths, "BaseToShield", 0, -1.5f, 1, -1f, 2, -0.5f);
+            h.BaseToArmorGameObjects = Waypoints(paths, "BaseToArmor", 0, -1.5f, 1, -2f, 2, -2.5f);
+            h.ArmorToShieldGameObjects = Waypoints(paths, "ArmorToShield", 2, -2.5f, 2.5f, -1.5f, 2, -0.5f);
+            h.BaseToJungleGameObjects = Waypoints(paths, "BaseToJungle", 0, -1.5f, 0, 2f, 0, 4.5f);
+            h.BaseToAlchemistGameObjects = Waypoints(paths, "BaseToAlchemist", 0, -1.5f, -1, -2f, -2, -2.5f);
+            h.StaffToAlchemistGameObjects = Waypoints(paths, "StaffToAlchemist", -2, -0.5f, -2.5f, -1.5f, -2, -2.5f);
+        });
+
+        var canvas = Child(null, "Canvas");
+        canvas.AddComponent<Canvas>();
+        canvas.AddComponent<EventSystem>();
+        Panels(canvas);
+        Script<ResourcePanel>(canvas, "ResourcePanel");
+        var comic = Script<ComicController>(canvas, "Comic", configure: c => c.Pages = Enumerable.Range(1, 2).Select(p => new ComicPage
+        {
+            Animator = Child(canvas, "ComicPage" + p).AddComponent<Animator>(),
+            Slides = Enumerable.Range(1, 2).Select(i => Script<SlidePlayer>(canvas, "ComicPage" + p + "Slide" + i)).ToList()
+        }).ToList());
+        var title = Script<PlayScreenController>(canvas, "PlayScreen", configure: p =>
+        {
+            p.zoomer = Script<StartZoomer>(canvas, "TitleZoomer");
+            p.EffectCamera = Child(canvas, "EffectCamera").AddComponent<Camera>();
+        });
+        var playButtons = Child(title.gameObject, "PlayButtons");
+        playButtons.AddComponent<Animator>();
+        Button(playButtons, "Play", () => title.PlayButtonPressed(playButtons));
+        Button(playButtons, "Connect", () => title.ConnectButtonPressed(playButtons));
+    }
+
+    /// <summary>The village's panels, each with its buttons wired as the scene stores them.</summary>
+    private static void Panels(GameObject canvas)
+    {
+        var delegator = Script<InterfaceDelegator>(canvas, "Interface");
+        var shop = Panel<AmberBuyController>(canvas, "AmberShop", a => a.Panels = Enumerable.Range(0, 5).Select(i =>
+        {
+            var pack = Script<AmberBuyPanel>(canvas, "AmberPack" + i);
+            pack.BuyButton = Button(pack.gameObject, "BuyAmber" + i, () => a.PanelPressed(i));
+            return pack;
+        }).ToArray());
+        Button(shop.gameObject, "AmberShopClose", delegator.ClosePanel);
+
+        var repairs = Panel<RepairBuildingMenu>(canvas, "Repairs", r => r.UnlockButton = Button(canvas, "Repair", () => r.RepairBuilding()));
+        Button(repairs.gameObject, "RepairsClose", delegator.ClosePanel);
+
+        var boosters = Panel<BoosterController>(canvas, "Boosters", b => b.Items = Enumerable.Range(0, 9).Select(i =>
+        {
+            var item = Script<BoosterItem>(canvas, "Booster" + (BoosterType)i, configure: x => x.Type = (BoosterType)i);
+            item.gameObject.AddComponent<Animator>();
+            Button(item.gameObject, "Buy" + (BoosterType)i, () => b.BoosterPressed(i));
+            return item;
+        }).ToArray());
+        Button(boosters.gameObject, "BoostersClose", delegator.ClosePanel);
+
+        var home = Panel<HomeTentController>(canvas, "Home", h => h.Anim = h.GetComponent<Animator>());
+        Button(home.gameObject, "HomeClose", home.OnCloseClick);
+
+        var buildings = Panel<BuildingController>(canvas, "Buildings", b =>
+        {
+            b.Weapon = WithAnimator(Script<SkillController>(canvas, "WeaponCard"));
+            b.Skills = Enumerable.Range(1, 3).Select(i => WithAnimator(Script<SkillController>(canvas, "SkillCard" + i))).ToArray();
+            b.TabsParent = Child(canvas, "Tabs");
+            b.ChangeTabButtons = Enumerable.Range(1, 3).Select(i =>
+            {
+                var tab = Child(b.TabsParent, "Tab" + i);
+                Child(tab, "Text").AddComponent<Text>();
+                return Button(tab, "btn", () => b.ChangeTab(i));
+            }).ToArray();
+            b.CloseButton = Button(canvas, "BuildingsClose", delegator.ClosePanel);
+        });
+
+        var equipment = Panel<EquipmentMenuController>(canvas, "Equipment", e =>
+        {
+            e.AttackButtons = Enumerable.Range(0, 4).Select(i => Button(canvas, "SelectWeapon" + i, () => e.SelectWeapon(i))).ToArray();
+            e.SpellButtons = Enumerable.Range(0, 4).Select(i => Button(canvas, "SelectSpell" + i, () => e.SelectSpell(i))).ToArray();
+            e.ShieldButtons = Enumerable.Range(0, 4).Select(i => Button(canvas, "SelectShield" + i, () => e.SelectShield(i))).ToArray();
+            e.DinoButtons = Enumerable.Range(0, 4).Select(i => Button(canvas, "SelectDino" + i, () => e.SelectDino(i))).ToArray();
+            e.DinoSkeletons = Enumerable.Range(0, 4).Select(i => Child(canvas, "Dino" + i)).ToArray();
+            foreach (var dino in e.DinoSkeletons) dino.AddComponent<SkeletonAnimation>();
+            e.SignAnimators = Enumerable.Range(0, 4).Select(i => Child(canvas, "Sign" + i).AddComponent<Animator>()).ToArray();
+            foreach (var sign in e.SignAnimators) sign.gameObject.AddComponent<StatLabelPulse>();
+            e.DinoSign = Child(canvas, "DinoSign").AddComponent<Animator>();
+            e.DinoSign.gameObject.AddComponent<StatLabelPulse>();
+            e.DinoParent = Child(canvas, "DinoParent");
+            e.DinoParent.AddComponent<Image>();
+        });
+        Button(equipment.gameObject, "Go", equipment.AllowSceneLoad);
+        Button(equipment.gameObject, "EquipmentBack", equipment.ExitScreen);
+
+        var options = Panel<PanelToggle>(canvas, "Options", o => o.Credits = Script<CreditsController>(canvas, "Credits"));
+        var sound = Script<OptionsMenuController>(options.gameObject, "OptionsMenu");
+        Button(options.gameObject, "MusicOn", () => sound.ToggleMusic(true));
+        Button(options.gameObject, "MusicOff", () => sound.ToggleMusic(false));
+        Button(options.gameObject, "SoundOn", () => sound.ToggleSound(true));
+        Button(options.gameObject, "SoundOff", () => sound.ToggleSound(false));
+        Button(options.gameObject, "OptionsClose", delegator.ClosePanel);
+
+        var facebook = Panel<FacebookMenuController>(canvas, "Facebook");
+        Button(facebook.gameObject, "FacebookClose", delegator.ClosePanel);
+
+        var bottom = Child(canvas, "BottomPanel");
+        Button(bottom, "OpenAmberShop", () => delegator.OpenPanel((int)VillagePanel.AmberShop));
+        Button(bottom, "OpenOptions", () => delegator.OpenPanel((int)VillagePanel.Options));
+        Button(bottom, "OpenFacebook", () => delegator.OpenPanel((int)VillagePanel.Facebook));
+        Button(bottom, "Achievements", () => MenuLogic.instance.ShowAchievements());
+    }
+
+    private static T WithAnimator<T>(T script) where T : Component
+    {
+        script.gameObject.AddComponent<Animator>();
+        return script;
+    }
+
+    private static GameObject[] Levels(GameObject parent, string building, int count) =>
+        Enumerable.Range(0, count).Select(i => Child(parent, building + "-lv-" + i)).ToArray();
+}
