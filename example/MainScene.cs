@@ -89,18 +89,23 @@ public static partial class SceneTable
         var delegator = Script<InterfaceDelegator>(canvas, "Interface");
         var shop = Panel<AmberBuyController>(canvas, "AmberShop", a => a.Panels = Enumerable.Range(0, 5).Select(i =>
         {
-            var pack = Script<AmberBuyPanel>(canvas, "AmberPack" + i);
+            var pack = Script<AmberBuyPanel>(a.gameObject, "AmberPack" + i);
             pack.BuyButton = Button(pack.gameObject, "BuyAmber" + i, () => a.PanelPressed(i));
             return pack;
         }).ToArray());
-        Button(shop.gameObject, "AmberShopClose", delegator.ClosePanel);
+        // Opened from the bottom bar the shop is the open panel; opened as a purchase's popup it is not.
+        Button(shop.gameObject, "AmberShopClose", () =>
+        {
+            if (VillageInterfaceManager.ThereIsActivePanel) delegator.ClosePanel();
+            else shop.Close();
+        });
 
-        var repairs = Panel<RepairBuildingMenu>(canvas, "Repairs", r => r.UnlockButton = Button(canvas, "Repair", () => r.RepairBuilding()));
+        var repairs = Panel<RepairBuildingMenu>(canvas, "Repairs", r => r.UnlockButton = Button(r.gameObject, "Repair", () => r.RepairBuilding()));
         Button(repairs.gameObject, "RepairsClose", delegator.ClosePanel);
 
         var boosters = Panel<BoosterController>(canvas, "Boosters", b => b.Items = Enumerable.Range(0, 9).Select(i =>
         {
-            var item = Script<BoosterItem>(canvas, "Booster" + (BoosterType)i, configure: x => x.Type = (BoosterType)i);
+            var item = Script<BoosterItem>(b.gameObject, "Booster" + (BoosterType)i, configure: x => x.Type = (BoosterType)i);
             item.gameObject.AddComponent<Animator>();
             Button(item.gameObject, "Buy" + (BoosterType)i, () => b.BoosterPressed(i));
             return item;
@@ -112,16 +117,25 @@ public static partial class SceneTable
 
         var buildings = Panel<BuildingController>(canvas, "Buildings", b =>
         {
-            b.Weapon = WithAnimator(Script<SkillController>(canvas, "WeaponCard"));
-            b.Skills = Enumerable.Range(1, 3).Select(i => WithAnimator(Script<SkillController>(canvas, "SkillCard" + i))).ToArray();
-            b.TabsParent = Child(canvas, "Tabs");
+            var root = b.gameObject;
+            b.Weapon = WithAnimator(Script<SkillController>(root, "WeaponCard", configure: w => w.Button = Button(w.gameObject, "UpgradeWeapon", null)));
+            var cards = Child(root, "SkillCards");
+            b.Skills = Enumerable.Range(1, 3).Select(i => WithAnimator(Script<SkillController>(cards, "SkillCard" + i,
+                configure: w => w.Button = Button(w.gameObject, "LearnSkill" + i, null)))).ToArray();
+            b.Upgrade = Script<UpgradePanelController>(root, "UpgradeRow", configure: u => u.UpgradeButton = Button(u.gameObject, "UpgradeBuilding", null));
+            b.SkillsLockedParent = Script<LockPanelController>(root, "WeaponLock", configure: l => l.Button = Button(l.gameObject, "UnlockWeapon", null));
+            b.BuildingTitle = Child(root, "BuildingTitle");
+            b.BuildingTitle.AddComponent<Text>();
+            b.TabsParent = Child(root, "Tabs");
             b.ChangeTabButtons = Enumerable.Range(1, 3).Select(i =>
             {
                 var tab = Child(b.TabsParent, "Tab" + i);
                 Child(tab, "Text").AddComponent<Text>();
                 return Button(tab, "btn", () => b.ChangeTab(i));
             }).ToArray();
-            b.CloseButton = Button(canvas, "BuildingsClose", delegator.ClosePanel);
+            b.CloseButton = Button(root, "BuildingsClose", delegator.ClosePanel);
+            b.DinoPanel = Child(root, "DinoPanel");
+            b.DinoModel = Child(b.DinoPanel, "DinoModel").AddComponent<Image>();
         });
 
         var equipment = Panel<EquipmentMenuController>(canvas, "Equipment", e =>

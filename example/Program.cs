@@ -1,6 +1,8 @@
 // Stands in for the Unity player: loads "Intro" (or the scene named first), runs frames and follows
 // the scripted input given as arguments:
-//   wait S | tap OBJECT | click BUTTON | key KEYCODE | event OBJECT METHOD | print | tree | fresh
+//   wait S | tap OBJECT | click BUTTON | key KEYCODE | event OBJECT METHOD | print | tree | texts OBJECT | fresh
+//   pref KEY N (an int in the save, as a save editor would set it; before the first other command, it
+//   is set before the scene loads)
 // With no script it runs ten seconds of play. The save lives in GAME_DATA (default: a temp folder).
 using System;
 using System.Globalization;
@@ -22,10 +24,17 @@ public static class Program
             Environment.SetEnvironmentVariable("TIME_SERVER_API", clock.Url);
         var data = Environment.GetEnvironmentVariable("GAME_DATA") ?? Path.Combine(Path.GetTempPath(), "game-example");
         var runner = new Runner(data, fresh);
-        runner.Load(scene);
         if (list.Count == 0) list.AddRange(new[] { "wait", "10" });
+        bool loaded = false;
         for (int i = 0; i < list.Count && !runner.Stopped; i++)
         {
+            if (list[i] == "pref")
+            {
+                PlayerPrefs.SetInt(list[i + 1], int.Parse(list[i + 2]));
+                i += 2;
+                continue;
+            }
+            if (!loaded) { runner.Load(scene); loaded = true; }
             switch (list[i])
             {
                 case "wait": runner.Wait(float.Parse(list[++i], CultureInfo.InvariantCulture)); break;
@@ -35,6 +44,7 @@ public static class Program
                 case "event": runner.Event(list[++i], list[++i]); break;
                 case "print": runner.PrintState(); break;
                 case "tree": runner.PrintScene(); break;
+                case "texts": runner.PrintTexts(list[++i]); break;
                 default: Console.Error.WriteLine("unknown command: " + list[i]); return 2;
             }
         }

@@ -26,9 +26,16 @@ public class Runner
         Application.persistentDataPath = dataPath;
         if (fresh && Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
         Directory.CreateDirectory(dataPath);
-        PlayerPrefs.DeleteAll();
-        PlayerPrefs.Save();
+        if (fresh)
+        {
+            PlayerPrefs.DeleteAll();
+            PlayerPrefs.Save();
+        }
         SceneTable.Register();
+        // The store's catalogue, as the billing service would answer it: the packs at their list prices.
+        GoogleIAB.Prices.Clear();
+        foreach (var product in StaticData.AppStoreProducts)
+            GoogleIAB.Prices[product.googleStoreId] = ("$" + product.PriceAmount.ToString("0.00", CultureInfo.InvariantCulture), "USD");
         Engine.OnMissingScene = name => MissingScene = name;
     }
 
@@ -116,9 +123,15 @@ public class Runner
         foreach (Transform c in t) foreach (var go in Descendants(c)) yield return go;
     }
 
-    /// <summary>Finds an object by name, active or not.</summary>
-    public static GameObject Named(string name) =>
-        GameObject.Find(name) ?? AllObjects().FirstOrDefault(g => g.name == name) ?? throw new ArgumentException("no object named " + name);
+    /// <summary>Finds an object by name, active or not; "Parent/Child" names one under its parent.</summary>
+    public static GameObject Named(string name)
+    {
+        var parts = name.Split('/');
+        return AllObjects().Where(g => g.activeInHierarchy).Concat(AllObjects()).FirstOrDefault(g => Matches(g.transform, parts, parts.Length - 1))
+            ?? throw new ArgumentException("no object named " + name);
+    }
+    private static bool Matches(Transform t, string[] parts, int i) =>
+        t != null && t.name == parts[i] && (i == 0 || Matches(t.parent, parts, i - 1));
 
     /// <summary>A touch that begins and ends on the named object (its world position on screen).</summary>
     public void Tap(string name)
@@ -167,12 +180,22 @@ public class Runner
         if (Application.loadedLevelName == "Main")
         {
             Console.WriteLine("  buildings: " + string.Join(", ", StaticData.VillageBuildings.Values.Select(b => b.Id + " " + b.Level)));
-            Console.WriteLine("  weapons: " + string.Join(", ", StaticData.Weapons.Values.Where(x => x.Level > 0).Select(x => x.Id + " " + x.Level)));
+            Console.WriteLine("  weapons: " + string.Join(", ", StaticData.Weapons.Values.Where(x => x.Level > 0).Select(x => x.Id + " " + x.Level))
+                + "; skills learned: " + string.Join(", ", StaticData.Skills.Values.Where(x => x.IsLearned).Select(x => x.Id)));
+            Console.WriteLine("  boosters active: " + string.Join(", ", StaticData.Boosters.Keys.Where(BoosterManager.BoosterIsActive)));
             Console.WriteLine("  started: " + StaticData.GameStarted + ", intro comic: " + StaticData.BeginingIntroEnabled
                 + ", panel open: " + VillageInterfaceManager.ThereIsActivePanel + " (" + VillageInterfaceManager.SelectedBuilding + ")");
             var hero = new[] { "Hero_Idle", "Hero_Forward", "Hero_Backward", "Hero_Left", "Hero_Right" }.Select(n => AllObjects().FirstOrDefault(g => g.name == n)).FirstOrDefault(g => g != null && g.activeSelf);
             if (hero != null) Console.WriteLine("  hero: " + hero.name + " at " + hero.transform.position);
         }
+    }
+
+    /// <summary>The texts shown under the named object.</summary>
+    public void PrintTexts(string name)
+    {
+        Print("texts of '" + name + "':");
+        foreach (var text in Named(name).GetComponentsInChildren<Text>().Where(t => !string.IsNullOrEmpty(t.text)))
+            Console.WriteLine("  " + text.name + ": " + text.text);
     }
 
     /// <summary>The active objects of the scene, as a tree, with their scripts.</summary>

@@ -28,7 +28,7 @@ public static partial class SceneTable
         ("BuildingController.Skills", 3), ("BuildingController.ChangeTabButtons", 3), ("BuildingController.BuildingLockedTexts", 3),
         ("BuildingController.AttackSprites", 4), ("BuildingController.SpellSprites", 4), ("BuildingController.DinoSprites", 4),
         ("BuildingController.ShieldSprites", 4), ("BuildingController.BoosterSprites", 4), ("BuildingController.HomeSprites", 4),
-        ("BuildingController.DinoLevels", 4),
+        ("BuildingController.DinoLevels", 4), ("UpgradeLocksController.Levels", 3),
         ("BoosterController.Items", 9), ("BoosterController.Icons", 9),
         ("HomeTentController.ZoneBubbles", 7),
         ("VillageTutorialController.Masks", 3),
@@ -78,13 +78,14 @@ public static partial class SceneTable
         return Engine.AddScript(go, configure);
     }
 
-    /// <summary>A UI button under parent whose click runs onClick (the listener a scene stores).</summary>
+    /// <summary>A UI button under parent whose click runs onClick (the listener a scene stores; none
+    /// where the code adds its own).</summary>
     public static Button Button(GameObject parent, string name, UnityEngine.Events.UnityAction onClick)
     {
         var go = Child(parent, name);
         go.AddComponent<Image>();
         var b = go.AddComponent<Button>();
-        b.onClick.AddListener(onClick);
+        if (onClick != null) b.onClick.AddListener(onClick);
         return b;
     }
 

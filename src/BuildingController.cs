@@ -203,7 +203,7 @@ public class BuildingController : MonoBehaviour, IToggleablePanel
 
 		// The player level check comes first, so a building the player cannot yet raise shows
 		// "locked" even if it is affordable. A building at level 3 gets the tick and no costs.
-		if (StaticData.CurrentPlayerLevel < StaticData.LvlNeededToBuild(currentBuilding.BuildingNumber, currentBuilding.Level + 1))
+		if (currentBuilding.Level < 3 && StaticData.CurrentPlayerLevel < StaticData.LvlNeededToBuild(currentBuilding.BuildingNumber, currentBuilding.Level + 1))
 		{
 			Upgrade.UpgradeText.text = LanguageManager.Get("locked");
 			Upgrade.UpgradeText.color = new Color32(176, 176, 176, 255);

@@ -121,8 +121,9 @@ public static class VillageInterfaceManager
 
     /// <summary>
     /// For a cost that rock and tar don't cover: with amber enough for the whole cost it answers
-    /// true at once (the caller pays in amber); otherwise the amber shop opens as a popup for the
-    /// amber needed, and the answer is whether the amber is there after it. done is always called.
+    /// true at once (the caller pays in amber); otherwise the amber shop replaces the open panel as
+    /// a popup for the amber needed, and the answer is whether the amber is there after it. done is
+    /// always called.
     /// </summary>
     public static void Popup(GameResources cost, Action<bool> done)
     {
@@ -131,6 +132,7 @@ public static class VillageInterfaceManager
             done(true);
             return;
         }
+        ClosePanel();
         var shop = UnityEngine.Resources.FindObjectsOfTypeAll<AmberBuyController>().First();
         shop.InititalizeAmberPurchase(cost, bought => done(bought && CurrencyManager.CanBuyWithAmber(cost)));
     }

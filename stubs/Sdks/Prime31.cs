@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Prime31;
+using UnityEngine;
 
 namespace Prime31
 {

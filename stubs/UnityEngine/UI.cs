@@ -131,7 +131,8 @@ namespace UnityEngine.UI
         public bool Click()
         {
             if (!interactable || !isActiveAndEnabled) return false;
-            onClick.Invoke();
+            try { onClick.Invoke(); }
+            catch (Exception e) { Engine.Report(e, this); }
             return true;
         }
     }
