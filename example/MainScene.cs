@@ -138,38 +138,103 @@ public static partial class SceneTable
             b.DinoModel = Child(b.DinoPanel, "DinoModel").AddComponent<Image>();
         });
 
+        // The loading screen and the zoom that lead into the battle survive the scene change.
+        var loading = Child(null, "LoadingCanvas");
+        var zoom = Child(null, "ZoomCanvas");
         var equipment = Panel<EquipmentMenuController>(canvas, "Equipment", e =>
         {
-            e.AttackButtons = Enumerable.Range(0, 4).Select(i => Button(canvas, "SelectWeapon" + i, () => e.SelectWeapon(i))).ToArray();
-            e.SpellButtons = Enumerable.Range(0, 4).Select(i => Button(canvas, "SelectSpell" + i, () => e.SelectSpell(i))).ToArray();
-            e.ShieldButtons = Enumerable.Range(0, 4).Select(i => Button(canvas, "SelectShield" + i, () => e.SelectShield(i))).ToArray();
-            e.DinoButtons = Enumerable.Range(0, 4).Select(i => Button(canvas, "SelectDino" + i, () => e.SelectDino(i))).ToArray();
-            e.DinoSkeletons = Enumerable.Range(0, 4).Select(i => Child(canvas, "Dino" + i)).ToArray();
+            var root = e.gameObject;
+            e.AttackButtons = Enumerable.Range(0, 4).Select(i => Button(root, "SelectWeapon" + i, () => e.SelectWeapon(i))).ToArray();
+            e.SpellButtons = Enumerable.Range(0, 4).Select(i => Button(root, "SelectSpell" + i, () => e.SelectSpell(i))).ToArray();
+            e.ShieldButtons = Enumerable.Range(0, 4).Select(i => Button(root, "SelectShield" + i, () => e.SelectShield(i))).ToArray();
+            e.DinoButtons = Enumerable.Range(0, 4).Select(i => Button(root, "SelectDino" + i, () => e.SelectDino(i))).ToArray();
+            e.DinoSkeletons = Enumerable.Range(0, 4).Select(i => Child(root, "Dino" + i)).ToArray();
             foreach (var dino in e.DinoSkeletons) dino.AddComponent<SkeletonAnimation>();
-            e.SignAnimators = Enumerable.Range(0, 4).Select(i => Child(canvas, "Sign" + i).AddComponent<Animator>()).ToArray();
+            e.SignAnimators = new[] { "HealthSign", "AttackSign", "SpellSign", "ShieldSign" }.Select(n => Child(root, n).AddComponent<Animator>()).ToArray();
             foreach (var sign in e.SignAnimators) sign.gameObject.AddComponent<StatLabelPulse>();
-            e.DinoSign = Child(canvas, "DinoSign").AddComponent<Animator>();
+            e.DinoSign = Child(root, "DinoSign").AddComponent<Animator>();
             e.DinoSign.gameObject.AddComponent<StatLabelPulse>();
-            e.DinoParent = Child(canvas, "DinoParent");
+            e.DinoParent = Child(root, "DinoParent");
             e.DinoParent.AddComponent<Image>();
+            GameObject Selector(string name) { var go = Child(root, name); go.AddComponent<Image>(); return go; }
+            e.SpellSelected = Selector("SpellSelected");
+            e.AttackSelected = Selector("AttackSelected");
+            e.ShieldSelected = Selector("ShieldSelected");
+            e.DinoSelected = Selector("DinoSelected");
+            e.Zoomer = Script<StartZoomer>(zoom, "Zoomer", active: false);
+            e.LoadingScreen = Child(loading, "LoadingScreen", active: false);
+            e.LoadingAnimation = Child(loading, "LoadingAnimation", active: false);
         });
         Button(equipment.gameObject, "Go", equipment.AllowSceneLoad);
         Button(equipment.gameObject, "EquipmentBack", equipment.ExitScreen);
 
-        var options = Panel<PanelToggle>(canvas, "Options", o => o.Credits = Script<CreditsController>(canvas, "Credits"));
+        var options = Panel<PanelToggle>(canvas, "Options", o => o.Credits = Script<CreditsController>(canvas, "Credits", configure: c =>
+        {
+            c.Names = new System.Collections.Generic.List<string> { "Programming", "Art", "Design", "Music" };
+            c.Twitters = new System.Collections.Generic.List<string> { "", "", "", "" };
+            c.Template = Script<CreditsTemplate>(c.gameObject, "CreditsRow");
+        }));
         var sound = Script<OptionsMenuController>(options.gameObject, "OptionsMenu");
+        var manager = UnityEngine.Object.FindObjectOfType<OptionsManager>();
         Button(options.gameObject, "MusicOn", () => sound.ToggleMusic(true));
         Button(options.gameObject, "MusicOff", () => sound.ToggleMusic(false));
         Button(options.gameObject, "SoundOn", () => sound.ToggleSound(true));
         Button(options.gameObject, "SoundOff", () => sound.ToggleSound(false));
+        Button(options.gameObject, "ShowCredits", options.SwitchPanel);
+        Button(options.gameObject, "ResetProgress", manager.ResetProgress);
+        Button(options.gameObject, "Video", manager.WatchVideo);
         Button(options.gameObject, "OptionsClose", delegator.ClosePanel);
+        var title = Script<Translator>(options.gameObject, "OptionsTitle", configure: t => { t.Id = "options"; t.Text = t.gameObject.AddComponent<Text>(); t.Text.text = "OPTIONS"; });
+        var flags = Child(options.gameObject, "Flags");
+        var content = Child(flags, "FlagContent");
+        foreach (LanguageType language in Enum.GetValues(typeof(LanguageType)))
+            Script<LanguageFlag>(content, "Flag" + language, configure: f => f.Type = language);
+        var carousel = Script<UnityEngine.UI.Extensions.HorizontalScrollSnap>(flags, "Carousel", configure: c =>
+        {
+            c.ContentHolder = content;
+            c.Target = Child(flags, "FlagTarget");
+            c.Spacing = 2f;
+            c.AnimationTime = 0.3f;
+            c.Firmness = 100f;
+            c.ElasticityCurve = AnimationCurve.Linear(0, 0, 1, 1);
+        });
+        Button(flags, "NextFlag", carousel.GetToNextFlag);
+        Button(flags, "PreviousFlag", carousel.GetToPreviousFlag);
 
-        var facebook = Panel<FacebookMenuController>(canvas, "Facebook");
+        var quests = Script<QuestScreenController>(canvas, "Quests", configure: q =>
+        {
+            q.Types = (QuestType[])Enum.GetValues(typeof(QuestType));
+            q.QuestImages = q.Types.Select(t => (Sprite)Resources.Placeholder(typeof(Sprite), "quest-" + t)).ToArray();
+            q.Panels = Enumerable.Range(0, 3).Select(i => WithAnimator(Script<Assets.Scripts.Gui.GUIv2.QuestPanel>(q.gameObject, "Quest" + (i + 1),
+                configure: p => p.SuccessButton = Button(p.gameObject, "ClaimQuest" + (i + 1), () => q.FinishQuest(i))))).ToArray();
+            q.BigRewardButton = Button(q.gameObject, "BigReward", () => q.CollectBigReward());
+            q.BigRewardButton.gameObject.AddComponent<Animator>();
+        });
+
+        var facebook = Panel<FacebookMenuController>(canvas, "Facebook", f => f.InviteFriendsOrConnectButton = Button(f.gameObject, "InviteOrConnect", null));
+        Button(facebook.gameObject, "LikePage", facebook.LikeFacebookPage);
         Button(facebook.gameObject, "FacebookClose", delegator.ClosePanel);
+        var leaderboard = Script<LeaderboardController>(facebook.gameObject, "Leaderboard", configure: l =>
+        {
+            l.PanelPrefab = Engine.Prefab("LeaderboardRow", row => Engine.AddScript<LeaderboardEntry>(row));
+            ((RectTransform)l.PanelPrefab.transform).sizeDelta = new Vector2(500, 100);
+            l.PanelView = Child(l.gameObject, "PanelView");
+            ((RectTransform)l.PanelView.transform).sizeDelta = new Vector2(500, 400);
+        });
+        Button(leaderboard.gameObject, "ShowLeaderboard", leaderboard.Initialize);
+        Button(leaderboard.gameObject, "LeaderboardConnect", leaderboard.FacebookConnectClicked);
+
+        Script<VillageTutorialController>(canvas, "VillageTutorial", configure: t =>
+        {
+            t.PositionPoints = Enumerable.Range(0, 10).Select(i => new Vector2(i * 50, i * 50)).ToList();
+            t.Pointer = Child(t.gameObject, "Pointer").AddComponent<Animator>();
+            t.BonkoCashAnimator = Child(t.gameObject, "BonkoCash", active: false).AddComponent<Animator>();
+        });
 
         var bottom = Child(canvas, "BottomPanel");
         Button(bottom, "OpenAmberShop", () => delegator.OpenPanel((int)VillagePanel.AmberShop));
-        Button(bottom, "OpenOptions", () => delegator.OpenPanel((int)VillagePanel.Options));
+        Button(bottom, "OpenOptions", () => { delegator.OpenPanel((int)VillagePanel.Options); sound.UpdateStates(); });
+        Button(bottom, "OpenQuests", quests.UpdatePanels);
         Button(bottom, "OpenFacebook", () => delegator.OpenPanel((int)VillagePanel.Facebook));
         Button(bottom, "Achievements", () => MenuLogic.instance.ShowAchievements());
     }

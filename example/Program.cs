@@ -1,8 +1,8 @@
 // Stands in for the Unity player: loads "Intro" (or the scene named first), runs frames and follows
 // the scripted input given as arguments:
 //   wait S | tap OBJECT | click BUTTON | key KEYCODE | event OBJECT METHOD | print | tree | texts OBJECT | fresh
-//   pref KEY N (an int in the save, as a save editor would set it; before the first other command, it
-//   is set before the scene loads)
+//   pref KEY VALUE (an int or a text in the save, as a save editor would set it; before the first other
+//   command, it is set before the scene loads)
 // With no script it runs ten seconds of play. The save lives in GAME_DATA (default: a temp folder).
 using System;
 using System.Globalization;
@@ -30,7 +30,8 @@ public static class Program
         {
             if (list[i] == "pref")
             {
-                PlayerPrefs.SetInt(list[i + 1], int.Parse(list[i + 2]));
+                if (int.TryParse(list[i + 2], out int number)) PlayerPrefs.SetInt(list[i + 1], number);
+                else PlayerPrefs.SetString(list[i + 1], list[i + 2]);
                 i += 2;
                 continue;
             }

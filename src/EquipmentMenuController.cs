@@ -629,7 +629,7 @@ public class EquipmentMenuController : MonoBehaviour, IToggleablePanel
 		// Low background priority keeps the loading animation smooth while the scene loads.
 		Application.backgroundLoadingPriority = ThreadPriority.Low;
 		levelLoad = Application.LoadLevelAsync("Game");
-		while (!levelLoad.isDone && !levelLoad.allowSceneActivation)
+		while (!levelLoad.isDone)
 		{
 			yield return new WaitForEndOfFrame();
 		}
@@ -656,7 +656,8 @@ public class EquipmentMenuController : MonoBehaviour, IToggleablePanel
 				"Player",
 				"Click");
 
-			StartCoroutine(LoadLevel());
+			// Runs on the coroutine host, which outlives this menu's deactivation and the scene change.
+			Coroutiner.StartCoroutine(LoadLevel());
 			
 			LoadingScreen.SetActive(true);
 
@@ -677,9 +678,7 @@ public class EquipmentMenuController : MonoBehaviour, IToggleablePanel
 		// once.
 		if (StaticData.MatchTutorialEnabled)
 		{
-			// LoadLevel is started here and AllowSceneLoad starts it again, so two load coroutines
-			// run in tutorial mode.
-			StartCoroutine(LoadLevel());
+			// AllowSceneLoad starts the one load.
 			AllowSceneLoad();
 		}
 		else

@@ -26,13 +26,13 @@ public class FacebookMenuController : MonoBehaviour, IToggleablePanel
 	/// Lazy-loaded from friends.bin, one id per line, with blank lines skipped. OpenOrCreate
 	/// creates an empty file on the first read.
 	/// </summary>
-	private List<string> InvitedFriends
+	private static List<string> InvitedFriends
 	{
 		get
 		{
 			if (invitedFriends == null)
 			{
-				FileStream fileStream = new FileStream(Application.persistentDataPath + "\\friends.bin", FileMode.OpenOrCreate);
+				FileStream fileStream = new FileStream(Path.Combine(Application.persistentDataPath, "friends.bin"), FileMode.OpenOrCreate);
 				if (fileStream.Length == 0)
                 {
 					fileStream.Close();
@@ -61,8 +61,7 @@ public class FacebookMenuController : MonoBehaviour, IToggleablePanel
 	
 
 	/// <summary>
-	/// Always holds InvitedUsersLimit entries. Unused slots read as PlayerPrefs' default value, so
-	/// Count never grows below the limit.
+	/// The friends in the filled slots, at most InvitedUsersLimit; an empty slot ends the list.
 	/// </summary>
 	public static List<string> AcceptedFriends
 	{
@@ -71,7 +70,7 @@ public class FacebookMenuController : MonoBehaviour, IToggleablePanel
 			if (acceptedFriends == null)
             {
 				acceptedFriends = new List<string>();
-				for (int i = 0; i < StaticData.InvitedUsersLimit; i++)
+				for (int i = 0; i < StaticData.InvitedUsersLimit && PlayerPrefs.HasKey("AcceptedPlayer" + i + "Id"); i++)
 				{
 					acceptedFriends.Add(PlayerPrefs.GetString("AcceptedPlayer" + i + "Id"));
 				}
@@ -100,11 +99,11 @@ public class FacebookMenuController : MonoBehaviour, IToggleablePanel
 	{
         foreach (string id in InvitedFriends)
         {
-            // Count starts at the limit, so this condition is always false and no slot is written
-            // or reward granted here.
+            // Each joined friend fills the next free slot, up to the limit, and grants amber once.
             if (!AcceptedFriends.Contains(id) && AcceptedFriends.Count < StaticData.InvitedUsersLimit)
             {
                 PlayerPrefs.SetString("AcceptedPlayer" + AcceptedFriends.Count.ToString() + "Id", id);
+                AcceptedFriends.Add(id);
                 CurrencyManager.AddResources(new GameResources { Amber = StaticData.FacebookAmberRewardPerFriend });
             }
         }
@@ -129,7 +128,7 @@ public class FacebookMenuController : MonoBehaviour, IToggleablePanel
 	public static void Save()
 	{
 		FileMode fileMode;
-		if (File.Exists(Application.persistentDataPath + "\\friends.bin"))
+		if (File.Exists(Path.Combine(Application.persistentDataPath, "friends.bin")))
 		{
 			fileMode = FileMode.Truncate;
 		}
@@ -137,7 +136,7 @@ public class FacebookMenuController : MonoBehaviour, IToggleablePanel
 		{
 			fileMode = FileMode.OpenOrCreate;
 		}
-		FileStream fileStream = new FileStream(Application.persistentDataPath + "\\friends.bin", fileMode);
+		FileStream fileStream = new FileStream(Path.Combine(Application.persistentDataPath, "friends.bin"), fileMode);
 		StreamWriter writer = new StreamWriter(fileStream);
 		if (invitedFriends != null)
 		{
@@ -149,11 +148,12 @@ public class FacebookMenuController : MonoBehaviour, IToggleablePanel
 	}
 
 	/// <summary>
-	/// Requires InvitedFriends to have been read first; the static list is null until then.
+	/// Reads friends.bin first if it has not been read; an id already there is not added again.
 	/// </summary>
 	public static void AddInvitationalId(string Id)
 	{
-		invitedFriends.Add(Id);
+		if (!InvitedFriends.Contains(Id))
+			InvitedFriends.Add(Id);
 	}
 
 	static bool isOpen = false;

@@ -55,27 +55,27 @@ public class OptionsManager : MonoBehaviour
         PlayerPrefs.SetInt("PlayerRock", 0);
         PlayerPrefs.SetInt("PlayerTar", 0);
         PlayerPrefs.SetInt("PlayerExperience", 0);
-        // A level of -1 marks each of the six buildings as not yet built.
-        PlayerPrefs.SetInt("BuildingIdLevel_1", -1);
-        PlayerPrefs.SetInt("BuildingIdLevel_2", -1);
-        PlayerPrefs.SetInt("BuildingIdLevel_3", -1);
-        PlayerPrefs.SetInt("BuildingIdLevel_4", -1);
-        PlayerPrefs.SetInt("BuildingIdLevel_5", -1);
-        PlayerPrefs.SetInt("BuildingIdLevel_6", -1);
-        PlayerPrefs.SetInt("CurrentQuest_1", 0);
-        PlayerPrefs.SetInt("CurrentQuest_2", 0);
-        PlayerPrefs.SetInt("CurrentQuest_3", 0);
+        // A level of 0 marks each of the six buildings, stored under its Id, as not yet built.
+        foreach (var building in StaticData.VillageBuildings.Values)
+        {
+            PlayerPrefs.SetInt(building.Id, 0);
+        }
+        PlayerPrefs.SetInt("ActiveQuest1", 0);
+        PlayerPrefs.SetInt("ActiveQuest2", 0);
+        PlayerPrefs.SetInt("ActiveQuest3", 0);
         PlayerPrefs.SetInt("GAME_VERSION", StaticData.GAME_VERSION);
         PlayerPrefs.SetInt("SessionCount", 1);
         // This later write replaces the 0 stored for the same key a few lines above, so the final
         // value is 11.
-        PlayerPrefs.SetInt("CurrentQuest_1", 11);
+        PlayerPrefs.SetInt("ActiveQuest1", 11);
         PlayerPrefs.SetInt("CurrenGameRank", 1);
         // Flushes to disk before the scene reload so the seeded values survive a crash during
         // loading.
         PlayerPrefs.Save();
 
         CurrencyManager.RefreshMoney();
+        // Back to the title screen, as a new game starts.
+        StaticData.GameStarted = false;
         Application.LoadLevel("Main");
     }
 

@@ -21,6 +21,7 @@ namespace UnityEngine
         private static readonly HashSet<Component> enabledCalled = new HashSet<Component>();
         private static readonly HashSet<Component> started = new HashSet<Component>();
         private static List<Component> deferred;
+        private static List<Component> unfilled;
         private static float fixedAccumulator;
 
         /// <summary>The host's scene table: scene name to the code that builds its objects.</summary>
@@ -155,10 +156,18 @@ namespace UnityEngine
         public static void Build(Action build)
         {
             var outer = deferred;
+            var outerUnfilled = unfilled;
             deferred = new List<Component>();
+            unfilled = new List<Component>();
             var mine = deferred;
-            try { build(); }
-            finally { deferred = outer; }
+            try
+            {
+                build();
+                // References are filled once every object of the build exists, so a script finds
+                // the scene's one instance of another wherever it was added.
+                foreach (var c in unfilled) SceneReferences.Fill(c, 0);
+            }
+            finally { deferred = outer; unfilled = outerUnfilled; }
             foreach (var c in mine) Activate(c);
         }
 
@@ -166,7 +175,12 @@ namespace UnityEngine
         /// gives by hand, then every inspector reference still empty is filled (SceneReferences).</summary>
         public static T AddScript<T>(GameObject go, Action<T> configure = null) where T : Component
         {
-            return (T)AddComponent(go, typeof(T), c => { configure?.Invoke((T)c); SceneReferences.Fill(c, 0); });
+            return (T)AddComponent(go, typeof(T), c =>
+            {
+                configure?.Invoke((T)c);
+                if (unfilled != null) unfilled.Add(c);
+                else SceneReferences.Fill(c, 0);
+            });
         }
 
         /// <summary>Makes a prefab: kept out of the world (no messages, not found), ready to Instantiate.</summary>

@@ -23,6 +23,9 @@ public abstract class Play : IDisposable
         VillageTutorialController.Enabled = false;
         DinoPopup.HasPoppedUp = false;
         FB.Reset();
+        // The Facebook panel caches its friend lists for the game's one save; each test has its own.
+        foreach (var name in new[] { "invitedFriends", "acceptedFriends" })
+            typeof(FacebookMenuController).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         Run = new Runner(data, fresh: true) { Watch = false };
     }
 
