@@ -1,6 +1,7 @@
 // Stands in for the Unity player: loads "Intro" (or the scene named first), runs frames and follows
 // the scripted input given as arguments:
-//   wait S | tap OBJECT | click BUTTON | key KEYCODE | event OBJECT METHOD | print | tree | texts OBJECT | fresh
+//   wait S | tap OBJECT | swap X1 Y1 X2 Y2 | click BUTTON | key KEYCODE | event OBJECT METHOD | print | tree | texts OBJECT | fresh
+//   seed N (repeatable random draws)
 //   pref KEY VALUE (an int or a text in the save, as a save editor would set it; before the first other
 //   command, it is set before the scene loads)
 // With no script it runs ten seconds of play. The save lives in GAME_DATA (default: a temp folder).
@@ -16,8 +17,8 @@ public static class Program
     {
         var list = args.ToList();
         bool fresh = list.Remove("fresh");
-        string scene = list.Count > 0 && SceneTable.Order.Contains(list[0]) ? list[0] : "Intro";
-        if (list.Count > 0 && list[0] == scene) list.RemoveAt(0);
+        string scene = list.FirstOrDefault(SceneTable.Order.Contains) ?? "Intro";
+        list.Remove(scene);
         // The game's time server is not here: its stand-in answers on this machine.
         using var clock = new TimeServer();
         if (Environment.GetEnvironmentVariable("TIME_SERVER_API") == null)
@@ -28,6 +29,11 @@ public static class Program
         bool loaded = false;
         for (int i = 0; i < list.Count && !runner.Stopped; i++)
         {
+            if (list[i] == "seed")
+            {
+                UnityEngine.Random.InitState(int.Parse(list[++i]));
+                continue;
+            }
             if (list[i] == "pref")
             {
                 if (int.TryParse(list[i + 2], out int number)) PlayerPrefs.SetInt(list[i + 1], number);
@@ -40,6 +46,7 @@ public static class Program
             {
                 case "wait": runner.Wait(float.Parse(list[++i], CultureInfo.InvariantCulture)); break;
                 case "tap": runner.Tap(list[++i]); break;
+                case "swap": runner.Swap(int.Parse(list[++i]), int.Parse(list[++i]), int.Parse(list[++i]), int.Parse(list[++i])); break;
                 case "click": runner.Click(list[++i]); break;
                 case "key": runner.Key((KeyCode)Enum.Parse(typeof(KeyCode), list[++i])); break;
                 case "event": runner.Event(list[++i], list[++i]); break;

@@ -18,6 +18,9 @@ public class Runner
     private readonly Dictionary<GameObject, bool> activeSeen = new Dictionary<GameObject, bool>();
     private readonly Dictionary<Transform, (Vector3 scale, float changed, bool moving)> scaleSeen = new Dictionary<Transform, (Vector3, float, bool)>();
     private int loadsSeen;
+    private readonly HashSet<GameObject> sceneObjects = new HashSet<GameObject>();
+    private string watchedLevel;
+    private int watchedLoads = -1;
 
     /// <summary>Clears the engine, points the save at dataPath and registers the scene table.</summary>
     public Runner(string dataPath, bool fresh)
@@ -46,6 +49,14 @@ public class Runner
     {
         Print("loading \"" + scene + "\"");
         Engine.LoadNow(scene);
+        // The village's first entry sets the language and starts analytics and billing; a run that
+        // starts in the battle does it here.
+        if (scene == "Game")
+        {
+            LanguageManager.ChangeLanguage(StaticData.ActiveLanguage);
+            StaticMethods.InitAnalytics();
+            PaymentsManager.Init();
+        }
         loadsSeen = Engine.LoadRequests.Count;
         Observe(initial: true);
     }
@@ -78,13 +89,21 @@ public class Runner
 
     private void WatchObjects(bool initial)
     {
+        // Objects the scene starts with are watched; the many made while it plays are not.
+        if (watchedLevel != Application.loadedLevelName || Engine.LoadRequests.Count != watchedLoads)
+        {
+            watchedLevel = Application.loadedLevelName;
+            watchedLoads = Engine.LoadRequests.Count;
+            sceneObjects.Clear();
+            sceneObjects.UnionWith(AllObjects());
+        }
         foreach (var anim in UnityEngine.Object.FindObjectsOfType<Animator>())
         {
             triggersSeen.TryGetValue(anim, out int seen);
             for (int i = seen; i < anim.Triggers.Count; i++) Print("'" + anim.name + "' animator trigger \"" + anim.Triggers[i] + "\"");
             triggersSeen[anim] = anim.Triggers.Count;
         }
-        foreach (var go in AllObjects())
+        foreach (var go in AllObjects().Where(sceneObjects.Contains))
         {
             bool now = go.activeSelf;
             if (activeSeen.TryGetValue(go, out bool was) && was != now && !initial) Print("'" + go.name + "' " + (now ? "shown" : "hidden"));
@@ -150,6 +169,22 @@ public class Runner
         Frame();
     }
 
+    /// <summary>A touch that begins on board tile (x1, y1) and moves onto (x2, y2).</summary>
+    public void Swap(int x1, int y1, int x2, int y2)
+    {
+        var board = UnityEngine.Object.FindObjectOfType<Bejewed>();
+        var cam = UnityEngine.Camera.main;
+        Vector2 from = cam.WorldToScreenPoint(board.Tiles[x1, y1].transform.position);
+        Vector2 to = cam.WorldToScreenPoint(board.Tiles[x2, y2].transform.position);
+        Print("swap (" + x1 + "," + y1 + ") with (" + x2 + "," + y2 + ")");
+        Input.SetTouches(new Touch { position = from, phase = TouchPhase.Began });
+        Frame();
+        Input.SetTouches(new Touch { position = to, deltaPosition = to - from, phase = TouchPhase.Moved });
+        Frame();
+        Input.SetTouches(new Touch { position = to, phase = TouchPhase.Ended });
+        Frame();
+    }
+
     /// <summary>Clicks the UI button on the named object.</summary>
     public void Click(string name)
     {
@@ -192,6 +227,25 @@ public class Runner
                 + ", panel open: " + VillageInterfaceManager.ThereIsActivePanel + " (" + VillageInterfaceManager.SelectedBuilding + ")");
             var hero = new[] { "Hero_Idle", "Hero_Forward", "Hero_Backward", "Hero_Left", "Hero_Right" }.Select(n => AllObjects().FirstOrDefault(g => g.name == n)).FirstOrDefault(g => g != null && g.activeSelf);
             if (hero != null) Console.WriteLine("  hero: " + hero.name + " at " + hero.transform.position);
+        }
+        var logic = UnityEngine.Object.FindObjectOfType<GameLogic>();
+        if (logic != null)
+        {
+            var shield = typeof(GameLogic).GetField("SessionShield", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(logic);
+            Console.WriteLine("  hero: " + (GameLogic.PlayerState)logic.currentState + ", health " + logic.SessionHP + "/" + logic.SessionMaxHP + ", shield " + shield
+                + (logic.OnPause ? ", paused" : "") + (logic.HeroIsFlying ? ", flying" : ""));
+            var enemy = logic.currentObstacle;
+            if (enemy != null && enemy.theMonster != null)
+                Console.WriteLine("  enemy: " + enemy.theMonster.Name + " (monster " + enemy.MonsterId + "), health " + enemy.HP + "/" + enemy.InitialHP + " at x " + enemy.theObstacle.transform.position.x.ToString("0.0", CultureInfo.InvariantCulture));
+            Console.WriteLine("  run: tar " + logic.SessionTar + ", rock " + logic.SessionRock + ", amber " + logic.SessionAmber
+                + "; charges " + string.Join(", ", ChargeManager.ChargesByType.Where(c => c.Value > 0).Select(c => (TileType)c.Key + " " + c.Value)));
+            var board = logic.GetComponent<Bejewed>();
+            if (board != null && board.Tiles[0, 0] != null)
+            {
+                Console.WriteLine("  board (x across, y down; " + string.Join(" ", Enumerable.Range(0, 8).Select(t => t + "=" + (TileType)t)) + "):");
+                for (int y = 0; y < Bejewed.boardHeight; y++)
+                    Console.WriteLine("    " + string.Join(" ", Enumerable.Range(0, Bejewed.boardWidth).Select(x => board.Tiles[x, y] == null ? "." : board.Tiles[x, y].type.ToString())));
+            }
         }
     }
 

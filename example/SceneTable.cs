@@ -16,6 +16,7 @@ public static partial class SceneTable
         Engine.SceneOrder.AddRange(Order);
         Engine.Scenes["Intro"] = Intro;
         Engine.Scenes["Main"] = Village;
+        Engine.Scenes["Game"] = Battle;
         SceneReferences.Lengths.Clear();
         foreach (var length in Lengths) SceneReferences.Lengths[length.Key] = length.Value;
     }
@@ -40,6 +41,10 @@ public static partial class SceneTable
         ("FacebookMenuController.InvitedFriendIcons", 7), ("FacebookMenuController.UnjoinedRedundantObjects", 2),
         ("QuestScreenController.Panels", 3), ("QuestScreenController.Icons", 3),
         ("BottomPanelController.BottomPanelIcons", 4),
+        ("LevelGenerator.BackgroundMountains", 3), ("LevelGenerator.FarMountains", 3), ("LevelGenerator.NearMountains", 3),
+        ("LevelGenerator.BackgroundTree", 3), ("LevelGenerator.NearTree", 3), ("LevelGenerator.FocusObjects", 3),
+        ("LevelGenerator.ForegroundObjects", 3), ("LevelGenerator.SkyObjects", 3), ("LevelGenerator.Bonuses", 3),
+        ("LevelGenerator.Terrain", 1),
     };
     private static System.Collections.Generic.IEnumerable<System.Collections.Generic.KeyValuePair<string, int>> Lengths =>
         System.Linq.Enumerable.Select(LengthList, l => new System.Collections.Generic.KeyValuePair<string, int>(l.field, l.length));

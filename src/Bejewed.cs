@@ -165,6 +165,16 @@ public class Bejewed : MonoBehaviour
         Container = GameObject.Find("TheGame");
         theGameLogic = gameLogicComponent;
 
+        flamePool = new FlameEffect[5];
+        for (int i = 0; i < flamePool.Length; i++)
+        {
+            var flame = new GameObject("Flame" + i);
+            flame.transform.parent = Container.transform;
+            flame.AddComponent<ParticleSystem>();
+            flamePool[i] = flame.AddComponent<FlameEffect>();
+            flame.SetActive(false);
+        }
+
         UpdateTileTypes();
         UpdateTileSprites();
         MoveCounter.StartTimer();
@@ -583,14 +593,15 @@ public class Bejewed : MonoBehaviour
 
     /// <summary>
     /// In destroy-all mode the tapped tile's type is cleared from the whole board instead of
-    /// starting a swap. The flag is cleared first so the shake in Update stops.
+    /// starting a swap. The tiles snap back to their places, then the flag is cleared so the
+    /// shake in Update stops.
     /// </summary>
     public void FirstTileSelect(int x, int y)
     {
         if (DestroyAllSelected)
         {
-            DestroyAllSelected = false;
             MoveToDefault();
+            DestroyAllSelected = false;
             DestroyAllOf(Tiles[x, y].type);
             return;
         }

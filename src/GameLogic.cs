@@ -451,8 +451,12 @@ public class GameLogic : MonoBehaviour
     }
 
     #region Banana bomb
+    /// <summary>
+    /// The bomb is used: it fills again from empty.
+    /// </summary>
     public void BananaCompleted()
     {
+        bananaProgress = 0;
     }
 
     public void SetBananaBomb()
@@ -790,6 +794,7 @@ public class GameLogic : MonoBehaviour
         // height offset scaled like the first one.
         var sizeBetween = LvlGen.CurrentLevel.DistanceToNext;
         nextObstacle.theMonster = LvlGen.CurrentLevel.NextEnemy;
+        nextObstacle.MonsterId = nextObstacle.theMonster.Id;
         nextObstacle.HP = nextObstacle.theMonster.HP;
         nextObstacle.InitialHP = nextObstacle.theMonster.HP;
         nextObstacle.theObstacle = (GameObject)Instantiate(AvailableObstacles[nextObstacle.theMonster.Id], new Vector3(currentObstacle.theObstacle.transform.position.x + sizeBetween, (EnemyY + nextObstacle.theMonster.OffsetY) * ScaleHeight, -5), Quaternion.Euler(new Vector3(0, 0, 0)));
@@ -1054,7 +1059,7 @@ public class GameLogic : MonoBehaviour
         // the moment of impact.
         if (CurrentEnemyNextHitTimeout < 0)
         {
-            CurrentEnemyNextHitTimeout = currentObstacle.theMonster.AttackTime + currentObstacle.theMonster.AttackTime * (ArmorAttackDelay / 100);
+            CurrentEnemyNextHitTimeout = currentObstacle.theMonster.AttackTime + currentObstacle.theMonster.AttackTime * (ArmorAttackDelay / 100f);
             CurrentEnemyAnimateHit = false;
             EnemyHit(currentObstacle);
 
@@ -1087,7 +1092,7 @@ public class GameLogic : MonoBehaviour
 
                 if (NextEnemyNextHitTimeout < 0)
                 {
-                    NextEnemyNextHitTimeout = nextObstacle.theMonster.AttackTime + nextObstacle.theMonster.AttackTime * (ArmorAttackDelay / 100);
+                    NextEnemyNextHitTimeout = nextObstacle.theMonster.AttackTime + nextObstacle.theMonster.AttackTime * (ArmorAttackDelay / 100f);
                     NextEnemyAnimateHit = false;
 
                     EnemyHit(nextObstacle);
@@ -1128,7 +1133,7 @@ public class GameLogic : MonoBehaviour
         // hits for 12.
         float damage = obstacleObject.theMonster.Damage * (GameSpeed * 1.2f);
         if (ArmorDamageReduction > 0)
-            damage -= damage * (ArmorDamageReduction / 100);
+            damage -= damage * (ArmorDamageReduction / 100f);
 
         float blocked = 0;
         // The shield absorbs first. With 12 damage and shield 5, the shield drops to 0, 5 is
@@ -1446,6 +1451,10 @@ public class GameLogic : MonoBehaviour
     }
     public void destroyedTiles(int[] tiles, byte chain = 0, bool isScroll = false, bool isAmberSpirit = false)
     {
+        // Each match fills the banana bomb by one, up to its 10 + rank.
+        if (bananaProgress < bananaProgressMax)
+            bananaProgress++;
+
         foreach (var a in tiles)
         {
             // Counts tile lengths from every slot of the array for match-size statistics. A 4-tile

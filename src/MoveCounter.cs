@@ -73,7 +73,7 @@ internal static class MoveCounter {
         foreach (var tiles in MatchesByTile) {
             sb.Append(tiles.Value + " were  of type" + tiles.Key + ".\n");
         }
-        return string.Format("The Player Matched {0}. in {1:mm:ss} seconds\nOut of Those, \n{2}", matches, difference, sb.ToString());
+        return string.Format("The Player Matched {0}. in {1:mm\\:ss} seconds\nOut of Those, \n{2}", matches, difference, sb.ToString());
     }
 
     public static string GetTotalResults() {

@@ -20,8 +20,9 @@ namespace UnityEngine
     public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
     public class Texture2D : Texture
     {
-        private Color[] pixels;
-        public Texture2D(int width, int height) { this.width = width; this.height = height; pixels = new Color[Math.Max(width * height, 0)]; }
+        private Color[] pixelData;
+        private Color[] pixels => pixelData ?? (pixelData = new Color[Math.Max(width * height, 0)]);
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
         public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
         private Texture2D() : this(4, 4) { }
         public Color GetPixel(int x, int y) => x >= 0 && y >= 0 && x < width && y < height ? pixels[y * width + x] : Color.clear;
@@ -46,6 +47,7 @@ namespace UnityEngine
     public class RenderTexture : Texture
     {
         public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
+        private RenderTexture() : this(4, 4, 0) { }
         public static RenderTexture active { get; set; }
     }
     public class Sprite : Object

@@ -226,7 +226,8 @@ namespace UnityEngine
         public static Object Placeholder(Type type, string name)
         {
             if (type == typeof(GameObject)) return Engine.Prefab(name);
-            var o = type == typeof(Sprite) ? Sprite.Create(new Texture2D(4, 4) { name = name }, new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f)) : (Object)Activator.CreateInstance(type, true);
+            // A blank sprite is 100 pixels square: one world unit.
+            var o = type == typeof(Sprite) ? Sprite.Create(new Texture2D(100, 100) { name = name }, new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f)) : (Object)Activator.CreateInstance(type, true);
             o.name = name;
             return o;
         }
