@@ -30,17 +30,70 @@ public static partial class SceneTable
         });
     }
 
-    /// <summary>A trail prefab: its particles sit on its first child.</summary>
-    private static GameObject TrailPrefab(string name)
+    /// <summary>A trail prefab: its particles sit on its first child; only spell trails have a sprite.</summary>
+    private static GameObject TrailPrefab(string name, bool sprite)
     {
         return Engine.Prefab(name, go =>
         {
-            go.AddComponent<SpriteRenderer>();
+            if (sprite) go.AddComponent<SpriteRenderer>();
             go.AddComponent<ParticleSystem>();
             var particles = new GameObject("Particles");
             particles.transform.SetParent(go.transform, false);
             particles.AddComponent<ParticleSystem>();
         });
+    }
+
+    /// <summary>The battle's canvas: resource bar and dove menu, amber shop, end screens, tutorial
+    /// and dev menu, with their buttons.</summary>
+    private static void HeadsUp(GameObject canvas, GameLogic logic)
+    {
+        var shop = Panel<AmberBuyController>(canvas, "AmberShop", a => a.Panels = Enumerable.Range(0, 5).Select(i =>
+        {
+            var pack = Script<AmberBuyPanel>(a.gameObject, "AmberPack" + i);
+            pack.BuyButton = Button(pack.gameObject, "BuyAmber" + i, () => a.PanelPressed(i));
+            return pack;
+        }).ToArray());
+        Button(shop.gameObject, "AmberShopClose", shop.Close);
+
+        var bar = Script<ResourcePanel>(canvas, "ResourcePanel", configure: r =>
+        {
+            r.AmberBuyMenu = shop;
+            r.DoveMenu = Child(r.gameObject, "DoveMenu");
+            r.DoveMenu.AddComponent<Animator>();
+            Button(r.DoveMenu, "BuyDoveFlight", r.BuyDoveFlight);
+        });
+        Button(bar.gameObject, "DoveFlight", bar.ToggleDoveFlight);
+
+        var end = Panel<VictoryScreenController>(canvas, "VictoryScreen", v =>
+        {
+            v.AmberMenu = shop;
+            v.RedDot = Engine.Prefab("RedDot", d => d.AddComponent<Image>());
+            v.FriendPortraitPrefab = Engine.Prefab("FriendPortrait", f => Engine.AddScript<FriendPortraitController>(f));
+        });
+        Button(end.gameObject, "Continue", end.PayToContinue);
+        Button(end.gameObject, "WatchAd", end.PlayAdvertisement);
+        Button(end.gameObject, "GoHome", () => { end.OnGoHomeClicked(); logic.ReturnHome(); });
+        Button(end.gameObject, "ShareScore", end.ShareScoreToFacebook);
+        logic.FinishScreen = end;
+        logic.VictoryScreen = end;
+
+        Panel<RewardsPanel>(canvas, "RewardsPanel", r =>
+        {
+            r.PanelAnimator = r.GetComponent<Animator>();
+            r.BuildingIds = (StaticData.BuildingId[])Enum.GetValues(typeof(StaticData.BuildingId));
+            r.BuildingImages = r.BuildingIds.Select(b => (Sprite)Resources.Placeholder(typeof(Sprite), "building-" + b)).ToArray();
+        });
+
+        Script<GameTutorialController>(canvas, "GameTutorial", configure: t =>
+            t.Orbs = logic.GetComponent<TrailController>().Orbs.Select(o => o.GetComponent<ChargeOrb>()).ToArray());
+
+        var dev = Script<DevMenu>(canvas, "DevMenu", configure: d => d.menu = Child(d.gameObject, "DevMenuPanel", active: false));
+        Button(dev.gameObject, "ToggleDevMenu", dev.ToggleMenu);
+        Button(dev.menu, "TurnDino", dev.TurnDino);
+        Button(dev.menu, "ToggleMushroom", dev.ToggleMushroom);
+        Button(dev.menu, "ToggleBot", dev.ToggleBot);
+        Button(dev.menu, "SpeedUpBot", dev.SpeedUpBot);
+        Button(dev.menu, "SpeedDownBot", dev.SpeedDownBot);
     }
 
     private static void Battle()
@@ -95,11 +148,20 @@ public static partial class SceneTable
             g.AvailableObstacles = StaticData.Monsters.Select(m => SkeletonPrefab("Enemy" + m.Id)).ToArray();
             g.DinoLevels = Enumerable.Range(0, 4).Select(i => SkeletonPrefab("Dino" + i)).ToArray();
             g.ChainLabel = Engine.Prefab("ChainLabel", l => l.AddComponent<Text>());
+            g.BlurTexture = Child(canvas, "BlurTexture", active: false);
+            g.BlurTexture.AddComponent<Image>();
+            g.PermanentBlurTexture = Child(canvas, "PermanentBlurTexture", active: false);
+            g.PermanentBlurTexture.AddComponent<RawImage>();
+            g.LvlGen = Script<LevelGenerator>(game, "LevelGenerator", configure: l =>
+            {
+                l.LevelUpNotification = Child(canvas, "LevelUpNotification").AddComponent<Animator>();
+                Child(l.LevelUpNotification.gameObject, "Text").AddComponent<Text>();
+            });
         });
         Engine.AddScript<TrailController>(cam, t =>
         {
-            t.Renderer = TrailPrefab("Trail");
-            t.SpellRenderer = TrailPrefab("SpellTrail");
+            t.Renderer = TrailPrefab("Trail", false);
+            t.SpellRenderer = TrailPrefab("SpellTrail", true);
             t.Orbs = new[] { TileType.Attack, TileType.Spell, TileType.Dino, TileType.Shield, TileType.Mushroom }.Select((type, i) =>
             {
                 var orb = Collider(canvas, type + "Orb", new Vector3(-2.4f + 1.2f * i, 1.6f), 1f);
@@ -110,5 +172,7 @@ public static partial class SceneTable
             }).ToArray();
         });
         Engine.AddScript<ParticlesRepository>(cam);
+        cam.AddComponent<AutoMatcher>();
+        HeadsUp(canvas, cam.GetComponent<GameLogic>());
     }
 }

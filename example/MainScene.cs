@@ -196,7 +196,6 @@ public static partial class SceneTable
             c.Spacing = 2f;
             c.AnimationTime = 0.3f;
             c.Firmness = 100f;
-            c.ElasticityCurve = AnimationCurve.Linear(0, 0, 1, 1);
         });
         Button(flags, "NextFlag", carousel.GetToNextFlag);
         Button(flags, "PreviousFlag", carousel.GetToPreviousFlag);

@@ -45,6 +45,7 @@ public static partial class SceneTable
         ("LevelGenerator.BackgroundTree", 3), ("LevelGenerator.NearTree", 3), ("LevelGenerator.FocusObjects", 3),
         ("LevelGenerator.ForegroundObjects", 3), ("LevelGenerator.SkyObjects", 3), ("LevelGenerator.Bonuses", 3),
         ("LevelGenerator.Terrain", 1),
+        ("RewardsPanel.ZoneImages", 7), ("RewardsPanel.QuestImages", 3),
     };
     private static System.Collections.Generic.IEnumerable<System.Collections.Generic.KeyValuePair<string, int>> Lengths =>
         System.Linq.Enumerable.Select(LengthList, l => new System.Collections.Generic.KeyValuePair<string, int>(l.field, l.length));

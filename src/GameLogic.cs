@@ -416,7 +416,6 @@ public class GameLogic : MonoBehaviour
         Destroy(zoomer.transform.parent.gameObject); // destroy the canvas before we enter the new one
         Destroy(GameObject.Find("LoadingCanvas"));
         loader.allowSceneActivation = true;
-        Application.LoadLevel("Main");
     }
 
     public void OnPayToContinueBought()

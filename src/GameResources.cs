@@ -18,12 +18,12 @@ public class GameResources
     }
 
     /// <summary>
-    /// The amber that this rock and tar are worth, at StaticData.AmberForResourcesConversionRate
-    /// resources per amber, rounded up.
+    /// The amber this costs: its amber plus what its rock and tar are worth, at
+    /// StaticData.AmberForResourcesConversionRate resources per amber, rounded up.
     /// </summary>
     public int GetAmberCost()
     {
-        int val1 = Mathf.CeilToInt((Rock + Tar) / StaticData.AmberForResourcesConversionRate);
+        int val1 = Amber + Mathf.CeilToInt((Rock + Tar) / StaticData.AmberForResourcesConversionRate);
 
         return val1;
     }

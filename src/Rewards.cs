@@ -19,6 +19,15 @@ public static class Rewards {
 		}
 	}
 
+	/// <summary>
+	/// True while the panel has rewards on screen.
+	/// </summary>
+	public static bool IsShowing {
+		get {
+			return Panel != null && Panel.IsShowing;
+		}
+	}
+
 	public static bool ShouldShow {
 		get {
 			return RewardsPanel.Instance.ShouldShow;
@@ -42,11 +51,12 @@ public static class Rewards {
 
 	public static void Show(){
 
-		// Nothing can be shown before the first Initialize.
+		// Nothing can be shown before the first Initialize. The panel takes a copy to draw from,
+		// so the counts here stay whole.
 		if (datas == null)
 			return;
 		
-		Panel.BeginRewards (datas);
+		Panel.BeginRewards (new Queue<RewardData>(datas));
 	}
 
 	public static void Stop(){

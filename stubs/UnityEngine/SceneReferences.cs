@@ -48,6 +48,8 @@ namespace UnityEngine
                 else if (f.GetValue(c) != null) continue;
                 // Like Unity's serializer: no serialized string, array, list or plain class is null.
                 else if (ft == typeof(string)) f.SetValue(c, "");
+                // The scenes' animation curves rise from 0 to 1 over their time.
+                else if (ft == typeof(AnimationCurve)) f.SetValue(c, AnimationCurve.Linear(0, 0, 1, 1));
                 else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), LengthOf(c, f)));
                 else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
                 else if (ft.IsClass && ft.IsSerializable && !typeof(Delegate).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)

@@ -78,7 +78,8 @@ namespace UnityEngine.UI
     {
         public Color color { get; set; } = Color.white;
         public bool raycastTarget { get; set; } = true;
-        public Material material { get; set; }
+        /// <summary>Like Unity's default UI material until a script sets one.</summary>
+        public Material material { get; set; } = new Material((Shader)null);
         public RectTransform rectTransform => (RectTransform)transform;
         public Canvas canvas => GetComponentInParent<Canvas>();
         public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) => color = new Color(color.r, color.g, color.b, alpha);

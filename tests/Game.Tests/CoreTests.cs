@@ -70,6 +70,7 @@ public class CoreTests : Play
         Assert.Equal(0, new GameResources().GetAmberCost());
         Assert.Equal(1, new GameResources { Rock = 30 }.GetAmberCost());
         Assert.Equal(2, new GameResources { Rock = 30, Tar = 1 }.GetAmberCost());
+        Assert.Equal(5, new GameResources { Amber = 5 }.GetAmberCost());
     }
 
     [Fact]
