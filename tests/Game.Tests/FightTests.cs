@@ -1,0 +1,216 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class FightTests : BattleTest
+{
+    private int Shield => (int)typeof(GameLogic).GetField("SessionShield", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(logic);
+
+    /// <summary>The first enemy is met at once; past it the hero walks to the next.</summary>
+    private void Walking()
+    {
+        UntilFighting();
+        logic.currentObstacle.HP = 0;
+        WaitFor(() => { Run.Wait(0.1f); return logic.currentState == (int)GameLogic.PlayerState.Moving; }, 10f);
+    }
+
+    [Fact]
+    public void TheHeroWalksIntoAFightAndAttackMatchesHurtTheEnemy()
+    {
+        Battle();
+        Walking();
+        var terrain = GameObject.Find("Terrains").transform.position.x;
+        UntilFighting();
+        Assert.True(GameObject.Find("Terrains").transform.position.x < terrain);
+        var enemy = logic.currentObstacle;
+        float hp = enemy.HP;
+        Match((byte)TileType.Attack);
+        Run.Wait(2f);
+        Assert.Equal(hp - StaticData.CurrentPlayerDamage(TileType.Attack), enemy.HP);
+    }
+
+    [Fact]
+    public void TheEnemyHitsOnItsTimerAndTheShieldTakesTheHitFirst()
+    {
+        Battle();
+        UntilFighting();
+        float hp = logic.SessionHP;
+        int shield = Shield;
+        var monster = logic.currentObstacle.theMonster;
+        Run.Wait(monster.AttackTime + 0.3f);
+        float damage = monster.Damage * 1.2f;
+        Assert.Equal(Math.Max(0, shield - (int)damage), Shield);
+        Assert.Equal(hp - Math.Max(0, damage - shield), logic.SessionHP, 2);
+    }
+
+    [Fact]
+    public void AKilledEnemyGivesWayToTheNextAndEnoughKillsRaiseTheLevel()
+    {
+        Battle();
+        UntilFighting();
+        var first = logic.currentObstacle;
+        var next = logic.nextObstacle;
+        int kills = SessionData.KilledEnemies.PersistentVal;
+        first.HP = 0;
+        Run.Wait(3f);
+        Assert.Same(next, logic.currentObstacle);
+        Assert.Equal(kills + 1, SessionData.KilledEnemies.PersistentVal);
+        Assert.Equal(next.theMonster.Id, next.MonsterId);
+        Assert.Equal(logic.nextObstacle.theMonster.Id, logic.nextObstacle.MonsterId);
+        for (int i = 0; i < 10 && StaticData.CurrentPlayerLevel == 0; i++)
+        {
+            UntilFighting();
+            logic.currentObstacle.HP = 0;
+            Run.Wait(1f);
+        }
+        Assert.Equal(1, PlayerPrefs.GetInt("CurrentLevel"));
+    }
+
+    [Fact]
+    public void WithTheMushroomUnlockedTheNextEnemiesKeepTheirHealth()
+    {
+        Battle(save: () => PlayerPrefs.SetInt("MushroomUnlocked", 1));
+        UntilFighting();
+        logic.currentObstacle.HP = 0;
+        Run.Wait(1f);
+        Assert.True(logic.nextObstacle.MonsterId == 0 || logic.nextObstacle.HP > 0);
+        Assert.False(float.IsNaN(logic.NextObstacleHealth.HealthFraction) && logic.nextObstacle.MonsterId != 0);
+    }
+
+    [Fact]
+    public void ShieldMatchesRechargeTheShield()
+    {
+        Battle();
+        UntilFighting();
+        Run.Wait(logic.currentObstacle.theMonster.AttackTime + 0.3f);
+        logic.currentObstacle.Frozen = true;
+        int shield = Shield;
+        Match((byte)TileType.Shield);
+        Run.Wait(2f);
+        Assert.Equal(Math.Min(shield + StaticData.CurrentWeaponShield().Damage, 3 * StaticData.CurrentWeaponShield().Damage), Shield);
+    }
+
+    [Fact]
+    public void TarAndRockMatchesFillTheWalletWithTheBoosterBonus()
+    {
+        Battle(save: () => PlayerPrefs.SetInt("booster-Rock", 1));
+        Match((byte)TileType.Rock);
+        Run.Wait(2f);
+        int rock = CurrencyManager.Resources.Rock;
+        Assert.True(rock > 0);
+        Assert.Equal(rock, logic.SessionRock);
+        Match((byte)TileType.Tar);
+        Run.Wait(2f);
+        int tar = CurrencyManager.Resources.Tar;
+        Assert.True(tar > 0);
+        // The rock booster doubles rock: three rocks bring twice what three tar do.
+        Assert.Equal(2 * tar, rock);
+    }
+
+    [Fact]
+    public void MatchesWhileWalkingStoreChargesThatAnOrbSpendsInAFight()
+    {
+        Battle();
+        Walking();
+        Match((byte)TileType.Attack);
+        Run.Wait(1.5f);
+        Assert.Equal((int)GameLogic.PlayerState.Moving, logic.currentState);
+        Assert.Equal(1, ChargeManager.ChargeCount(TileType.Attack));
+        var orb = Runner.Named("AttackOrb");
+
+        // Walking, the attack orb refuses.
+        Run.Tap("AttackOrb");
+        Assert.Contains("NotNow", orb.GetComponent<Animator>().Triggers);
+        Assert.Equal(1, ChargeManager.ChargeCount(TileType.Attack));
+
+        UntilFighting();
+        float hp = logic.currentObstacle.HP;
+        Run.Tap("AttackOrb");
+        Run.Wait(2f);
+        Assert.Equal(0, ChargeManager.ChargeCount(TileType.Attack));
+        Assert.True(logic.currentObstacle.HP < hp);
+    }
+
+    [Fact]
+    public void ChargesStopAtThreeAndComeFromMatchesOfFourOrMore()
+    {
+        ChargeManager.PurgeCharges();
+        int added = 0;
+        Action onAdded = () => added++;
+        ChargeManager.OnChargesAdded += onAdded;
+        try
+        {
+            ChargeManager.AddCharge(3 - 2, (int)TileType.Spell);
+            ChargeManager.AddCharge(5 - 2, (int)TileType.Spell);
+            ChargeManager.AddCharge(0, (int)TileType.Spell);
+            Assert.Equal(2, added);
+            Assert.Equal(ChargeManager.MaxCharges, ChargeManager.ChargeCount(TileType.Spell));
+            Assert.Equal(3, ChargeManager.UseCharges((int)TileType.Spell));
+            Assert.Equal(0, ChargeManager.UseCharges((int)TileType.Spell));
+        }
+        finally { ChargeManager.OnChargesAdded -= onAdded; }
+    }
+
+    [Fact]
+    public void ReachingFoodHealsTheHero()
+    {
+        Battle();
+        // Food lies a hundred units of walking apart: the food layer makes one now, just ahead.
+        var layers = (System.Collections.IDictionary)typeof(LevelGenerator).GetField("levelGeneratorsByLayer",
+            System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(logic.LvlGen);
+        ((LayerObjectGenerator)layers[LevelLayer.Bonuses]).GenerateObject();
+        var food = UnityEngine.Object.FindObjectsOfType<LevelBuffObject>().Single();
+        var hero = GameObject.Find("Hero").transform.position;
+        food.transform.position = new Vector3(hero.x + 0.3f, food.transform.position.y);
+        UntilFighting();
+        logic.currentObstacle.HP = 0;
+        logic.SessionHP = 100;
+        WaitFor(() => { Run.Wait(0.1f); return !food; });
+        Assert.Equal(100 + 2 * food.PercentageHealed / 100f * logic.SessionMaxHP, logic.SessionHP, 1);
+    }
+
+    [Fact]
+    public void PauseStopsTheRunAndTheResourceBarResumesIt()
+    {
+        Battle();
+        Run.Tap("PauseBtn");
+        Assert.True(logic.OnPause);
+        var terrain = GameObject.Find("Terrains").transform.position.x;
+        Run.Wait(1f);
+        Assert.Equal(terrain, GameObject.Find("Terrains").transform.position.x);
+        Run.Click("DoveFlight");
+        Run.Wait(1.5f);
+        Assert.False(logic.OnPause);
+    }
+
+    [Fact]
+    public void TheDoveFlightCostsAmberHealsAndFliesPastEnemies()
+    {
+        Battle(save: () => PlayerPrefs.SetInt("PlayerAmber", 4));
+        UntilFighting();
+        logic.SessionHP = 100;
+        var enemy = logic.currentObstacle;
+        Run.Click("DoveFlight");
+        Run.Wait(1f);
+        Run.Click("BuyDoveFlight");
+        Run.Wait(1f);
+        Assert.Equal(1, CurrencyManager.PlayerAmber);
+        Assert.True(logic.HeroIsFlying);
+        Assert.Equal(logic.SessionMaxHP, logic.SessionHP);
+        Run.Wait(10f);
+        Assert.False(logic.HeroIsFlying);
+        Assert.NotSame(enemy, logic.currentObstacle);
+    }
+
+    [Fact]
+    public void WithoutAmberTheDoveFlightOpensTheAmberShop()
+    {
+        Battle();
+        Run.Click("DoveFlight");
+        Run.Wait(1f);
+        Run.Click("BuyDoveFlight");
+        Assert.Contains("Open", Runner.Named("AmberShop").GetComponent<Animator>().Triggers);
+        Assert.False(logic.HeroIsFlying);
+    }
+}
