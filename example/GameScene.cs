@@ -62,7 +62,7 @@ public static partial class SceneTable
             r.DoveMenu.AddComponent<Animator>();
             Button(r.DoveMenu, "BuyDoveFlight", r.BuyDoveFlight);
         });
-        Button(bar.gameObject, "DoveFlight", bar.ToggleDoveFlight);
+        var dove = Button(bar.gameObject, "DoveFlight", bar.ToggleDoveFlight);
 
         var end = Panel<VictoryScreenController>(canvas, "VictoryScreen", v =>
         {
@@ -85,7 +85,10 @@ public static partial class SceneTable
         });
 
         Script<GameTutorialController>(canvas, "GameTutorial", configure: t =>
-            t.Orbs = logic.GetComponent<TrailController>().Orbs.Select(o => o.GetComponent<ChargeOrb>()).ToArray());
+        {
+            t.Orbs = logic.GetComponent<TrailController>().Orbs.Select(o => o.GetComponent<ChargeOrb>()).ToArray();
+            t.DovewingsButton = dove.gameObject;
+        });
 
         var dev = Script<DevMenu>(canvas, "DevMenu", configure: d => d.menu = Child(d.gameObject, "DevMenuPanel", active: false));
         Button(dev.gameObject, "ToggleDevMenu", dev.ToggleMenu);

@@ -39,11 +39,10 @@ namespace UnityEngine
         /// <summary>Clears the whole world and the clock (a test starts from here).</summary>
         public static void Reset()
         {
-            foreach (var go in objects.ToList())
-            {
-                go.destroyed = true;
-                foreach (var c in go.components) c.destroyed = true;
-            }
+            // Like quitting: every object gets OnDisable and OnDestroy.
+            deferred = null;
+            foreach (var go in objects.Where(g => g.transform.parent == null).ToList())
+                DestroyNow(go);
             objects.Clear(); coroutines.Clear(); pendingDestroy.Clear(); invokes.Clear(); pendingLoads.Clear();
             awoken.Clear(); enabledCalled.Clear(); started.Clear(); deferred = null;
             Scenes.Clear(); SceneOrder.Clear(); LoadRequests.Clear(); Exceptions.Clear();
