@@ -47,12 +47,7 @@ public static partial class SceneTable
     /// and dev menu, with their buttons.</summary>
     private static void HeadsUp(GameObject canvas, GameLogic logic)
     {
-        var shop = Panel<AmberBuyController>(canvas, "AmberShop", a => a.Panels = Enumerable.Range(0, 5).Select(i =>
-        {
-            var pack = Script<AmberBuyPanel>(a.gameObject, "AmberPack" + i);
-            pack.BuyButton = Button(pack.gameObject, "BuyAmber" + i, () => a.PanelPressed(i));
-            return pack;
-        }).ToArray());
+        var shop = AmberShop(canvas);
         Button(shop.gameObject, "AmberShopClose", shop.Close);
 
         var bar = Script<ResourcePanel>(canvas, "ResourcePanel", configure: r =>

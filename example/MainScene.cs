@@ -87,12 +87,7 @@ public static partial class SceneTable
     private static void Panels(GameObject canvas)
     {
         var delegator = Script<InterfaceDelegator>(canvas, "Interface");
-        var shop = Panel<AmberBuyController>(canvas, "AmberShop", a => a.Panels = Enumerable.Range(0, 5).Select(i =>
-        {
-            var pack = Script<AmberBuyPanel>(a.gameObject, "AmberPack" + i);
-            pack.BuyButton = Button(pack.gameObject, "BuyAmber" + i, () => a.PanelPressed(i));
-            return pack;
-        }).ToArray());
+        var shop = AmberShop(canvas);
         // Opened from the bottom bar the shop is the open panel; opened as a purchase's popup it is not.
         Button(shop.gameObject, "AmberShopClose", () =>
         {

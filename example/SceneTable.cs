@@ -2,6 +2,7 @@
 // scripts find by name, and what the scene gives by hand (lengths, prefabs, inactive objects). Unity's
 // scene files are not here; this builds the same objects in their place.
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -94,6 +95,15 @@ public static partial class SceneTable
         if (onClick != null) b.onClick.AddListener(onClick);
         return b;
     }
+
+    /// <summary>The amber shop: its five packs, each with its buy button.</summary>
+    public static AmberBuyController AmberShop(GameObject canvas) =>
+        Panel<AmberBuyController>(canvas, "AmberShop", a => a.Panels = Enumerable.Range(0, 5).Select(i =>
+        {
+            var pack = Script<AmberBuyPanel>(a.gameObject, "AmberPack" + i);
+            pack.BuyButton = Button(pack.gameObject, "BuyAmber" + i, () => a.PanelPressed(i));
+            return pack;
+        }).ToArray());
 
     /// <summary>A tappable object with a box collider at a world position.</summary>
     public static GameObject Collider(GameObject parent, string name, Vector3 position, float size = 1.2f)
