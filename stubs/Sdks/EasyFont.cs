@@ -4,6 +4,4 @@ using UnityEngine;
 public class EasyFontTextMesh : MonoBehaviour
 {
     public string Text { get; set; } = "";
-    public Color FontColorTop { get; set; } = Color.white;
-    public Color FontColorBottom { get; set; } = Color.white;
 }

@@ -19,22 +19,17 @@ namespace Prime31
     public class GooglePurchase
     {
         public string productId;
-        public string orderId;
     }
 }
 
 public static class GoogleIABManager
 {
-    public static event Action billingSupportedEvent;
     public static event Action<List<GooglePurchase>, List<GoogleSkuInfo>> queryInventorySucceededEvent;
     public static event Action<GooglePurchase> purchaseSucceededEvent;
     public static event Action<string, int> purchaseFailedEvent;
-    public static event Action<GooglePurchase> consumePurchaseSucceededEvent;
-    internal static void BillingSupported() => billingSupportedEvent?.Invoke();
     internal static void Inventory(List<GoogleSkuInfo> skus) => queryInventorySucceededEvent?.Invoke(new List<GooglePurchase>(), skus);
     internal static void Purchased(GooglePurchase p) => purchaseSucceededEvent?.Invoke(p);
     internal static void Failed(string error, int response) => purchaseFailedEvent?.Invoke(error, response);
-    internal static void Consumed(GooglePurchase p) => consumePurchaseSucceededEvent?.Invoke(p);
 }
 
 public static class GoogleIAB
@@ -48,7 +43,7 @@ public static class GoogleIAB
     /// <summary>A test's own call: the next purchase succeeds.</summary>
     public static void ApproveNextPurchase() => approveNext = true;
 
-    public static void init(string publicKey) => GoogleIABManager.BillingSupported();
+    public static void init(string publicKey) { }
 
     public static void queryInventory(string[] skus) =>
         GoogleIABManager.Inventory(skus.Where(Prices.ContainsKey).Select(s => new GoogleSkuInfo { productId = s, price = Prices[s].price, priceCurrencyCode = Prices[s].currency }).ToList());
@@ -59,14 +54,17 @@ public static class GoogleIAB
         if (approveNext)
         {
             approveNext = false;
-            GoogleIABManager.Purchased(new GooglePurchase { productId = sku, orderId = "order-" + Attempts.Count });
+            GoogleIABManager.Purchased(new GooglePurchase { productId = sku });
         }
-        else GoogleIABManager.Failed("the billing stand-in takes no payment", 6);
+        else
+        {
+            Debug.Log("GoogleIAB: the purchase of " + sku + " is refused (the billing stand-in takes no payment)");
+            GoogleIABManager.Failed("the billing stand-in takes no payment", 6);
+        }
     }
 
     public static void consumeProduct(string sku)
     {
         Consumed.Add(sku);
-        GoogleIABManager.Consumed(new GooglePurchase { productId = sku });
     }
 }

@@ -48,7 +48,6 @@ namespace Spine
 
         public TrackEntry GetCurrent(int track) => tracks.TryGetValue(track, out var e) ? e : null;
         public void ClearTrack(int track) => tracks.Remove(track);
-        public void ClearTracks() => tracks.Clear();
 
         internal void Update(float dt)
         {
@@ -78,7 +77,6 @@ public class SkeletonAnimation : MonoBehaviour
     public bool loop;
     public bool AutoReset = true;
     public float timeScale = 1f;
-    public string AnimationName;
 
     public void Update() => state.Update(Time.deltaTime * timeScale);
 }

@@ -407,7 +407,6 @@ namespace UnityEngine
             RunInvokes();
             RunCoroutines(Phase.Update);
             Each("LateUpdate", Running());
-            GUI.BeginFrame();
             Each("OnGUI", Running());
             RunCoroutines(Phase.EndOfFrame);
             foreach (var d in pendingDestroy.Where(d => d.at <= Time.time).ToList())

@@ -8,7 +8,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideAndDontSave = 61 }
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
     public enum Space { World, Self }
 
@@ -17,7 +16,6 @@ namespace UnityEngine
         internal bool destroyed;
         private string objectName;
         public virtual string name { get => objectName; set => objectName = value; }
-        public HideFlags hideFlags { get; set; }
         public int GetInstanceID() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
 
         private static bool IsNull(Object o) => o is null || o.destroyed;
@@ -34,7 +32,6 @@ namespace UnityEngine
         public override string ToString() => name + " (" + GetType().Name + ")";
 
         public static void Destroy(Object obj, float t = 0f) => Engine.Destroy(obj, t);
-        public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
         public static void DontDestroyOnLoad(Object obj)
         {
             var go = obj as GameObject ?? (obj as Component)?.gameObject;
@@ -132,9 +129,6 @@ namespace UnityEngine
             }
             return Engine.WorldObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject FindGameObjectWithTag(string tag) => Engine.WorldObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.WorldObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
 
         public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
@@ -189,7 +183,6 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutine(this, null, routine);
         public void StopAllCoroutines() => Engine.StopCoroutines(this);
         public void Invoke(string method, float time) => Engine.Invoke(this, method, time, -1f);
-        public void InvokeRepeating(string method, float time, float rate) => Engine.Invoke(this, method, time, rate);
         public void CancelInvoke() => Engine.CancelInvoke(this, null);
         public void CancelInvoke(string method) => Engine.CancelInvoke(this, method);
         public static void print(object message) => Debug.Log(message);
@@ -208,11 +201,6 @@ namespace UnityEngine
         public int childCount => children.Count;
         public Transform GetChild(int i) => children[i];
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
-        public int GetSiblingIndex() => parentTransform == null ? 0 : parentTransform.children.IndexOf(this);
-        public void SetSiblingIndex(int i) { if (parentTransform == null) return; var l = parentTransform.children; l.Remove(this); l.Insert(Math.Min(Math.Max(i, 0), l.Count), this); }
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void DetachChildren() { foreach (var c in children.ToList()) c.SetParent(null); }
 
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
@@ -244,7 +232,6 @@ namespace UnityEngine
             set => localPosition = parentTransform == null ? value : parentTransform.InverseTransformPoint(value);
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public Vector3 right => rotation * Vector3.right;
         public Vector3 up => rotation * Vector3.up;
         public Vector3 forward => rotation * Vector3.forward;
@@ -274,7 +261,6 @@ namespace UnityEngine
             return t;
         }
         public Transform FindChild(string path) => Find(path);
-        public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentTransform) if (t == p) return true; return false; }
     }
 
     public sealed class RectTransform : Transform
@@ -291,14 +277,8 @@ namespace UnityEngine
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string h) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string t) { } }
     [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float a, float b) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class SpaceAttribute : Attribute { public SpaceAttribute(float h = 8) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class TextAreaAttribute : Attribute { }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public RequireComponent(Type t) { } }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string m) { } }
 
     public class YieldInstruction { }

@@ -12,11 +12,7 @@ namespace UnityEngine
     {
         public virtual int width { get; set; } = 4;
         public virtual int height { get; set; } = 4;
-        public FilterMode filterMode { get; set; }
-        public TextureWrapMode wrapMode { get; set; }
     }
-    public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum TextureWrapMode { Repeat, Clamp }
     public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
     public class Texture2D : Texture
     {
@@ -40,9 +36,6 @@ namespace UnityEngine
         /// <summary>Nothing is rendered, so reading the screen gives clear pixels.</summary>
         public void ReadPixels(Rect source, int destX, int destY) { }
         public void Apply() { }
-        public byte[] EncodeToPNG() => new byte[0];
-        public static Texture2D whiteTexture => new Texture2D(4, 4) { name = "white" };
-        public static Texture2D blackTexture => new Texture2D(4, 4) { name = "black" };
     }
     public class RenderTexture : Texture
     {
@@ -54,7 +47,6 @@ namespace UnityEngine
     {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Rect textureRect => rect;
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; } = 100f;
         public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0));
@@ -73,14 +65,10 @@ namespace UnityEngine
         private Material() { }
         public Shader shader { get; set; }
         public Color color { get; set; } = Color.white;
-        public Texture mainTexture { get; set; }
-        public void SetColor(string prop, Color c) => props[prop] = c;
-        public Color GetColor(string prop) => props.TryGetValue(prop, out var v) ? (Color)v : Color.white;
         public void SetFloat(string prop, float f) => props[prop] = f;
         public float GetFloat(string prop) => props.TryGetValue(prop, out var v) ? (float)v : 0f;
         public void SetTexture(string prop, Texture t) => props[prop] = t;
         public void SetVector(string prop, Vector4 v) => props[prop] = v;
-        public Vector4 GetVector(string prop) => props.TryGetValue(prop, out var v) ? (Vector4)v : Vector4.zero;
     }
 
     public struct Bounds
@@ -98,10 +86,7 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
-        public int sortingLayerID { get; set; }
         public Material material { get; set; } = new Material((Shader)null);
-        public Material sharedMaterial { get => material; set => material = value; }
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
         public virtual Bounds bounds => new Bounds(transform.position, transform.lossyScale);
     }
     public class SpriteRenderer : Renderer
@@ -109,8 +94,6 @@ namespace UnityEngine
         /// <summary>Missing art: a blank sprite until a script sets one.</summary>
         public Sprite sprite { get; set; } = (Sprite)Resources.Placeholder(typeof(Sprite), "blank");
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
         public override Bounds bounds
         {
             get
@@ -120,21 +103,12 @@ namespace UnityEngine
             }
         }
     }
-    public class MeshRenderer : Renderer { }
 
-    public struct SortingLayer
-    {
-        public string name;
-        public static int NameToID(string name) => name == "Default" ? 0 : name.GetHashCode();
-    }
-
-    public class RuntimeAnimatorController : Object { }
     public struct AnimatorStateInfo
     {
         internal string state;
         public float normalizedTime { get; internal set; }
         public float length { get; internal set; }
-        public bool IsName(string name) => state == name;
     }
     /// <summary>Keeps the triggers, bools, ints and floats that scripts set; plays no clip.</summary>
     public class Animator : Behaviour
@@ -143,30 +117,13 @@ namespace UnityEngine
         private readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         private string state = "";
         public float speed { get; set; } = 1f;
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public void SetTrigger(string name) { Triggers.Add(name); parameters[name] = true; }
-        public void ResetTrigger(string name) => parameters[name] = false;
-        /// <summary>True while a trigger set by a script has not been reset.</summary>
-        public bool IsTriggerSet(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
         public void SetBool(string name, bool v) => parameters[name] = v;
-        public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
-        public void SetInteger(string name, int v) => parameters[name] = v;
-        public int GetInteger(string name) => parameters.TryGetValue(name, out var v) && v is int i ? i : 0;
         public void SetFloat(string name, float v) => parameters[name] = v;
-        public float GetFloat(string name) => parameters.TryGetValue(name, out var v) && v is float f ? f : 0f;
         public void Play(string stateName, int layer = -1, float normalizedTime = 0f) => state = stateName;
-        public void Rebind() { parameters.Clear(); state = ""; }
         /// <summary>No clip runs, so every state is at its end.</summary>
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { state = state, normalizedTime = 1f, length = 0f };
     }
-    public class Animation : Behaviour
-    {
-        public bool isPlaying { get; private set; }
-        public bool Play() { isPlaying = true; return true; }
-        public bool Play(string clip) { isPlaying = true; return true; }
-        public void Stop() => isPlaying = false;
-    }
-
     public class AudioClip : Object
     {
         public float length { get; set; }
@@ -178,7 +135,6 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
         public bool isPlaying { get; private set; }
         public float time { get; set; }
@@ -189,7 +145,6 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip c, float scale = 1f) => PlayCount++;
         public void Stop() => isPlaying = false;
         public void Pause() => isPlaying = false;
-        public void UnPause() => isPlaying = true;
     }
     public class AudioListener : Behaviour
     {
@@ -208,7 +163,6 @@ namespace UnityEngine
             public float startSpeed { get => ps.startSpeed; set => ps.startSpeed = value; }
             public float startLifetime { get => ps.startLifetime; set => ps.startLifetime = value; }
             public bool loop { get => ps.loop; set => ps.loop = value; }
-            public float simulationSpeed { get; set; }
         }
         public MainModule main => new MainModule { ps = this };
         public Color startColor { get; set; } = Color.white;
@@ -220,8 +174,6 @@ namespace UnityEngine
         public float duration { get; set; } = 1f;
         public float time { get; set; }
         public bool isPlaying { get; private set; }
-        public bool isStopped => !isPlaying;
-        public int maxParticles { get; set; } = 1000;
         public void Play() { isPlaying = true; }
         public void Play(bool withChildren) => Play();
         public void Stop() { isPlaying = false; }
@@ -229,27 +181,16 @@ namespace UnityEngine
         public void Pause() { isPlaying = false; }
         public void Clear() { }
         public void Clear(bool withChildren) { }
-        public void Emit(int count) { }
-        public void Simulate(float t) { }
     }
 
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
     public class Camera : Behaviour
     {
         public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
-        public float fieldOfView { get; set; } = 60f;
         public float depth { get; set; }
-        public Color backgroundColor { get; set; }
-        public CameraClearFlags clearFlags { get; set; }
-        public RenderTexture targetTexture { get; set; }
-        public int pixelWidth => Screen.width;
-        public int pixelHeight => Screen.height;
         public float aspect => (float)Screen.width / Screen.height;
         /// <summary>The enabled camera tagged MainCamera.</summary>
         public static Camera main => Engine.FindComponents(typeof(Camera), false).Cast<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera"));
-        public static Camera[] allCameras => Engine.FindComponents(typeof(Camera), false).Cast<Camera>().ToArray();
-        public void Render() { }
         private float UnitsPerPixel => 2f * orthographicSize / Screen.height;
         public Vector3 ScreenToWorldPoint(Vector3 p)
         {
@@ -261,23 +202,13 @@ namespace UnityEngine
             var c = transform.position;
             return new Vector3((w.x - c.x) / UnitsPerPixel + Screen.width / 2f, (w.y - c.y) / UnitsPerPixel + Screen.height / 2f, w.z - c.z);
         }
-        public Vector3 ViewportToWorldPoint(Vector3 v) => ScreenToWorldPoint(new Vector3(v.x * Screen.width, v.y * Screen.height, v.z));
-        public Vector3 WorldToViewportPoint(Vector3 w) { var s = WorldToScreenPoint(w); return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
-        public Ray ScreenPointToRay(Vector3 p) => new Ray(ScreenToWorldPoint(p), Vector3.forward);
-    }
-    public struct Ray
-    {
-        public Vector3 origin, direction;
-        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction; }
     }
 
     public abstract class Collider2D : Behaviour
     {
         public Vector2 offset { get; set; }
-        public bool isTrigger { get; set; }
         internal abstract bool Contains(Vector2 world);
         public Bounds bounds => new Bounds(transform.position + (Vector3)offset, transform.lossyScale);
-        public bool OverlapPoint(Vector2 p) => Contains(p);
     }
     public class BoxCollider2D : Collider2D
     {
@@ -289,23 +220,6 @@ namespace UnityEngine
             return Math.Abs(p.x - c.x) <= Math.Abs(size.x * s.x) / 2f && Math.Abs(p.y - c.y) <= Math.Abs(size.y * s.y) / 2f;
         }
     }
-    public class CircleCollider2D : Collider2D
-    {
-        public float radius { get; set; } = 0.5f;
-        internal override bool Contains(Vector2 p)
-        {
-            var s = transform.lossyScale;
-            var c = (Vector2)transform.position + Vector2.Scale(offset, s);
-            return (p - c).magnitude <= radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y));
-        }
-    }
-    public class Rigidbody2D : Component
-    {
-        public Vector2 velocity { get; set; }
-        public bool isKinematic { get; set; }
-        public float gravityScale { get; set; } = 1f;
-    }
-
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
@@ -324,8 +238,5 @@ namespace UnityEngine
             var c = At(origin).FirstOrDefault();
             return new RaycastHit2D { collider = c, point = origin };
         }
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = -1) =>
-            At(origin).Select(c => new RaycastHit2D { collider = c, point = origin }).ToArray();
-        public static Collider2D OverlapPoint(Vector2 p, int layerMask = -1) => At(p).FirstOrDefault();
     }
 }

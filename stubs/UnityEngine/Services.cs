@@ -35,7 +35,6 @@ namespace UnityEngine
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
@@ -54,17 +53,13 @@ namespace UnityEngine
     public static class Input
     {
         private static Touch[] frameTouches = new Touch[0];
-        private static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>(), held = new HashSet<KeyCode>();
-        private static readonly bool[] mouseDown = new bool[3], mouseUp = new bool[3], mouseHeld = new bool[3];
+        private static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        private static readonly bool[] mouseUp = new bool[3], mouseHeld = new bool[3];
         public static Touch[] touches => frameTouches;
         public static int touchCount => frameTouches.Length;
-        public static Touch GetTouch(int i) => frameTouches[i];
         public static Vector3 mousePosition { get; set; }
-        public static bool multiTouchEnabled { get; set; }
         public static bool GetKeyDown(KeyCode k) => down.Contains(k);
         public static bool GetKeyUp(KeyCode k) => up.Contains(k);
-        public static bool GetKey(KeyCode k) => held.Contains(k);
-        public static bool GetMouseButtonDown(int b) => mouseDown[b];
         public static bool GetMouseButtonUp(int b) => mouseUp[b];
         public static bool GetMouseButton(int b) => mouseHeld[b];
 
@@ -76,33 +71,29 @@ namespace UnityEngine
         public static void SetMouse(Vector2 screen, bool? pressed)
         {
             mousePosition = screen;
-            if (pressed == true) { mouseDown[0] = true; mouseHeld[0] = true; }
+            if (pressed == true) mouseHeld[0] = true;
             else if (pressed == false) { mouseUp[0] = true; mouseHeld[0] = false; }
         }
         internal static void EndFrame()
         {
             frameTouches = new Touch[0];
             down.Clear(); up.Clear();
-            Array.Clear(mouseDown, 0, 3); Array.Clear(mouseUp, 0, 3);
+            Array.Clear(mouseUp, 0, 3);
         }
-        internal static void Reset() { EndFrame(); held.Clear(); Array.Clear(mouseHeld, 0, 3); mousePosition = Vector3.zero; }
+        internal static void Reset() { EndFrame(); Array.Clear(mouseHeld, 0, 3); mousePosition = Vector3.zero; }
     }
 
-    public enum ScreenOrientation { Portrait = 1, LandscapeLeft = 3, AutoRotation = 5 }
     public static class Screen
     {
         public static int width { get; set; } = 750;
         public static int height { get; set; } = 1334;
-        public static float dpi { get; set; } = 326;
         public static int sleepTimeout { get; set; }
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
     }
-    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+    public static class SleepTimeout { public const int NeverSleep = -1; }
 
     public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
     public enum SystemLanguage { Bulgarian = 4, English = 10, Hungarian = 18, Polish = 27, Romanian = 29, Russian = 30, Turkish = 37, Unknown = 43 }
     public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
     public static class Application
     {
@@ -111,15 +102,11 @@ namespace UnityEngine
         public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.Normal;
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
         public static string version { get; set; } = "1.0";
-        public static bool isEditor => false;
-        public static bool isMobilePlatform => true;
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
-        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         /// <summary>The folder PlayerPrefs and the game's files live in; the host chooses it.</summary>
         public static string persistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "game-data");
         public static string dataPath => AppContext.BaseDirectory;
         public static string loadedLevelName => Engine.LoadedLevelName;
-        public static int loadedLevel => Engine.SceneOrder.IndexOf(Engine.LoadedLevelName);
         /// <summary>Every address the game asked to open, in order.</summary>
         public static readonly List<string> OpenedUrls = new List<string>();
         public static void OpenURL(string url) { OpenedUrls.Add(url); Debug.Log("OpenURL " + url); }
@@ -135,12 +122,8 @@ namespace UnityEngine
         public static bool Quiet { get; set; }
         private static void Write(string level, object m) { if (!Quiet) Console.WriteLine(level + m); }
         public static void Log(object message) => Write("", message);
-        public static void LogFormat(string format, params object[] args) => Write("", string.Format(format, args));
-        public static void LogWarning(object message) => Write("Warning: ", message);
         public static void LogError(object message) => Write("Error: ", message);
-        public static void LogException(Exception e) => Engine.Report(e, null);
         public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0f) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f) { }
     }
 
     /// <summary>Kept in a file under Application.persistentDataPath, written on Save.</summary>
@@ -183,7 +166,6 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) => Values[key] = value.ToString("R", CultureInfo.InvariantCulture);
         public static void SetString(string key, string value) => Values[key] = value ?? "";
         public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) => Values.Remove(key);
         public static void DeleteAll() => Values.Clear();
         public static void Save()
         {
@@ -240,7 +222,6 @@ namespace UnityEngine
         public static string deviceUniqueIdentifier { get; set; } = "local-device";
         public static string deviceModel => "Stand-in";
         public static DeviceType deviceType => DeviceType.Handheld;
-        public static string operatingSystem => Environment.OSVersion.ToString();
     }
 
     public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
