@@ -1,6 +1,6 @@
 // Stand-in for the Unity player's runtime: the object registry, script messages in Unity's order
 // (Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnGUI, OnDisable, OnDestroy), coroutines,
-// Invoke, deferred Destroy, Instantiate, and scene loading through the host's scene table. The host
+// deferred Destroy, Instantiate, and scene loading through the host's scene table. The host
 // (example/ or a test) registers its scenes and drives frames with Engine.Frame.
 using System;
 using System.Collections;
@@ -15,7 +15,6 @@ namespace UnityEngine
         private static readonly List<GameObject> objects = new List<GameObject>();
         private static readonly List<Coroutine> coroutines = new List<Coroutine>();
         private static readonly List<(Object obj, float at)> pendingDestroy = new List<(Object, float)>();
-        private static readonly List<(MonoBehaviour mb, string method, float at, float rate)> invokes = new List<(MonoBehaviour, string, float, float)>();
         private static readonly List<AsyncOperation> pendingLoads = new List<AsyncOperation>();
         private static readonly HashSet<Component> awoken = new HashSet<Component>();
         private static readonly HashSet<Component> enabledCalled = new HashSet<Component>();
@@ -43,7 +42,7 @@ namespace UnityEngine
             deferred = null;
             foreach (var go in objects.Where(g => g.transform.parent == null).ToList())
                 DestroyNow(go);
-            objects.Clear(); coroutines.Clear(); pendingDestroy.Clear(); invokes.Clear(); pendingLoads.Clear();
+            objects.Clear(); coroutines.Clear(); pendingDestroy.Clear(); pendingLoads.Clear();
             awoken.Clear(); enabledCalled.Clear(); started.Clear(); deferred = null;
             Scenes.Clear(); SceneOrder.Clear(); LoadRequests.Clear(); Exceptions.Clear();
             OnMissingScene = null; LoadedLevelName = ""; fixedAccumulator = 0;
@@ -219,7 +218,6 @@ namespace UnityEngine
         {
             Deactivate(c, true);
             if (awoken.Remove(c) && c is MonoBehaviour) Call(c, "OnDestroy");
-            CancelInvoke(c as MonoBehaviour, null);
             started.Remove(c);
             c.destroyed = true;
         }
@@ -291,10 +289,10 @@ namespace UnityEngine
             return v;
         }
 
-        // ---- coroutines and Invoke ----
+        // ---- coroutines ----
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var c = new Coroutine { owner = owner, routine = routine };
+            var c = new Coroutine { owner = owner };
             if (routine == null) return c;
             if (!owner.gameObject.activeInHierarchy)
             {
@@ -306,11 +304,6 @@ namespace UnityEngine
             coroutines.Add(c);
             Advance(c);
             return c;
-        }
-        internal static void StopCoroutine(MonoBehaviour owner, Coroutine c, IEnumerator routine)
-        {
-            foreach (var x in coroutines.Where(x => x.owner == owner && (x == c || routine != null && x.routine == routine)).ToList())
-            { x.done = true; coroutines.Remove(x); }
         }
         internal static void StopCoroutines(MonoBehaviour owner)
         {
@@ -364,24 +357,6 @@ namespace UnityEngine
                 if (Ready(c, phase)) Advance(c);
             }
         }
-        internal static void Invoke(MonoBehaviour mb, string method, float time, float rate) => invokes.Add((mb, method, Time.time + time, rate));
-        internal static void CancelInvoke(MonoBehaviour mb, string method)
-        {
-            if (mb is null) return;
-            invokes.RemoveAll(i => ReferenceEquals(i.mb, mb) && (method == null || i.method == method));
-        }
-        private static void RunInvokes()
-        {
-            foreach (var i in invokes.ToList())
-            {
-                if (Time.time < i.at || !invokes.Contains(i)) continue;
-                invokes.Remove(i);
-                if (!i.mb) continue;
-                if (i.rate >= 0) invokes.Add((i.mb, i.method, i.at + Math.Max(i.rate, 0.0001f), i.rate));
-                if (i.mb.isActiveAndEnabled || i.rate < 0) Call(i.mb, i.method);
-            }
-        }
-
         // ---- the frame ----
         private static List<MonoBehaviour> Running() =>
             objects.Where(g => g.InWorld && g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.enabled).ToList();
@@ -404,7 +379,6 @@ namespace UnityEngine
             foreach (var b in Running())
                 if (b && b.isActiveAndEnabled && awoken.Contains(b) && started.Add(b)) Call(b, "Start");
             Each("Update", Running());
-            RunInvokes();
             RunCoroutines(Phase.Update);
             Each("LateUpdate", Running());
             Each("OnGUI", Running());

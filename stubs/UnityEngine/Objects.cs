@@ -104,15 +104,6 @@ namespace UnityEngine
             list.AddRange(t.gameObject.components.OfType<T>());
             foreach (var c in t.children.ToList()) Collect(c, includeInactive, list);
         }
-        public T GetComponentInParent<T>()
-        {
-            for (var t = transform; t != null; t = t.parent)
-            {
-                var c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default(T);
-        }
 
         public static GameObject Find(string name)
         {
@@ -139,10 +130,6 @@ namespace UnityEngine
                 Debug.LogError("SendMessage " + method + " has no receiver on " + name);
         }
         public void SendMessage(string method, SendMessageOptions options) => SendMessage(method, null, options);
-        public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (var mb in GetComponentsInChildren<MonoBehaviour>()) Engine.Call(mb, method, value);
-        }
     }
 
     public class Component : Object
@@ -160,9 +147,7 @@ namespace UnityEngine
         public T[] GetComponents<T>() => owner.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => owner.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => owner.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();
         public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => owner.SendMessage(method, value, options);
-        public void BroadcastMessage(string method, object value = null) => owner.BroadcastMessage(method, value);
     }
 
     public class Behaviour : Component
@@ -179,13 +164,7 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-        public void StopCoroutine(Coroutine routine) => Engine.StopCoroutine(this, routine, null);
-        public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutine(this, null, routine);
         public void StopAllCoroutines() => Engine.StopCoroutines(this);
-        public void Invoke(string method, float time) => Engine.Invoke(this, method, time, -1f);
-        public void CancelInvoke() => Engine.CancelInvoke(this, null);
-        public void CancelInvoke(string method) => Engine.CancelInvoke(this, method);
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class Transform : Component, IEnumerable
@@ -300,7 +279,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator routine;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object wait;
         internal int yieldFrame;
