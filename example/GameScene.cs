@@ -71,6 +71,8 @@ public static partial class SceneTable
         Button(end.gameObject, "ShareScore", end.ShareScoreToFacebook);
         logic.FinishScreen = end;
         logic.VictoryScreen = end;
+        // Hidden until GameLogic.Finish shows it.
+        end.gameObject.SetActive(false);
 
         Panel<RewardsPanel>(canvas, "RewardsPanel", r =>
         {
@@ -169,7 +171,12 @@ public static partial class SceneTable
                 return orb;
             }).ToArray();
         });
-        Engine.AddScript<ParticlesRepository>(cam);
+        // The skills' effects, nine an element (tiers 1 to 3, skills 1 to 3 in each), as blank art.
+        Engine.AddScript<ParticlesRepository>(cam, p =>
+        {
+            foreach (var (element, list) in new[] { ("Attack", p.AttackSkills), ("Spell", p.SpellSkills), ("Shield", p.ShieldSkills), ("Dino", p.DinoSkills) })
+                list.AddRange(Enumerable.Range(0, 9).Select(i => Engine.Prefab(element + "-" + (i / 3 + 1) + "-Skill-" + (i % 3 + 1))));
+        });
         cam.AddComponent<AutoMatcher>();
         HeadsUp(canvas, cam.GetComponent<GameLogic>());
     }

@@ -24,6 +24,11 @@ public class AutoMatcher : MonoBehaviour
             return;
         if (!board.isReady || board.PendingAnimation || board.SwapInProgress || board.DestroyAllSelected)
             return;
+        // Where a player's touches are refused (Bejewed.Update), the bot waits too: paused, held by
+        // the match tutorial, or dead.
+        var logic = board.theGameLogic;
+        if (logic.OnPause || (!Bejewed.MatchingEnabled && StaticData.MatchTutorialEnabled) || logic.currentState == (int)GameLogic.PlayerState.Dead)
+            return;
         if (MakeMatch())
             sinceLastMatch = 0f;
     }

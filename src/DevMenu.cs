@@ -24,12 +24,13 @@ internal class DevMenu : MonoBehaviour
     public void TurnDino()
     {
         // Flips the saved flag; the board tile types and charge orbs are refreshed so the change
-        // shows at once.
+        // shows at once, and a battle without its dino gets one.
         var isDinoUnlocked = PlayerPrefs.GetInt("DinoUnlocked", 0) > 0;
         PlayerPrefs.SetInt("DinoUnlocked", isDinoUnlocked ? 0 : 1);
         PlayerPrefs.Save();
         
         Camera.main.GetComponent<Bejewed>().UpdateTileTypes();
+        Camera.main.GetComponent<GameLogic>().InitDino();
 
         TurnOrbs();
     }

@@ -605,9 +605,9 @@ public class GameLogic : MonoBehaviour
             SpellPool[i].theGameObject.SetActive(false);
         }
     }
-    private void InitDino()
+    public void InitDino()
     {
-        if (StaticData.DinoUnlocked)
+        if (StaticData.DinoUnlocked && TheDino == null)
         {
             var lvl = StaticData.CurrentWeaponDino().PositionInHierarchy;
             TheDino = (GameObject)Instantiate(DinoLevels[lvl]);
@@ -2134,7 +2134,8 @@ public class GameLogic : MonoBehaviour
         HeroIsFlying = false;
 
         HeroSkeleton.state.AddAnimation(0, "idle", true, 0);
-        ChangeDinoAnimation(0, "idle", true, false);
+        if (StaticData.DinoUnlocked)
+            ChangeDinoAnimation(0, "idle", true, false);
     }
 
     IEnumerator TimeOutObstacle(GameObject obstacle, float time)

@@ -29,10 +29,11 @@ public class EndTests : BattleTest
     /// <summary>Taps through the rewards to the end screen and lets it count up.</summary>
     private void ToTheEndScreen()
     {
-        while (Rewards.IsShowing)
+        Run.Tap("RewardsPanel");
+        while (Rewards.ShouldShow)
         {
-            Run.Tap("RewardsPanel");
             Run.Event("RewardsPanel", "OnTransitionCentered");
+            Run.Tap("RewardsPanel");
         }
         Run.Wait(1f);
         Run.Event("VictoryScreen", "OnTransitionEnd");
@@ -53,7 +54,7 @@ public class EndTests : BattleTest
         Run.Event("RewardsPanel", "OnTransitionCentered");
         Assert.NotEqual(first, Text("RewardsPanel/Description"));
         Run.Tap("RewardsPanel");
-        Assert.False(Rewards.IsShowing);
+        Assert.False(Rewards.ShouldShow);
         Run.Wait(1f);
         Assert.Contains("StartEnd", Animator("VictoryScreen").Triggers);
         Assert.Equal(2, Rewards.TotalCount);
@@ -101,6 +102,8 @@ public class EndTests : BattleTest
     public void GoingHomeEndsTheBoostersKeepsTheGainsAndLoadsTheVillageOnce()
     {
         Battle(save: () => PlayerPrefs.SetInt("booster-Rock", 1));
+        Run.Click("GoHome");
+        Assert.Empty(Engine.LoadRequests);
         Match((byte)TileType.Rock);
         DieAfterALevel();
         ToTheEndScreen();
@@ -180,5 +183,30 @@ public class EndTests : BattleTest
         Assert.True(matches >= 3);
         Run.Click("ToggleBot");
         Assert.False(AutoMatcher.IsEnabled);
+    }
+
+    [Fact]
+    public void TheBotWaitsWhileThePlayerCannotMatch()
+    {
+        Battle();
+        int matches = 0;
+        board.OnMatch += () => matches++;
+        Run.Tap("PauseBtn");
+        Run.Click("ToggleDevMenu");
+        Run.Click("ToggleBot");
+        Run.Wait(3f);
+        Assert.Equal(0, matches);
+        Run.Click("DoveFlight");
+        Run.Wait(3f);
+        Assert.True(matches > 0);
+        // Dead, and the dove menu's button unpauses the game: the player's touches are refused.
+        logic.SessionHP = 0;
+        Run.Wait(0.1f);
+        Run.Click("DoveFlight");
+        Run.Wait(1f);
+        Assert.False(logic.OnPause);
+        matches = 0;
+        Run.Wait(3f);
+        Assert.Equal(0, matches);
     }
 }

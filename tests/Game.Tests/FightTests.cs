@@ -31,6 +31,25 @@ public class FightTests : BattleTest
     }
 
     [Fact]
+    public void ALearnedSkillStrikesWithTheWeaponsBlow()
+    {
+        var skill = StaticData.Skills["Weapon-1-Skill-1"];
+        int chance = skill.Chance;
+        skill.Chance = 100;
+        try
+        {
+            Battle(save: () => { PlayerPrefs.SetString("Player-Weapon-Attack", "Attack-Weapon-1"); PlayerPrefs.SetInt(skill.Id, 1); });
+            UntilFighting();
+            var enemy = logic.currentObstacle;
+            float hp = enemy.HP;
+            Match((byte)TileType.Attack);
+            Run.Wait(2f);
+            Assert.Equal(hp - StaticData.CurrentPlayerDamage(TileType.Attack) - skill.Damage, enemy.HP);
+        }
+        finally { skill.Chance = chance; }
+    }
+
+    [Fact]
     public void TheEnemyHitsOnItsTimerAndTheShieldTakesTheHitFirst()
     {
         Battle();

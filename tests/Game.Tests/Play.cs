@@ -22,6 +22,7 @@ public abstract class Play : IDisposable
         VillageTutorialController.BonkoIsActive = false;
         VillageTutorialController.Enabled = false;
         DinoPopup.HasPoppedUp = false;
+        AutoMatcher.IsEnabled = false;
         FB.Reset();
         // The Facebook panel caches its friend lists for the game's one save; each test has its own.
         foreach (var name in new[] { "invitedFriends", "acceptedFriends" })
@@ -60,9 +61,12 @@ public abstract class Play : IDisposable
         Run.Wait(1.2f);
     }
 
+    /// <summary>Every test also fails when the engine logged an exception.</summary>
     public void Dispose()
     {
+        var thrown = Engine.Exceptions.Select(e => e.GetType().Name + ": " + e.Message).ToList();
         Engine.Reset();
         if (Directory.Exists(data)) Directory.Delete(data, true);
+        Assert.Empty(thrown);
     }
 }
