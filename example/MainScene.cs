@@ -88,12 +88,7 @@ public static partial class SceneTable
     {
         var delegator = Script<InterfaceDelegator>(canvas, "Interface");
         var shop = AmberShop(canvas);
-        // Opened from the bottom bar the shop is the open panel; opened as a purchase's popup it is not.
-        Button(shop.gameObject, "AmberShopClose", () =>
-        {
-            if (VillageInterfaceManager.ThereIsActivePanel) delegator.ClosePanel();
-            else shop.Close();
-        });
+        Button(shop.gameObject, "AmberShopClose", delegator.ClosePanel);
 
         var repairs = Panel<RepairBuildingMenu>(canvas, "Repairs", r => r.UnlockButton = Button(r.gameObject, "Repair", () => r.RepairBuilding()));
         Button(repairs.gameObject, "RepairsClose", delegator.ClosePanel);
@@ -113,10 +108,15 @@ public static partial class SceneTable
         var buildings = Panel<BuildingController>(canvas, "Buildings", b =>
         {
             var root = b.gameObject;
-            b.Weapon = WithAnimator(Script<SkillController>(root, "WeaponCard", configure: w => w.Button = Button(w.gameObject, "UpgradeWeapon", null)));
+            // Each card has its button and its own lock panel.
+            SkillController Card(GameObject parent, string name, string button) => WithAnimator(Script<SkillController>(parent, name, configure: w =>
+            {
+                w.Button = Button(w.gameObject, button, null);
+                w.LockPanel = Script<SkillLockPanel>(w.gameObject, "LockPanel");
+            }));
+            b.Weapon = Card(root, "WeaponCard", "UpgradeWeapon");
             var cards = Child(root, "SkillCards");
-            b.Skills = Enumerable.Range(1, 3).Select(i => WithAnimator(Script<SkillController>(cards, "SkillCard" + i,
-                configure: w => w.Button = Button(w.gameObject, "LearnSkill" + i, null)))).ToArray();
+            b.Skills = Enumerable.Range(1, 3).Select(i => Card(cards, "SkillCard" + i, "LearnSkill" + i)).ToArray();
             b.Upgrade = Script<UpgradePanelController>(root, "UpgradeRow", configure: u => u.UpgradeButton = Button(u.gameObject, "UpgradeBuilding", null));
             b.SkillsLockedParent = Script<LockPanelController>(root, "WeaponLock", configure: l => l.Button = Button(l.gameObject, "UnlockWeapon", null));
             b.BuildingTitle = Child(root, "BuildingTitle");

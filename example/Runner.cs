@@ -19,8 +19,7 @@ public class Runner
     private readonly Dictionary<Transform, (Vector3 scale, float changed, bool moving)> scaleSeen = new Dictionary<Transform, (Vector3, float, bool)>();
     private int loadsSeen;
     private readonly HashSet<GameObject> sceneObjects = new HashSet<GameObject>();
-    private string watchedLevel;
-    private int watchedLoads = -1;
+    private int scenesBuilt, watchedBuilds = -1;
 
     /// <summary>Clears the engine, points the save at dataPath and registers the scene table.</summary>
     public Runner(string dataPath, bool fresh)
@@ -35,6 +34,12 @@ public class Runner
             PlayerPrefs.Save();
         }
         SceneTable.Register();
+        // Each scene built, a reload of the same one too, gives the watch list anew.
+        foreach (var name in Engine.Scenes.Keys.ToList())
+        {
+            var build = Engine.Scenes[name];
+            Engine.Scenes[name] = () => { build(); scenesBuilt++; };
+        }
         // The store's catalogue, as the billing service would answer it: the packs at their list prices.
         GoogleIAB.Prices.Clear();
         foreach (var product in StaticData.AppStoreProducts)
@@ -90,10 +95,9 @@ public class Runner
     private void WatchObjects(bool initial)
     {
         // Objects the scene starts with are watched; the many made while it plays are not.
-        if (watchedLevel != Application.loadedLevelName || Engine.LoadRequests.Count != watchedLoads)
+        if (watchedBuilds != scenesBuilt)
         {
-            watchedLevel = Application.loadedLevelName;
-            watchedLoads = Engine.LoadRequests.Count;
+            watchedBuilds = scenesBuilt;
             sceneObjects.Clear();
             sceneObjects.UnionWith(AllObjects());
         }

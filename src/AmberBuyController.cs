@@ -67,6 +67,10 @@ public class AmberBuyController : MonoBehaviour, IToggleablePanel
     public void PanelPressed(int num)
     {
         sucessfulTransaction = true;
+        // The answer belongs to the popup that set it, and is given once.
+        var popupCallback = this.popupCallback;
+        this.popupCallback = null;
+        openedViaPopup = false;
 
         VillageInterfaceManager.ClosePanel();
         PaymentsManager.GooglePurchaseProduct(Panels[num].Product.googleStoreId, (s) =>

@@ -208,6 +208,7 @@ public class BuildingController : MonoBehaviour, IToggleablePanel
 			Upgrade.UpgradeText.text = LanguageManager.Get("locked");
 			Upgrade.UpgradeText.color = new Color32(176, 176, 176, 255);
 			Upgrade.ButtonTopPart.color = new Color32(0, 0, 0, 0);
+			Upgrade.UpgradeButton.interactable = false;
 		} 
 		else if (currentBuilding.Level < 3)
 		{

@@ -64,7 +64,7 @@ public class OptionsManager : MonoBehaviour
         PlayerPrefs.SetInt("ActiveQuest2", 0);
         PlayerPrefs.SetInt("ActiveQuest3", 0);
         PlayerPrefs.SetInt("GAME_VERSION", StaticData.GAME_VERSION);
-        PlayerPrefs.SetInt("SessionCount", 1);
+        PlayerPrefs.SetInt("SessionCount", 0);
         // This later write replaces the 0 stored for the same key a few lines above, so the final
         // value is 11.
         PlayerPrefs.SetInt("ActiveQuest1", 11);

@@ -123,7 +123,7 @@ public static class VillageInterfaceManager
     /// For a cost that rock and tar don't cover: with amber enough for the whole cost it answers
     /// true at once (the caller pays in amber); otherwise the amber shop replaces the open panel as
     /// a popup for the amber needed, and the answer is whether the amber is there after it. done is
-    /// always called.
+    /// always called. The popup is the open panel, so closing it answers too.
     /// </summary>
     public static void Popup(GameResources cost, Action<bool> done)
     {
@@ -135,6 +135,7 @@ public static class VillageInterfaceManager
         ClosePanel();
         var shop = UnityEngine.Resources.FindObjectsOfTypeAll<AmberBuyController>().First();
         shop.InititalizeAmberPurchase(cost, bought => done(bought && CurrencyManager.CanBuyWithAmber(cost)));
+        activePanel = VillagePanel.AmberShop;
     }
 
     public static void UnsubscribeListeners()

@@ -1,9 +1,10 @@
 // Stand-in for the Facebook SDK (FB): a sign-in service, not rebuilt. Logging in signs in a local
 // player. Its friends and their scores come from the file a run supplies (facebook.json under
 // Application.persistentDataPath, or the path in FACEBOOK_DATA):
-//   {"me": {"id", "first_name", "last_name"}, "friends": [{"id", "first_name", "last_name", "score"}]}
-// Scores the game posts and the requests it sends are kept in that file too. Nothing is made up: with
-// no file there are no friends.
+//   {"me": {"id", "first_name", "last_name"}, "friends": [{"id", "first_name", "last_name", "score", "installed"}]}
+// ("installed": true for a friend who has joined the game). Scores the game posts and the requests it
+// sends are kept in facebook.json in the save folder, never in a supplied file. Nothing is made up:
+// with no file there are no friends.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -26,12 +27,19 @@ public static class FB
     public static string UserId { get; private set; }
     public static readonly List<string> Permissions = new List<string>();
 
-    private static string DataPath => Environment.GetEnvironmentVariable("FACEBOOK_DATA") ?? Path.Combine(Application.persistentDataPath, "facebook.json");
+    private static string SavePath => Path.Combine(Application.persistentDataPath, "facebook.json");
+    private static string DataPath => Environment.GetEnvironmentVariable("FACEBOOK_DATA") ?? SavePath;
+    /// <summary>What the game posts: the player with its score, and the requests sent.</summary>
+    private static readonly string[] Posted = { "me", "requests" };
+
+    private static Dictionary<string, object> Read(string path) =>
+        (File.Exists(path) ? Json.Deserialize(File.ReadAllText(path)) as Dictionary<string, object> : null) ?? new Dictionary<string, object>();
 
     private static Dictionary<string, object> Load()
     {
-        var data = File.Exists(DataPath) ? Json.Deserialize(File.ReadAllText(DataPath)) as Dictionary<string, object> : null;
-        data = data ?? new Dictionary<string, object>();
+        var data = Read(DataPath);
+        var saved = Read(SavePath);
+        foreach (var key in Posted.Where(saved.ContainsKey)) data[key] = saved[key];
         if (!(data.TryGetValue("me", out var me) && me is Dictionary<string, object>))
             data["me"] = new Dictionary<string, object> { { "id", "local-player" }, { "first_name", "Local" }, { "last_name", "Player" } };
         if (!(data.TryGetValue("friends", out var f) && f is List<object>)) data["friends"] = new List<object>();
@@ -40,8 +48,10 @@ public static class FB
     }
     private static void Save(Dictionary<string, object> data)
     {
-        Directory.CreateDirectory(Path.GetDirectoryName(DataPath));
-        File.WriteAllText(DataPath, Json.Serialize(data));
+        var saved = Read(SavePath);
+        foreach (var key in Posted) saved[key] = data[key];
+        Directory.CreateDirectory(Path.GetDirectoryName(SavePath));
+        File.WriteAllText(SavePath, Json.Serialize(saved));
     }
     private static Dictionary<string, object> Me(Dictionary<string, object> data) => (Dictionary<string, object>)data["me"];
     private static IEnumerable<Dictionary<string, object>> Friends(Dictionary<string, object> data) => ((List<object>)data["friends"]).OfType<Dictionary<string, object>>();
@@ -80,7 +90,7 @@ public static class FB
                 answer = Me(data);
                 break;
             case "/me/friends":
-                answer = new Dictionary<string, object> { { "data", Friends(data).Select(f => (object)new Dictionary<string, object> { { "id", f["id"] }, { "first_name", f.GetValueOrDefault("first_name") }, { "last_name", f.GetValueOrDefault("last_name") }, { "installed", true } }).ToList() } };
+                answer = new Dictionary<string, object> { { "data", Friends(data).Select(f => (object)new Dictionary<string, object> { { "id", f["id"] }, { "first_name", f.GetValueOrDefault("first_name") }, { "last_name", f.GetValueOrDefault("last_name") }, { "installed", f.GetValueOrDefault("installed") is true } }).ToList() } };
                 break;
             case "/me/permissions":
                 answer = new Dictionary<string, object> { { "data", Permissions.Select(p => (object)new Dictionary<string, object> { { "permission", p }, { "status", "granted" } }).ToList() } };

@@ -65,6 +65,13 @@ public class BuildingTests : Play
     public void UpgradingRaisesTheLevelUpToThreeThenShowsTheTick()
     {
         Village(more: () => PlayerPrefs.SetInt("Attack", 1));
+        // Below the player level that level 2 asks, the upgrade is locked.
+        OpenBuilding(2);
+        Assert.Equal("Locked", Named("UpgradeRow/UpgradeText").GetComponent<Text>().text);
+        Run.Click("UpgradeBuilding");
+        Assert.Equal(1, StaticData.VillageBuildings["Attack"].Level);
+        Run.Click("BuildingsClose");
+        PlayerPrefs.SetInt("CurrentLevel", StaticData.LvlNeededToBuild(StaticData.BuildingId.Attack, 3));
         for (int level = 2; level <= 3; level++)
         {
             OpenBuilding(2);
@@ -133,7 +140,7 @@ public class BuildingTests : Play
         Run.Click("UnlockWeapon");
         var shop = Named("AmberShop").GetComponent<Animator>();
         Assert.Equal(new[] { "Open" }, shop.Triggers);
-        Assert.False(VillageInterfaceManager.ThereIsActivePanel);
+        Assert.True(VillageInterfaceManager.ThereIsActivePanel);
         // Packs that would not bring the amber needed (5) are not offered.
         Assert.True(Named("BuyAmber0").GetComponent<Button>().interactable);
         Run.Click("AmberShopClose");
@@ -143,6 +150,33 @@ public class BuildingTests : Play
         Assert.True(VillageInterfaceManager.ThereIsActivePanel);
         Assert.Equal("Attack", VillageInterfaceManager.SelectedBuilding);
         Assert.True(Named("WeaponLock").activeSelf);
+    }
+
+    [Fact]
+    public void APopupsAnswerRunsOnceAndTheCloseButtonClosesTheShopEitherWay()
+    {
+        Village(amber: 1, rock: 0, level: 5, more: () => PlayerPrefs.SetInt("Attack", 1));
+        Run.Click("OpenAmberShop");
+        Run.Click("AmberShopClose");
+        Assert.False(VillageInterfaceManager.ThereIsActivePanel);
+
+        // A popup's pack, unpaid: the building's panel comes back.
+        OpenBuilding(2);
+        Run.Click("Tabs/Tab1/btn");
+        Run.Click("UnlockWeapon");
+        Run.Click("BuyAmber0");
+        Assert.Equal("Attack", VillageInterfaceManager.SelectedBuilding);
+        Assert.True(VillageInterfaceManager.ThereIsActivePanel);
+        Run.Click("BuildingsClose");
+
+        // A later purchase from the bar, paid, runs no old popup's answer.
+        Run.Click("OpenAmberShop");
+        GoogleIAB.ApproveNextPurchase();
+        Run.Click("BuyAmber1");
+        Run.Wait(2.5f);
+        Assert.Equal(61, CurrencyManager.PlayerAmber);
+        Assert.Equal(0, StaticData.Weapons["Attack-Weapon-1"].Level);
+        Assert.False(VillageInterfaceManager.ThereIsActivePanel);
     }
 
     [Fact]

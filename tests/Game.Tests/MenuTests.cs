@@ -138,23 +138,29 @@ public class MenuTests : Play
         Assert.True(StaticData.IsBigQuestFinnish);
     }
 
-    private void FriendsFile(string me = "")
+    /// <summary>The friends a run supplies in a file of its own: Ana and Bora have joined, Cem has not.</summary>
+    private string FriendsFile(string me = "")
     {
-        File.WriteAllText(Path.Combine(Application.persistentDataPath, "facebook.json"),
-            "{" + me + "\"friends\": [{\"id\": \"f1\", \"first_name\": \"Ana\", \"score\": 42}, {\"id\": \"f2\", \"first_name\": \"Bora\", \"score\": 7}]}");
+        var file = Path.Combine(Application.persistentDataPath, "run", "friends.json");
+        Directory.CreateDirectory(Path.GetDirectoryName(file));
+        File.WriteAllText(file, "{" + me + "\"friends\": [{\"id\": \"f1\", \"first_name\": \"Ana\", \"score\": 42, \"installed\": true}, "
+            + "{\"id\": \"f2\", \"first_name\": \"Bora\", \"score\": 7, \"installed\": true}, {\"id\": \"f3\", \"first_name\": \"Cem\"}]}");
+        Environment.SetEnvironmentVariable("FACEBOOK_DATA", file);
+        return file;
     }
 
     [Fact]
     public void ConnectingToFacebookRecordsFriendsWhoJoinedAndPaysForThem()
     {
-        FriendsFile();
+        var supplied = FriendsFile();
+        var text = File.ReadAllText(supplied);
         Village();
         Run.Click("OpenFacebook");
         Assert.Equal("Connect", Named("InviteFriendsOrConnectText").GetComponent<Text>().text);
         Run.Click("InviteOrConnect");
         Assert.True(FB.IsLoggedIn);
         Assert.True(StaticData.HasConnectedWithFacebook);
-        Assert.Equal(new[] { "f1", "f2" }, StaticData.FacebookFriends.Keys.OrderBy(k => k));
+        Assert.Equal(new[] { "f1", "f2", "f3" }, StaticData.FacebookFriends.Keys.OrderBy(k => k));
         Assert.Equal(new[] { "f1", "f2" }, File.ReadAllLines(Path.Combine(Application.persistentDataPath, "friends.bin")));
 
         int amber = CurrencyManager.PlayerAmber;
@@ -164,6 +170,7 @@ public class MenuTests : Play
         Assert.Equal("f2", PlayerPrefs.GetString("AcceptedPlayer1Id"));
         Run.Click("InviteOrConnect");
         Assert.Contains("request-1", File.ReadAllText(Path.Combine(Application.persistentDataPath, "facebook.json")));
+        Assert.Equal(text, File.ReadAllText(supplied));
 
         // A friend pays once.
         Run.Click("FacebookClose");

@@ -24,6 +24,7 @@ public abstract class Play : IDisposable
         DinoPopup.HasPoppedUp = false;
         AutoMatcher.IsEnabled = false;
         FB.Reset();
+        Environment.SetEnvironmentVariable("FACEBOOK_DATA", null);
         // The Facebook panel caches its friend lists for the game's one save; each test has its own.
         foreach (var name in new[] { "invitedFriends", "acceptedFriends" })
             typeof(FacebookMenuController).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);

@@ -49,6 +49,9 @@ public class VillageTests : Play
         Assert.Equal(new[] { "Main" }, Engine.LoadRequests);
         Assert.Equal(StaticData.GAME_VERSION, PlayerPrefs.GetInt("GAME_VERSION"));
         Assert.Contains("intro.mp4", Handheld.PlayedMovies);
+        // The reloaded village takes the device's language.
+        Assert.Equal(LanguageType.English, StaticData.ActiveLanguage);
+        Assert.Equal(2, PlayerPrefs.GetInt("SessionCount"));
     }
 
     [Fact]
