@@ -409,7 +409,7 @@ public class BuildingController : MonoBehaviour, IToggleablePanel
 				else
 				{
 					Skills[i].LockPanel.gameObject.SetActive(!currentWeapon.Skills[i].HasBeenUnlocked);
-					Skills[i].LockPanel.UnlockAtLevelText.text = (LanguageManager.Get("reach-level")
+					Skills[i].LockPanel.UnlockAtLevelText.text = (LanguageManager.Get("reach-level") + " "
 						+ StaticData.UnlockLevelsById[currentWeapon.Skills[i].Id] 
 						+ LanguageManager.Get("to-unlock"));
 					Skills[i].TarCost.text = currentWeapon.Skills[i].Cost.Tar.ToString();
@@ -491,7 +491,7 @@ public class BuildingController : MonoBehaviour, IToggleablePanel
 		{
 			SkillsLockedParent.Button.gameObject.SetActive(false);
 			SkillsLockedParent.ErrorText.gameObject.SetActive(true);
-			SkillsLockedParent.ErrorText.text = (LanguageManager.Get("reach-level")
+			SkillsLockedParent.ErrorText.text = (LanguageManager.Get("reach-level") + " "
 				+ StaticData.UnlockLevelsById[currentWeapon.Id] 
 				+ LanguageManager.Get("to-unlock"));
 			SkillsLockedParent.CostParent.SetActive(false);

@@ -16,6 +16,7 @@ public abstract class BattleTest : Play
         PlayerPrefs.SetInt("GAME_VERSION", StaticData.GAME_VERSION);
         PlayerPrefs.SetInt("Match_Tutorial_On", 0);
         PlayerPrefs.SetInt("Charge_Tutorial_On", 0);
+        StaticData.ActiveLanguage = LanguageType.English;
         save?.Invoke();
         UnityEngine.Random.InitState(seed);
         Run.Load("Game");

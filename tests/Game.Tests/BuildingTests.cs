@@ -102,7 +102,9 @@ public class BuildingTests : Play
         Assert.True(club.Skills[0].IsLearned);
         Assert.Equal(5000 - club.ResourceCost[0].Rock - club.ResourceCost[1].Rock - club.Skills[0].Cost.Rock, CurrencyManager.Resources.Rock);
 
-        // The third skill unlocks at level 10: it cannot be learned yet.
+        // The third skill unlocks at level 10: its card says so, and it cannot be learned yet.
+        Assert.Equal("Reach level 10 to unlock", Named("SkillCard3/LockPanel/UnlockAtLevelText").GetComponent<Text>().text);
+        Assert.False(Named("SkillCard2/LockPanel").activeSelf);
         Run.Click("LearnSkill3");
         Assert.False(club.Skills[2].IsLearned);
     }

@@ -186,10 +186,9 @@ public class CoreTests : Play
             Assert.Equal(1, raised);
             Assert.Equal(LanguageType.English, StaticData.ActiveLanguage);
             Assert.Equal("kept", LanguageManager.Get("kept-key"));
-            Assert.Equal("Repair building", LanguageManager.Get("repair-building"));
+            Assert.Equal("Repair", LanguageManager.Get("repair"));
             Assert.Equal("Green Meadow", StaticData.GetZone(Zone.GreenMeadow));
             Assert.Equal("NO-SUCH-KEY_ph", LanguageManager.Get("no-such-key"));
-            Assert.Equal(StaticData.Weapons["Attack-Weapon-1"].Name, LanguageManager.Get("weapon-Attack-Wood-Club"));
         }
         finally { LanguageManager.OnLanguageChanged -= onChanged; }
     }

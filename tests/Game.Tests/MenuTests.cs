@@ -94,7 +94,7 @@ public class MenuTests : Play
         Run.Click("NextFlag");
         Run.Wait(0.5f);
         Assert.Equal(LanguageType.Polish, StaticData.ActiveLanguage);
-        Assert.Equal("Options", title.text);
+        Assert.Equal("Opcje", title.text);
         Run.Click("PreviousFlag");
         Run.Click("PreviousFlag");
         Run.Wait(0.5f);

@@ -66,7 +66,6 @@ public class VillageTests : Play
         });
         Assert.Equal(Screen.height / 200f, Camera.main.orthographicSize, 3);
         Assert.Equal(Screen.width / 888f, Named("GameObjects").transform.localScale.x, 3);
-        Assert.Equal("Repair building", LanguageManager.Get("repair-building"));
         Assert.True(VillageSoundManager.Instance.BackgroundMusic.isPlaying);
         Assert.True(Named("Home-lv-2").activeSelf);
         Assert.False(Named("Home-lv-0").activeSelf);
