@@ -1,6 +1,7 @@
 // Stands in for the Unity player: loads "Intro" (or the scene named first), runs frames and follows
 // the scripted input given as arguments:
 //   wait S | tap OBJECT | swap X1 Y1 X2 Y2 | click BUTTON | key KEYCODE | event OBJECT METHOD | print | tree | texts OBJECT | fresh
+//   export (the upgrade-curve export, as a developer starts it in the editor)
 //   seed N (repeatable random draws)
 //   pref KEY VALUE (an int or a text in the save, as a save editor would set it; before the first other
 //   command, it is set before the scene loads)
@@ -53,6 +54,7 @@ public static class Program
                 case "print": runner.PrintState(); break;
                 case "tree": runner.PrintScene(); break;
                 case "texts": runner.PrintTexts(list[++i]); break;
+                case "export": runner.Export(); break;
                 default: Console.Error.WriteLine("unknown command: " + list[i]); return 2;
             }
         }

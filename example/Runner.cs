@@ -261,6 +261,16 @@ public class Runner
             Console.WriteLine("  " + text.name + ": " + text.text);
     }
 
+    /// <summary>What a developer does in the editor: an object carrying DataExporeter put into the
+    /// scene, whose Start writes the upgrade curve; prints where it went.</summary>
+    public void Export()
+    {
+        Engine.AddScript<DataExporeter>(new GameObject("DataExporeter"));
+        Frame();
+        foreach (var file in Directory.GetFiles(Path.Combine(Application.persistentDataPath, "DJOutput")))
+            Print("upgrade curve in " + file);
+    }
+
     /// <summary>The active objects of the scene, as a tree, with their scripts.</summary>
     public void PrintScene()
     {

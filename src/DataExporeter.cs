@@ -101,9 +101,9 @@ class DataExporeter : MonoBehaviour {
 					!node.Node.AlreadyBought))
 				.ToArray().OrderByDescending(n => n.Node.TarCost + n.Node.RockCost).ToArray();
 
-			// The int overload of Random.Range excludes its upper bound, so with 3 candidates only
-			// indices 0 and 1 can come out.
-			var itemNumberToBuy = UnityEngine.Random.Range(0, validBuys.Length - 1);
+			// The int overload of Random.Range excludes its upper bound, so every candidate, the
+			// cheapest last one too, can come out.
+			var itemNumberToBuy = UnityEngine.Random.Range(0, validBuys.Length);
 			var upgradeNodeToBuy = validBuys[itemNumberToBuy];
 
 			// Marks the bought node by name, so every node needs a distinct name or the first
@@ -175,6 +175,7 @@ class DataExporeter : MonoBehaviour {
 
 	void Start()
 	{
+		DoStuff();
 	}
 }
 

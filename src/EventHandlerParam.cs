@@ -3,5 +3,4 @@
 /// </summary>
 public class EventHandlerParam
 {
-    public object Value;
 }

@@ -15,11 +15,8 @@ public class RandomAnimationManager : MonoBehaviour
     [HideInInspector]
     public float scaleHeight = 1f;
 
-    private MenuLogic menu;
-
     public void LoadAnimations(MenuLogic menuLogic)
     {
-        menu = menuLogic;
     }
 
     public void StartAnimations()

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class RewardInputHandler : MonoBehaviour {
 
-	public static RewardInputHandler Instance;
+	public RewardInputHandler Instance;
 
 	private bool touchHasMoved = false;
 
@@ -34,8 +34,8 @@ public class RewardInputHandler : MonoBehaviour {
 			}
 			else if(Input.touches[0].phase == TouchPhase.Ended){
 				// A drag of more than 10 pixels from where the touch began counts as scrolling, so
-				// lifting that finger does not advance the rewards; nor does a tap with none shown.
-				if(touchHasMoved || !Rewards.IsShowing) return;
+				// lifting that finger does not advance the rewards.
+				if(touchHasMoved) return;
 
 				Rewards.Next();
 			}

@@ -19,15 +19,6 @@ public static class Rewards {
 		}
 	}
 
-	/// <summary>
-	/// True while the panel has rewards on screen.
-	/// </summary>
-	public static bool IsShowing {
-		get {
-			return Panel != null && Panel.IsShowing;
-		}
-	}
-
 	public static bool ShouldShow {
 		get {
 			return RewardsPanel.Instance.ShouldShow;

@@ -30,12 +30,6 @@ internal class RewardsPanel : MonoBehaviour {
 
 	private int lastRewardCount;
 
-	public bool IsShowing {
-		get {
-			return queuedRewards != null;
-		}
-	}
-
 	public int RewardCount {
 		get {
 			return queuedRewards.Count;

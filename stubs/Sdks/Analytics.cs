@@ -5,12 +5,12 @@ using UnityEngine;
 
 public class EventHitBuilder
 {
-    public string Category, Action, Label;
+    public string Action;
     public readonly Dictionary<int, string> Metrics = new Dictionary<int, string>();
     public readonly Dictionary<int, string> Dimensions = new Dictionary<int, string>();
-    public EventHitBuilder SetEventCategory(string c) { Category = c; return this; }
+    public EventHitBuilder SetEventCategory(string c) => this;
     public EventHitBuilder SetEventAction(string a) { Action = a; return this; }
-    public EventHitBuilder SetEventLabel(string l) { Label = l; return this; }
+    public EventHitBuilder SetEventLabel(string l) => this;
     public EventHitBuilder SetCustomMetric(int index, string value) { Metrics[index] = value; return this; }
     public EventHitBuilder SetCustomDimension(int index, string value) { Dimensions[index] = value; return this; }
 }
@@ -20,15 +20,12 @@ public class GoogleAnalyticsV3 : MonoBehaviour
     public string bundleIdentifier;
     public string bundleVersion;
     public int dispatchPeriod;
-    public string UserId { get; private set; }
     public readonly List<EventHitBuilder> Events = new List<EventHitBuilder>();
     public readonly List<string> Screens = new List<string>();
-    public int Dispatched { get; private set; }
-    public void SetUserIDOverride(string id) => UserId = id;
+    public void SetUserIDOverride(string id) { }
     public void LogEvent(EventHitBuilder e) => Events.Add(e);
     public void LogScreen(string name) => Screens.Add(name);
-    /// <summary>Every hit logged so far counts as dispatched.</summary>
-    public void DispatchHits() => Dispatched = Events.Count + Screens.Count;
+    public void DispatchHits() { }
 }
 
 public static class Mixpanel
@@ -47,9 +44,8 @@ namespace IQU.SDK
     {
         public static IQUSDK Instance { get; } = new IQUSDK();
         public bool LogEnabled { get; set; }
-        public string ApiKey { get; private set; }
         public readonly List<string> Tracked = new List<string>();
-        public void Start(string apiKey, string secretKey) => ApiKey = apiKey;
+        public void Start(string apiKey, string secretKey) { }
         public void TrackTutorial(string step) => Tracked.Add("tutorial:" + step);
         public void TrackItemPurchase(string item) => Tracked.Add("purchase:" + item);
         public void TrackRevenue(float amount, string currency, float virtualAmount) => Tracked.Add("revenue:" + amount + " " + currency + " " + virtualAmount);

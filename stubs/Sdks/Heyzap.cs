@@ -6,8 +6,7 @@ namespace Heyzap
 {
     public static class HeyzapAds
     {
-        public static string PublisherId { get; private set; }
-        public static void Start(string publisherId, int options) => PublisherId = publisherId;
+        public static void Start(string publisherId, int options) { }
     }
 
     public static class HZIncentivizedAd
@@ -23,7 +22,5 @@ namespace Heyzap
     public static class HZVideoAd
     {
         public static bool IsAvailable() => false;
-        public static void Fetch() { }
-        public static void Show() { }
     }
 }

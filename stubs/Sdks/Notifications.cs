@@ -4,13 +4,13 @@ using System.Collections.Generic;
 
 public static class ELANManager
 {
-    public class Scheduled { public int Id; public string Title, Text; public long Seconds; }
+    public class Scheduled { public int Id; public long Seconds; }
     public static readonly List<Scheduled> Pending = new List<Scheduled>();
     private static int nextId = 1;
 
     public static int SendNotification(string title, string text, long delaySeconds)
     {
-        var n = new Scheduled { Id = nextId++, Title = title, Text = text, Seconds = delaySeconds };
+        var n = new Scheduled { Id = nextId++, Seconds = delaySeconds };
         Pending.Add(n);
         return n.Id;
     }

@@ -18,7 +18,6 @@ namespace Prime31
 
     public class GooglePurchase
     {
-        public string productId;
     }
 }
 
@@ -36,7 +35,6 @@ public static class GoogleIAB
 {
     /// <summary>The store's catalogue: sku to (price text, currency code). Empty unless a run gives it.</summary>
     public static readonly Dictionary<string, (string price, string currency)> Prices = new Dictionary<string, (string, string)>();
-    public static readonly List<string> Consumed = new List<string>();
     public static readonly List<string> Attempts = new List<string>();
     private static bool approveNext;
 
@@ -54,7 +52,7 @@ public static class GoogleIAB
         if (approveNext)
         {
             approveNext = false;
-            GoogleIABManager.Purchased(new GooglePurchase { productId = sku });
+            GoogleIABManager.Purchased(new GooglePurchase());
         }
         else
         {
@@ -63,8 +61,5 @@ public static class GoogleIAB
         }
     }
 
-    public static void consumeProduct(string sku)
-    {
-        Consumed.Add(sku);
-    }
+    public static void consumeProduct(string sku) { }
 }

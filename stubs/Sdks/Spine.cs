@@ -9,12 +9,10 @@ namespace Spine
     public class TrackEntry
     {
         public string Animation { get; internal set; }
-        public bool Loop { get; set; }
         public float Time { get; set; }
         public float EndTime { get; internal set; }
         internal float Delay;
         internal TrackEntry Next;
-        public bool IsComplete => !Loop && Time >= EndTime;
     }
 
     public class AnimationState
@@ -24,7 +22,7 @@ namespace Spine
         public readonly List<string> Played = new List<string>();
 
         private static TrackEntry Entry(string name, bool loop) =>
-            new TrackEntry { Animation = name, Loop = loop, EndTime = SkeletonAnimation.DurationOf(name) };
+            new TrackEntry { Animation = name, EndTime = SkeletonAnimation.DurationOf(name) };
 
         public TrackEntry SetAnimation(int track, string name, bool loop)
         {

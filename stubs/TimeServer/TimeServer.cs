@@ -1,5 +1,5 @@
 // Stand-in for the game's time server: an HTTP server on 127.0.0.1 that answers the current time as a
-// JSON object ({"now": "<ISO 8601 time>"}). Offset shifts its clock (a test's way to reach tomorrow).
+// JSON object ({"now": "<ISO 8601 time>"}).
 using System;
 using System.Globalization;
 using System.Net;
@@ -11,7 +11,6 @@ public sealed class TimeServer : IDisposable
 {
     private readonly HttpListener listener = new HttpListener();
     public string Url { get; }
-    public TimeSpan Offset { get; set; }
 
     public TimeServer()
     {
@@ -32,7 +31,7 @@ public sealed class TimeServer : IDisposable
             HttpListenerContext ctx;
             try { ctx = await listener.GetContextAsync(); }
             catch (Exception) { return; }
-            var now = (DateTime.UtcNow + Offset).ToString("o", CultureInfo.InvariantCulture);
+            var now = DateTime.UtcNow.ToString("o", CultureInfo.InvariantCulture);
             var body = Encoding.UTF8.GetBytes("{\"now\":\"" + now + "\"}");
             ctx.Response.ContentType = "application/json";
             ctx.Response.ContentLength64 = body.Length;

@@ -37,16 +37,11 @@ namespace UnityEngine
             var go = obj as GameObject ?? (obj as Component)?.gameObject;
             if (go != null) go.transform.root.gameObject.dontDestroyOnLoad = true;
         }
-        public static Object Instantiate(Object original) => Engine.Clone(original, null, null, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Engine.Clone(original, position, rotation, null);
-        public static Object Instantiate(Object original, Transform parent) => Engine.Clone(original, null, null, parent);
         public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Engine.Clone(original, position, rotation, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Clone(original, null, null, parent);
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static Object FindObjectOfType(Type type) => Engine.FindComponents(type, false).FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => Engine.FindComponents(typeof(T), false).Cast<T>().ToArray();
-        public static Object[] FindObjectsOfType(Type type) => Engine.FindComponents(type, false).ToArray();
     }
 
     public sealed class GameObject : Object
@@ -75,7 +70,6 @@ namespace UnityEngine
         public bool activeInHierarchy => !destroyed && activeSelf_ && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         /// <summary>In the running world: not destroyed and not a prefab or part of one.</summary>
         internal bool InWorld => !destroyed && !transform.root.gameObject.isPrefab;
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {
@@ -91,7 +85,6 @@ namespace UnityEngine
         public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
         public Component GetComponent(string type) => components.FirstOrDefault(c => c.GetType().Name == type);
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var list = new List<T>();
@@ -129,7 +122,6 @@ namespace UnityEngine
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + method + " has no receiver on " + name);
         }
-        public void SendMessage(string method, SendMessageOptions options) => SendMessage(method, null, options);
     }
 
     public class Component : Object
@@ -139,15 +131,11 @@ namespace UnityEngine
         public GameObject gameObject => owner;
         public Transform transform => owner.transform;
         public override string name { get => owner.name; set => owner.name = value; }
-        public string tag { get => owner.tag; set => owner.tag = value; }
         public bool CompareTag(string t) => owner.tag == t;
         public T GetComponent<T>() => owner.GetComponent<T>();
         public Component GetComponent(Type type) => owner.GetComponent(type);
         public Component GetComponent(string type) => owner.GetComponent(type);
         public T[] GetComponents<T>() => owner.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => owner.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => owner.GetComponentsInChildren<T>(includeInactive);
-        public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => owner.SendMessage(method, value, options);
     }
 
     public class Behaviour : Component
@@ -210,10 +198,6 @@ namespace UnityEngine
             get => parentTransform == null ? localPosition : parentTransform.TransformPoint(localPosition);
             set => localPosition = parentTransform == null ? value : parentTransform.InverseTransformPoint(value);
         }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 forward => rotation * Vector3.forward;
 
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
         public Vector3 InverseTransformPoint(Vector3 p)
@@ -227,7 +211,6 @@ namespace UnityEngine
         public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
         public void Rotate(Vector3 euler) => localRotation = localRotation * Quaternion.Euler(euler);
         public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-        public void Rotate(Vector3 axis, float angle) => localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
 
         public Transform Find(string path)
         {
@@ -293,6 +276,5 @@ namespace UnityEngine
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
     }
 }

@@ -41,21 +41,18 @@ namespace UnityEngine
     {
         public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
         private RenderTexture() : this(4, 4, 0) { }
-        public static RenderTexture active { get; set; }
     }
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; } = 100f;
         public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0));
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) =>
-            new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture?.name };
+            new Sprite { texture = texture, rect = rect, pixelsPerUnit = pixelsPerUnit, name = texture?.name };
     }
     public class Shader : Object
     {
-        public static Shader Find(string name) => new Shader { name = name };
     }
     public class Material : Object
     {
@@ -66,19 +63,15 @@ namespace UnityEngine
         public Shader shader { get; set; }
         public Color color { get; set; } = Color.white;
         public void SetFloat(string prop, float f) => props[prop] = f;
-        public float GetFloat(string prop) => props.TryGetValue(prop, out var v) ? (float)v : 0f;
         public void SetTexture(string prop, Texture t) => props[prop] = t;
         public void SetVector(string prop, Vector4 v) => props[prop] = v;
     }
 
     public struct Bounds
     {
-        public Vector3 center, extents;
-        public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
+        public Vector3 extents;
+        public Bounds(Vector3 center, Vector3 size) { extents = size * 0.5f; }
         public Vector3 size { get => extents * 2f; set => extents = value * 0.5f; }
-        public Vector3 min => center - extents;
-        public Vector3 max => center + extents;
-        public bool Contains(Vector3 p) => p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y;
     }
 
     public class Renderer : Component
@@ -86,7 +79,6 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
-        public Material material { get; set; } = new Material((Shader)null);
         public virtual Bounds bounds => new Bounds(transform.position, transform.lossyScale);
     }
     public class SpriteRenderer : Renderer
@@ -116,17 +108,14 @@ namespace UnityEngine
         public readonly List<string> Triggers = new List<string>();
         private readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         private string state = "";
-        public float speed { get; set; } = 1f;
         public void SetTrigger(string name) { Triggers.Add(name); parameters[name] = true; }
         public void SetBool(string name, bool v) => parameters[name] = v;
-        public void SetFloat(string name, float v) => parameters[name] = v;
         public void Play(string stateName, int layer = -1, float normalizedTime = 0f) => state = stateName;
         /// <summary>No clip runs, so every state is at its end.</summary>
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { state = state, normalizedTime = 1f, length = 0f };
     }
     public class AudioClip : Object
     {
-        public float length { get; set; }
     }
     /// <summary>Keeps clip, volume, pitch and whether it is playing; makes no sound.</summary>
     public class AudioSource : Behaviour
@@ -135,60 +124,34 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool playOnAwake { get; set; } = true;
         public bool isPlaying { get; private set; }
         public float time { get; set; }
         public int PlayCount { get; private set; }
         public void Play() { isPlaying = true; PlayCount++; }
-        public void Play(ulong delay) => Play();
         public void PlayDelayed(float delay) => Play();
         public void PlayOneShot(AudioClip c, float scale = 1f) => PlayCount++;
         public void Stop() => isPlaying = false;
-        public void Pause() => isPlaying = false;
     }
     public class AudioListener : Behaviour
     {
-        public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
     }
 
-    /// <summary>Keeps its settings and whether it plays; emits nothing.</summary>
+    /// <summary>Keeps its settings; emits nothing.</summary>
     public class ParticleSystem : Component
     {
-        public struct MainModule
-        {
-            internal ParticleSystem ps;
-            public Color startColor { get => ps.startColor; set => ps.startColor = value; }
-            public float startSize { get => ps.startSize; set => ps.startSize = value; }
-            public float startSpeed { get => ps.startSpeed; set => ps.startSpeed = value; }
-            public float startLifetime { get => ps.startLifetime; set => ps.startLifetime = value; }
-            public bool loop { get => ps.loop; set => ps.loop = value; }
-        }
-        public MainModule main => new MainModule { ps = this };
         public Color startColor { get; set; } = Color.white;
         public float startSize { get; set; } = 1f;
         public float startSpeed { get; set; } = 1f;
         public float startLifetime { get; set; } = 1f;
-        public bool loop { get; set; }
-        public bool playOnAwake { get; set; } = true;
-        public float duration { get; set; } = 1f;
-        public float time { get; set; }
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
+        public void Play() { }
         public void Play(bool withChildren) => Play();
-        public void Stop() { isPlaying = false; }
+        public void Stop() { }
         public void Stop(bool withChildren) => Stop();
-        public void Pause() { isPlaying = false; }
-        public void Clear() { }
-        public void Clear(bool withChildren) { }
     }
 
     public class Camera : Behaviour
     {
-        public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
-        public float depth { get; set; }
-        public float aspect => (float)Screen.width / Screen.height;
         /// <summary>The enabled camera tagged MainCamera.</summary>
         public static Camera main => Engine.FindComponents(typeof(Camera), false).Cast<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera"));
         private float UnitsPerPixel => 2f * orthographicSize / Screen.height;
@@ -208,7 +171,6 @@ namespace UnityEngine
     {
         public Vector2 offset { get; set; }
         internal abstract bool Contains(Vector2 world);
-        public Bounds bounds => new Bounds(transform.position + (Vector3)offset, transform.lossyScale);
     }
     public class BoxCollider2D : Collider2D
     {
@@ -223,9 +185,7 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public Vector2 point { get; internal set; }
         public Transform transform => collider != null ? collider.transform : null;
-        public static implicit operator bool(RaycastHit2D h) => h.collider != null;
     }
     public static class Physics2D
     {
@@ -236,7 +196,7 @@ namespace UnityEngine
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = -1)
         {
             var c = At(origin).FirstOrDefault();
-            return new RaycastHit2D { collider = c, point = origin };
+            return new RaycastHit2D { collider = c };
         }
     }
 }

@@ -15,18 +15,14 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
-        public static float realtimeSinceStartup { get; private set; }
         public static float timeSinceLevelLoad { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
-        internal static void Reset() { time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = timeSinceLevelLoad = 0; frameCount = 0; timeScale = 1f; fixedDeltaTime = 0.02f; }
+        internal static void Reset() { time = deltaTime = timeSinceLevelLoad = 0; frameCount = 0; timeScale = 1f; fixedDeltaTime = 0.02f; }
         internal static void Advance(float dt)
         {
             frameCount++;
-            unscaledDeltaTime = dt; unscaledTime += dt; realtimeSinceStartup += dt;
             deltaTime = dt * timeScale; time += deltaTime; timeSinceLevelLoad += deltaTime;
         }
         internal static void LevelLoaded() => timeSinceLevelLoad = 0;
@@ -105,16 +101,11 @@ namespace UnityEngine
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
         /// <summary>The folder PlayerPrefs and the game's files live in; the host chooses it.</summary>
         public static string persistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "game-data");
-        public static string dataPath => AppContext.BaseDirectory;
         public static string loadedLevelName => Engine.LoadedLevelName;
         /// <summary>Every address the game asked to open, in order.</summary>
-        public static readonly List<string> OpenedUrls = new List<string>();
-        public static void OpenURL(string url) { OpenedUrls.Add(url); Debug.Log("OpenURL " + url); }
-        public static void Quit() => Debug.Log("Application.Quit");
+        public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
         public static void LoadLevel(string name) => Engine.RequestLoad(name, false);
-        public static void LoadLevel(int index) => LoadLevel(Engine.SceneOrder[index]);
         public static AsyncOperation LoadLevelAsync(string name) => Engine.RequestLoad(name, true);
-        public static AsyncOperation LoadLevelAsync(int index) => LoadLevelAsync(Engine.SceneOrder[index]);
     }
 
     public static class Debug
@@ -178,13 +169,11 @@ namespace UnityEngine
     {
         public TextAsset(string text) { this.text = text; }
         public string text { get; }
-        public byte[] bytes => Encoding.UTF8.GetBytes(text);
     }
 
     public static class Resources
     {
         private static string Root => Path.Combine(AppContext.BaseDirectory, "Assets", "Resources");
-        public static Object Load(string path) => Load(path, typeof(Object));
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
         public static Object Load(string path, Type type)
         {
@@ -200,7 +189,6 @@ namespace UnityEngine
             }
             return Placeholder(type, path);
         }
-        public static T[] LoadAll<T>(string path) where T : Object => new T[0];
         /// <summary>Objects of the loaded scenes, active or not.</summary>
         public static Object[] FindObjectsOfTypeAll(Type type) => Engine.FindComponents(type, true).ToArray();
         public static T[] FindObjectsOfTypeAll<T>() where T : Object => Engine.FindComponents(typeof(T), true).Cast<T>().ToArray();

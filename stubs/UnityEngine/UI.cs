@@ -28,7 +28,6 @@ namespace UnityEngine.EventSystems
     public class BaseEventData { }
     public class PointerEventData : BaseEventData
     {
-        public PointerEventData(EventSystem system) { }
     }
     public interface IEventSystemHandler { }
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData e); }
@@ -40,9 +39,8 @@ namespace UnityEngine.EventSystems
     public class EventSystem : UIBehaviour
     {
         public static EventSystem current => FindObjectOfType<EventSystem>();
-        /// <summary>Set by the host while a pointer is over a UI element.</summary>
-        public static bool PointerOverUI { get; set; }
-        public bool IsPointerOverGameObject(int pointerId) => PointerOverUI;
+        /// <summary>The host has no pointer over a UI element.</summary>
+        public bool IsPointerOverGameObject(int pointerId) => false;
     }
 }
 
@@ -70,8 +68,6 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         public string text { get; set; } = "";
-        public int fontSize { get; set; } = 14;
-        public Font font { get; set; }
     }
     public class Selectable : UIBehaviour
     {

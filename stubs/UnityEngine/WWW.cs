@@ -11,20 +11,15 @@ namespace UnityEngine
         private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         private readonly Task task;
         public string text { get; private set; } = "";
-        public string error { get; private set; }
         public bool isDone => task.IsCompleted;
 
         public WWW(string url)
         {
             task = Task.Run(async () =>
             {
-                try
-                {
-                    var response = await client.GetAsync(url);
-                    text = await response.Content.ReadAsStringAsync();
-                    if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
-                }
-                catch (Exception e) { error = e.Message; }
+                // A request that fails leaves the text empty.
+                try { text = await (await client.GetAsync(url)).Content.ReadAsStringAsync(); }
+                catch (Exception) { }
             });
         }
     }

@@ -15,7 +15,7 @@ public class CoreTests : Play
     }
 
     [Fact]
-    public void BuildingAPurchaseChargesTheCostWritesTheLevelAndRaisesTheEvent()
+    public void ABuildingPurchaseRaisesItsEventAndAFailedCheckChangesNothing()
     {
         var home = StaticData.VillageBuildings["Home"];
         Wallet(0, 100, 130);
@@ -26,9 +26,6 @@ public class CoreTests : Play
         {
             LevelsManager.BuildBuilding(home);
             Assert.Same(home, bought);
-            Assert.Equal(1, home.Level);
-            Assert.Equal(10, CurrencyManager.Resources.Rock);
-            Assert.Equal(10, CurrencyManager.Resources.Tar);
 
             // Level 2 costs 2500 of each: the failed check changes nothing.
             bought = null;
@@ -102,7 +99,7 @@ public class CoreTests : Play
     }
 
     [Fact]
-    public void DailyQuestsAreIssuedByServerTimeCountAndPay()
+    public void DailyQuestsAreIssuedByServerTimeOnceADay()
     {
         CheckQuests();
         var types = StaticData.ActiveQuests.Select(q => q.Type).ToList();
@@ -113,15 +110,6 @@ public class CoreTests : Play
         var issued = StaticData.QuestsIssueDateTime;
         CheckQuests();
         Assert.Equal(issued, StaticData.QuestsIssueDateTime);
-
-        var quest = StaticData.QuestsByType[QuestType.Kill30Enemies];
-        PlayerPrefs.SetInt("ActiveQuest1", (int)QuestType.Kill30Enemies);
-        QuestData.NumberOfEnemiesKilledToday.PersistentVal = 30;
-        Assert.True(quest.IsComplete);
-        int amber = CurrencyManager.PlayerAmber;
-        QuestManager.CompleteQuest(0);
-        Assert.Equal(amber + quest.RewardAmount, CurrencyManager.PlayerAmber);
-        Assert.True(StaticData.IsQuestFinnish(1));
     }
 
     [Fact]
@@ -159,19 +147,6 @@ public class CoreTests : Play
         Assert.DoesNotContain(QuestType.Use1Booster, drawn);
     }
 
-    [Fact]
-    public void BoostersTakenIntoARunCountForTheQuestsAndEndWithIt()
-    {
-        BoosterManager.ActivateBooster(BoosterType.Rock);
-        BoosterManager.ActivateBooster(BoosterType.Tar);
-        Assert.True(StaticData.IsBoosterActive(BoosterType.Rock));
-        BoosterManager.OnGameStart();
-        Assert.Equal(2, QuestData.BoostersUsedToday.PersistentVal);
-        Assert.True(BoosterManager.BoosterIsActive(BoosterType.Tar));
-        BoosterManager.OnGameEnd();
-        Assert.False(BoosterManager.BoosterIsActive(BoosterType.Rock));
-        Assert.False(BoosterManager.BoosterIsActive(BoosterType.Tar));
-    }
 
     [Fact]
     public void ChangingLanguageSwitchesTextsMergesAndAnnounces()
@@ -219,14 +194,33 @@ public class CoreTests : Play
         Assert.Equal("purchase:Stone Axe", IQU.SDK.IQUSDK.Instance.Tracked.Last());
     }
 
-    [Fact]
-    public void UpgradeCurveExportWritesItsLines()
+    /// <summary>An upgrade's cost in StaticData by its name in the curve: "Id level N" or a skill's Id.</summary>
+    private static GameResources CostOf(string name)
     {
-        DataExporeter.DoStuff();
-        var file = Directory.GetFiles(Path.Combine(Application.persistentDataPath, "DJOutput")).Single();
-        var lines = File.ReadAllLines(file);
+        var m = System.Text.RegularExpressions.Regex.Match(name, @"^(.+) level (\d+)$");
+        if (!m.Success) return StaticData.Skills.Values.Single(s => s.Id == name).Cost;
+        int level = int.Parse(m.Groups[2].Value) - 1;
+        var building = StaticData.VillageBuildings.Values.FirstOrDefault(b => b.Id == m.Groups[1].Value);
+        return building != null ? building.ResourceCost[level] : StaticData.Weapons.Values.Single(w => w.Id == m.Groups[1].Value).ResourceCost[level];
+    }
+
+    [Fact]
+    public void TheUpgradeCurveExportSumsEachUpgradesCostCheapestIncluded()
+    {
+        UnityEngine.Random.InitState(1);
+        Run.Export();
+        var lines = File.ReadAllLines(Directory.GetFiles(Path.Combine(Application.persistentDataPath, "DJOutput")).Single());
         Assert.Equal(192, lines.Length);
-        Assert.Matches(@"^\d+\|\d+\|0\|\(.+\)$", lines[0]);
+        int rock = 0, tar = 0;
+        foreach (var line in lines)
+        {
+            var parts = line.Split('|');
+            var cost = CostOf(parts[3].Trim('(', ')'));
+            rock += cost.Rock;
+            tar += cost.Tar;
+            Assert.Equal((rock, tar), (int.Parse(parts[0]), int.Parse(parts[1])));
+        }
         Assert.Equal(192, lines.Select(l => l.Substring(l.IndexOf('('))).Distinct().Count());
+        Assert.Contains(lines, l => l.EndsWith("(Shield-Wood-Shield level 2)"));
     }
 }

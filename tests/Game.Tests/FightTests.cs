@@ -114,6 +114,8 @@ public class FightTests : BattleTest
     public void TarAndRockMatchesFillTheWalletWithTheBoosterBonus()
     {
         Battle(save: () => PlayerPrefs.SetInt("booster-Rock", 1));
+        // A booster taken into the run counts for the boosters quests.
+        Assert.Equal(1, QuestData.BoostersUsedToday.PersistentVal);
         Match((byte)TileType.Rock);
         Run.Wait(2f);
         int rock = CurrencyManager.Resources.Rock;

@@ -10,14 +10,14 @@ using Xunit;
 public abstract class Play : IDisposable
 {
     /// <summary>The time server stand-in, on this machine, that TimeManager is pointed at.</summary>
-    protected static readonly TimeServer Clock = StartClock();
+    protected static readonly TimeServer Clock = new TimeServer();
     protected readonly Runner Run;
     private readonly string data = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 
     protected Play()
     {
         Debug.Quiet = true;
-        Clock.Offset = TimeSpan.Zero;
+        Environment.SetEnvironmentVariable("TIME_SERVER_API", Clock.Url);
         StaticData.GameStarted = false;
         VillageTutorialController.BonkoIsActive = false;
         VillageTutorialController.Enabled = false;
@@ -29,13 +29,6 @@ public abstract class Play : IDisposable
         foreach (var name in new[] { "invitedFriends", "acceptedFriends" })
             typeof(FacebookMenuController).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         Run = new Runner(data, fresh: true) { Watch = false };
-    }
-
-    private static TimeServer StartClock()
-    {
-        var clock = new TimeServer();
-        Environment.SetEnvironmentVariable("TIME_SERVER_API", clock.Url);
-        return clock;
     }
 
     /// <summary>Runs frames until the condition holds (or fails after the given seconds of real time).</summary>

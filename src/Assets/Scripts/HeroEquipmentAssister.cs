@@ -10,18 +10,13 @@ namespace Assets.Scripts
         public SpriteRenderer Weapon;
         public SpriteRenderer Shield;
 
-        public WeaponV2 CurrentWeapon { get; private set; }
-        public WeaponV2 CurrentShield { get; private set; }
-
         public void SwitchWeapon(WeaponV2 weapon)
         {
-            CurrentWeapon = weapon;
             Weapon.sprite = StaticData.GetImage(weapon.WeaponIconPath);
         }
 
         public void SwitchShield(WeaponV2 shield)
         {
-            CurrentShield = shield;
             Shield.sprite = StaticData.GetImage(shield.WeaponIconPath);
         }
     }
