@@ -21,12 +21,12 @@ namespace Spine
         /// <summary>Every animation set or started, in order, as "track:name".</summary>
         public readonly List<string> Played = new List<string>();
 
-        private static TrackEntry Entry(string name, bool loop) =>
+        private static TrackEntry Entry(string name) =>
             new TrackEntry { Animation = name, EndTime = SkeletonAnimation.DurationOf(name) };
 
         public TrackEntry SetAnimation(int track, string name, bool loop)
         {
-            var e = Entry(name, loop);
+            var e = Entry(name);
             tracks[track] = e;
             Played.Add(track + ":" + name);
             return e;
@@ -36,7 +36,7 @@ namespace Spine
         /// start, otherwise it starts when that entry ends.</summary>
         public TrackEntry AddAnimation(int track, string name, bool loop, float delay)
         {
-            var e = Entry(name, loop);
+            var e = Entry(name);
             if (!tracks.TryGetValue(track, out var last) || last == null) return SetAnimation(track, name, loop);
             while (last.Next != null) last = last.Next;
             e.Delay = delay > 0 ? delay : last.EndTime + delay;
