@@ -5,11 +5,11 @@ class BezierSpline2D {
 	List<Vector2> points;
 
 	public BezierSpline2D(ICollection<Vector2> pts) {
-		points = pts as List<Vector2>;
+		points = new List<Vector2>(pts);
 	}
 
 	public void SetPoints(ICollection<Vector2> pts) {
-		points = pts as List<Vector2>;
+		points = new List<Vector2>(pts);
 	}
 
 	/// <summary>

@@ -272,15 +272,15 @@ public class BuildingController : MonoBehaviour, IToggleablePanel
 
 	/// <summary>
 	/// Animates the cards one after another after a short delay. Skill cards beyond the weapon's
-	/// skill count are dropped. For example, with 2 skills RemoveRange(1, 1) removes Skills[0] and
-	/// leaves Weapon, Skills[1] and Skills[2]. Locked skills get no animation.
+	/// skill count are dropped. For example, with 2 skills RemoveRange(3, 1) removes Skills[2] and
+	/// leaves Weapon, Skills[0] and Skills[1]. Locked skills get no animation.
 	/// </summary>
 	private IEnumerator ActivatePanels()
 	{
 		yield return new WaitForSeconds(pauseBetweenTabs);
 
 		List<SkillController> contLst = new List<SkillController> { Weapon, Skills[0], Skills[1], Skills[2] };
-		contLst.RemoveRange(1, 3 - currentWeapon.Skills.Length);
+		contLst.RemoveRange(1 + currentWeapon.Skills.Length, 3 - currentWeapon.Skills.Length);
 
 		for (int i = 0; i < contLst.Count; i++)
 		{
@@ -322,7 +322,7 @@ public class BuildingController : MonoBehaviour, IToggleablePanel
 
 		DinoPanel.SetActive(false);
 
-		var parameters = new Dictionary<CustomDimension, string> { { CustomDimension.WeaponType, currentWeapon.Name }, { CustomDimension.BuildingType, tab.ToString() } };
+		var parameters = new Dictionary<CustomDimension, string> { { CustomDimension.WeaponType, currentWeapon.Name }, { CustomDimension.BuildingType, currentBuilding.Name } };
 		StaticMethods.LogEvent("SwitchTab", "Player", "Click", parameters, null);
 
 		// A level 0 weapon is not owned yet, so the lock/unlock panel replaces the cards.

@@ -135,6 +135,7 @@ public class EquipmentMenuController : MonoBehaviour, IToggleablePanel
 
 		SelectionPanelAnimator.SetTrigger("Start");
 		yield return new WaitForSeconds(0.6f);
+		if (exitTriggered) yield break;
 		MainAnimator.SetTrigger("Start");
 		yield return new WaitForSeconds(0.5f);
 		if (exitTriggered) yield break;

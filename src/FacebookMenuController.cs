@@ -196,6 +196,7 @@ public class FacebookMenuController : MonoBehaviour, IToggleablePanel
 				Icon.sprite = ClosedIcon;
 			}
 			transform.GetComponent<Animator>().SetTrigger("Close");
+			isOpen = false;
 		}
 	}
 }

@@ -401,7 +401,7 @@ public class HeroVilageMovement : MonoBehaviour{
 		else if(from == 7){ // Inventory
 			points = new List<MovementPoints>();
 			foreach(Vector3 point in BaseToJungle){
-				if(index ++ <= currentPoint || !heroIsMoving){
+				if(index ++ < currentPoint || !heroIsMoving){
 					points.Add(new MovementPoints{moveTo = point});
 				}
 			}

@@ -41,7 +41,7 @@ public class HomeTentController : MonoBehaviour, IToggleablePanel
         {
             int zoneNum = 0;
 
-            if (StaticData.CurrentPlayerLevel < 15)
+            if (StaticData.CurrentPlayerLevel < 14)
             {
                 zoneNum = 0;
             }
@@ -82,7 +82,7 @@ public class HomeTentController : MonoBehaviour, IToggleablePanel
         get
         {
             Zone num = Zone.GreenMeadow;
-            if (StaticData.CurrentPlayerLevel < 15)
+            if (StaticData.CurrentPlayerLevel < 14)
             {
                 num = Zone.GreenMeadow;
             }

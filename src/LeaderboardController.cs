@@ -61,8 +61,8 @@ internal class LeaderboardController : MonoBehaviour {
 
             // Position is the one-based index of the top row, taken from the scroll offset in row
             // heights and clamped. E.g. with a 20-row container and a 5-row view, the upper bound
-            // is 20 - 5 - 1 = 14.
-            int position = Mathf.Clamp(Mathf.CeilToInt((prefabTf.InverseTransformPoint(containerTf.anchoredPosition).y - prefabTf.rect.height / 2) / prefabTf.rect.height), 1, Mathf.CeilToInt(containerTf.rect.height / prefabTf.rect.height) - Mathf.CeilToInt(viewTf.rect.height / prefabTf.rect.height) - 1);
+            // is 20 - 5 = 15.
+            int position = Mathf.Clamp(Mathf.CeilToInt((prefabTf.InverseTransformPoint(containerTf.anchoredPosition).y - prefabTf.rect.height / 2) / prefabTf.rect.height), 1, Mathf.CeilToInt(containerTf.rect.height / prefabTf.rect.height) - Mathf.CeilToInt(viewTf.rect.height / prefabTf.rect.height));
 
             if (position != previousPosition && position > 0)
             {

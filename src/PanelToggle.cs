@@ -68,8 +68,9 @@ public class PanelToggle : MonoBehaviour, IToggleablePanel
 
     IEnumerator WaitForToggle()
     {
-        // Polls layer 0 until the state reaches 0.65 of its length, so input unlocks before the
-        // animation fully ends.
+        // Waits one frame so the trigger has applied, then polls layer 0 until the state reaches
+        // 0.65 of its length, so input unlocks before the animation fully ends.
+        yield return new WaitForEndOfFrame();
         while (transform.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).normalizedTime < 0.65f)
         {
             yield return new WaitForEndOfFrame();

@@ -26,7 +26,7 @@ public class PlayScreenController : MonoBehaviour
 
     void Awake()
     {
-        // Awake and Start both zoom in on a first launch, so two zoom coroutines are started.
+        // On a first launch Awake zooms in; Start only turns the effect camera off.
         if (StaticData.GameStarted)
         {
             StartGame(1.7f, 0f);
@@ -48,11 +48,6 @@ public class PlayScreenController : MonoBehaviour
             // fbOption is still at its default of 0 here, because this instance has not yet
             // handled a button press.
             MenuLogic.instance.OnPlayOptionClicked(fbOption, TouchPhase.Ended, null);
-        }
-        else
-        {
-            zoomer.AnimationTime = 2.0f;
-            StartCoroutine(zoomer.Zoom(Vector2.one, Vector2.zero));
         }
     }
 
@@ -117,11 +112,9 @@ public class PlayScreenController : MonoBehaviour
         Camera.main.GetComponent<WebCommunication>().InitializeFacebook();
         if (!GameStarting)
         {
-            // PlayButtonPressed sets GameStarting, so the delayed init queued there still runs
-            // later and calls OnPlayOptionClicked a second time, with fbOption by then at 1.
+            // The delayed init queued by PlayButtonPressed runs with fbOption by then at 1.
             PlayButtonPressed(buttonParent);
             fbOption = 1;
-            InitializeGame(buttonParent);
         }
     }
 }

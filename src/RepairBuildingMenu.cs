@@ -120,10 +120,6 @@ public class RepairBuildingMenu : MonoBehaviour, IToggleablePanel
                     {
                         VillageInterfaceManager.OpenPanel(VillagePanel.Buildings, currentBuilding.Id, false);
                     }
-
-                    // RepairBuilding runs twice on this path, once before the panel opens and
-                    // again after.
-                    MenuLogic.RepairBuilding((int) currentBuilding.BuildingNumber);
                 }
             });
         }

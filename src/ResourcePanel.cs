@@ -45,9 +45,9 @@ public class ResourcePanel : MonoBehaviour
     public IEnumerator TimeoutToggle(float delay = 1f)
     {
         yield return new WaitForSeconds(delay);
-        // Flips the flag rather than setting it, so it only works when paired with one earlier
-        // flip.
-        canToggle = !canToggle;
+        // Sets the flag rather than flipping it, so a purchase dialog that already unlocked the
+        // toggle does not lock it again.
+        canToggle = true;
     }
 
     public void ButtonClicked()
@@ -65,14 +65,14 @@ public class ResourcePanel : MonoBehaviour
         // When the game is already paused, the menu is open and this press closes it.
         if (Camera.main.GetComponent<GameLogic>().OnPause)
         {
-            StaticMethods.LogScreen("DoveScreen");
+            StaticMethods.LogScreen("Level");
             GameSoundsManager.Instance.Play(GameSoundsManager.Instance.OpenBuilding);
             DoveMenu.GetComponent<Animator>().SetTrigger("Exit");
             StartCoroutine(ResumeGameWithDelay(0.5f));
         }
         else
         {
-            StaticMethods.LogScreen("Level");
+            StaticMethods.LogScreen("DoveScreen");
             GameSoundsManager.Instance.Play(GameSoundsManager.Instance.OpenBuilding);
             DoveMenu.GetComponent<Animator>().SetTrigger("Start");
             StartCoroutine(FadeTo(new Color(1f, 1f, 1f, 0f), new Color(1f, 1f, 1f, 1f), 0.6f));

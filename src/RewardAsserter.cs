@@ -89,7 +89,7 @@ public static class RewardAsserter {
 				foreach (KeyValuePair<string, VillageBuildingV2> bPair in StaticData.VillageBuildings) {
 					if(bPair.Value.Weapons != null){
 						foreach (var weap in bPair.Value.Weapons) {
-							if(weap.Id == weapon.Id){
+							if(weapon != null && weap.Id == weapon.Id){
 								building = bPair.Value;
 								break;
 							}

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class RewardInputHandler : MonoBehaviour {
 
-	public RewardInputHandler Instance;
+	public static RewardInputHandler Instance;
 
 	private bool touchHasMoved = false;
 

@@ -66,7 +66,7 @@ internal class RewardsPanel : MonoBehaviour {
 	/// 5 now: 3 are dequeued and 2 are shown.
 	/// </summary>
 	public void BeginRewards(Queue<RewardData> datas){
-		if (ShouldShow) {
+		if (ShouldShow && datas.Count > 0) {
 				
 			queuedRewards = datas;
 			lastRewardCount = queuedRewards.Count;
@@ -105,7 +105,7 @@ internal class RewardsPanel : MonoBehaviour {
 
 	public void StopRewards(){
 		ShouldShow = false;
-		queuedRewards = null;
+		queuedRewards = new Queue<RewardData>();
 		PanelAnimator.SetTrigger("End");
 	}
 	
@@ -141,14 +141,16 @@ internal class RewardsPanel : MonoBehaviour {
 
 			case RewardType.SkillUnlocked:
 				MainIcon.gameObject.SetActive(true);
-				GetFromParent.SetActive(true);
-				SubIcon.gameObject.SetActive(true);
+				GetFromParent.SetActive(data.Building != null);
+				SubIcon.gameObject.SetActive(data.Weapon != null);
 				BigIcon.gameObject.SetActive(true);
 
 				BigIcon.sprite = BackgroundBigImage;
 				MainIcon.sprite = StaticData.GetImage(data.Skill.SkillIconPath);
-				SubIcon.sprite =  StaticData.GetImage(data.Weapon.WeaponIconPath);
-				GetFromImage.sprite = BuildingSpriteById[data.Building.BuildingNumber];
+				if (data.Weapon != null)
+					SubIcon.sprite =  StaticData.GetImage(data.Weapon.WeaponIconPath);
+				if (data.Building != null)
+					GetFromImage.sprite = BuildingSpriteById[data.Building.BuildingNumber];
 				
 				Headline.text = LanguageManager.Get("skill-unlocked");
 				Description.text = data.Skill.Name;
@@ -156,6 +158,8 @@ internal class RewardsPanel : MonoBehaviour {
 
 			case RewardType.FacebookWin:
 				// Only the first overtaken friend is pictured and named.
+				MainIcon.gameObject.SetActive(true);
+				BigIcon.gameObject.SetActive(false);
 				MainIcon.sprite = data.OvertakenPlayers[0].picture;
 				SubIcon.gameObject.SetActive(false);
 				GetFromParent.SetActive(false);
@@ -183,6 +187,7 @@ internal class RewardsPanel : MonoBehaviour {
 	}
 
 	public void OnTransitionCentered(){
-		UpdatePanel ();
+		if (queuedRewards.Count > 0)
+			UpdatePanel ();
 	}
 }

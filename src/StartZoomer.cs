@@ -13,9 +13,9 @@ public class StartZoomer : MonoBehaviour {
     }
 
     /// <summary>
-    /// Vector3 fields are passed here as Vector2, so the z scale is set to 0.
+    /// A Vector2 passed here has a z scale of 0.
     /// </summary>
-    public IEnumerator Zoom(Vector2 startScale, Vector2 endScale, float delay = 0) {
+    public IEnumerator Zoom(Vector3 startScale, Vector3 endScale, float delay = 0) {
         if (delay > 0) {
             yield return new WaitForSeconds(delay);
         }
@@ -30,7 +30,7 @@ public class StartZoomer : MonoBehaviour {
             elapsed += Time.fixedDeltaTime;
             t = elapsed / AnimationTime;
 
-            transform.localScale = Vector2.Lerp(startScale, endScale, t);
+            transform.localScale = Vector3.Lerp(startScale, endScale, t);
             yield return new WaitForFixedUpdate();
         }
     }

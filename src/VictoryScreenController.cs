@@ -68,7 +68,7 @@ public class VictoryScreenController : MonoBehaviour
     {
         // Writes each map child's anchored position as Vector2 initializer text, one line per
         // child. This runs only when CartogrpahyEnabled is set in Awake.
-        using(var f = new FileStream("%APPDATA%\\vector3massive.txt", FileMode.OpenOrCreate))
+        using(var f = new FileStream(Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData), "vector3massive.txt"), FileMode.Create))
         {
             var wr = new StreamWriter(f);
             foreach (Transform item in Map.transform)
@@ -277,7 +277,8 @@ public class VictoryScreenController : MonoBehaviour
                         // in Awake with one portrait per ranking entry, so the ranking count must
                         // not grow after Awake.
                         var player = friendList[i];
-                        player.gameObject.transform.SetParent(FriendContainer.transform,true);
+                        player.gameObject.SetActive(true);
+                player.gameObject.transform.SetParent(FriendContainer.transform,true);
                         player.Picture.sprite = rank.User.picture;
                         player.GetComponent<RectTransform>().localPosition = points[rank.scoreValue];
                         prev = rank.scoreValue;

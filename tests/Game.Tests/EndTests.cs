@@ -65,6 +65,41 @@ public class EndTests : BattleTest
     }
 
     [Fact]
+    public void ATransitionThatCentersAfterTheLastRewardEndedChangesNothing()
+    {
+        Battle();
+        DieAfterALevel();
+        Run.Tap("RewardsPanel");
+        Run.Tap("RewardsPanel");
+        Run.Event("RewardsPanel", "OnTransitionCentered");
+        var last = Text("RewardsPanel/Description");
+        Run.Tap("RewardsPanel");
+        Run.Event("RewardsPanel", "OnTransitionCentered");
+        Assert.False(Rewards.ShouldShow);
+        Assert.Equal(0, Rewards.UnshowedCount);
+        Assert.Equal(last, Text("RewardsPanel/Description"));
+    }
+
+    [Fact]
+    public void AFriendBeatenAfterAQuestIsPicturedAndNoRewardsOpenNothing()
+    {
+        Battle();
+        var panel = RewardsPanel.Instance;
+        panel.BeginRewards(new System.Collections.Generic.Queue<RewardData>());
+        Assert.DoesNotContain("Start", Animator("RewardsPanel").Triggers);
+        var friend = new FBUser { FirstName = "Ana" };
+        panel.BeginRewards(new System.Collections.Generic.Queue<RewardData>(new[] {
+            new RewardData { RewardType = RewardType.Quest, Quest = StaticData.ActiveQuests[0] },
+            new RewardData { RewardType = RewardType.FacebookWin, OvertakenPlayers = new[] { friend } } }));
+        Assert.False(panel.MainIcon.gameObject.activeSelf);
+        panel.NextReward();
+        panel.OnTransitionCentered();
+        Assert.Equal("Ana", panel.Description.text);
+        Assert.True(panel.MainIcon.gameObject.activeSelf);
+        Assert.False(panel.BigIcon.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void AContinueIsPaidInAmberAndKeepsTheRun()
     {
         Battle(save: () => PlayerPrefs.SetInt("PlayerAmber", 12));

@@ -233,5 +233,17 @@ public class FightTests : BattleTest
         Run.Click("BuyDoveFlight");
         Assert.Contains("Open", Runner.Named("AmberShop").GetComponent<Animator>().Triggers);
         Assert.False(logic.HeroIsFlying);
+
+        // Closing the shop within a second of opening the dove menu leaves the menu's button working.
+        var dove = Runner.Named("DoveMenu").GetComponent<Animator>();
+        Run.Click("AmberShopClose");
+        Run.Click("DoveFlight");
+        Run.Wait(1.5f);
+        Run.Click("DoveFlight");
+        Run.Click("BuyDoveFlight");
+        Run.Click("AmberShopClose");
+        Run.Wait(1.5f);
+        Run.Click("DoveFlight");
+        Assert.Equal(2, dove.Triggers.Count(t => t == "Exit"));
     }
 }

@@ -33,10 +33,13 @@ public class MenuTests : Play
         Assert.Equal(StaticData.Weapons["Attack-Weapon-2"].EffectiveDamage.ToString(), Named("AttackText").GetComponent<Text>().text);
         Assert.True(Named("AttackSign").GetComponent<StatLabelPulse>().IsPulsing);
         Assert.False(Named("SpellSign").GetComponent<StatLabelPulse>().IsPulsing);
+        var loading = Named("LoadingCanvas/LoadingAnimation");
         Run.Click("Go");
         Run.Click("Go");
         Run.Wait(2f);
         Assert.Equal(new[] { "Game" }, Engine.LoadRequests);
+        Run.Wait(3f);
+        Assert.False(loading.activeSelf);
     }
 
     [Fact]
