@@ -170,6 +170,7 @@ public class GameLogic : MonoBehaviour
                 EffectTarOldValue,
                 EffectExpOldValue;
     private bool playerIsAttacking,
+        attackLoopRunning,
         BananaFirstTime,
         ShieldFirstTime,
         TarFirstTime,
@@ -792,6 +793,9 @@ public class GameLogic : MonoBehaviour
         // A new next enemy is spawned DistanceToNext to the right of the current one, with its
         // height offset scaled like the first one.
         var sizeBetween = LvlGen.CurrentLevel.DistanceToNext;
+        // A revive with the current enemy alive spawns the next one again, so the old one goes.
+        if (nextObstacle.theObstacle != null)
+            Destroy(nextObstacle.theObstacle);
         nextObstacle.theMonster = LvlGen.CurrentLevel.NextEnemy;
         nextObstacle.MonsterId = nextObstacle.theMonster.Id;
         nextObstacle.HP = nextObstacle.theMonster.HP;
@@ -1781,6 +1785,7 @@ public class GameLogic : MonoBehaviour
 
     IEnumerator AttackEnemy()
     {
+        attackLoopRunning = true;
         while (queuedAttacks.Count > 0 || playerIsAttacking)
         {
             var againstDoor = currentObstacle.theMonster.Type == EnemyType.Door;
@@ -1912,12 +1917,14 @@ public class GameLogic : MonoBehaviour
         }
         // This lets a dino that ran forward in DinoAttack walk back once no attacks are left.
         DinoCanReturn = true;
+        attackLoopRunning = false;
 	}
     private IEnumerator DamageOverTime(int damage, int ticks, float interval)
     {
+        int tickDamage = damage / ticks;
         while (ticks > 0)
         {
-            DoDamageToCurrentObstacle(damage / ticks, TileType.Attack);
+            DoDamageToCurrentObstacle(tickDamage, TileType.Attack);
             ticks--;
 
             // Ticks stop as soon as the enemy is dead.
@@ -2238,9 +2245,9 @@ public class GameLogic : MonoBehaviour
             {
                 queuedAttacks.Enqueue(type);
             }
-            // One AttackEnemy loop drains the whole queue. A new loop starts only when no attack
-            // is in progress; otherwise the running loop picks up the newly queued items.
-            if (!playerIsAttacking)
+            // One AttackEnemy loop drains the whole queue. A new loop starts only when none is
+            // running; otherwise the running loop picks up the newly queued items.
+            if (!attackLoopRunning)
                 StartCoroutine(AttackEnemy());
         }
     }

@@ -206,7 +206,8 @@ internal class GameTutorialController : MonoBehaviour
 		StartCoroutine(ScaleSpotlight(0.6f, Spotlight.transform.position, 0));
 		StaticData.MatchTutorialEnabled = false;
 		
-		BeginChargeTutorial();
+		if(StaticData.ChargeTutorialEnabled)
+			BeginChargeTutorial();
 	}
 
 	public IEnumerator HighlightTiles(int layer)

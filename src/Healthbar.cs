@@ -65,9 +65,8 @@ public class Healthbar : MonoBehaviour
 		while (t < 1)
 		{
 			elapsedTime += Time.deltaTime;
-			// This works out to elapsedTime / animationTime; the last frame can pass 1 and
-			// overshoot the target slightly.
-			t = (animationTime - (animationTime - elapsedTime)) / animationTime;
+			// This works out to elapsedTime / animationTime, held at 1 on the last frame.
+			t = Mathf.Clamp01((animationTime - (animationTime - elapsedTime)) / animationTime);
 
 			Bar.size = beginingBarSize + (HealthFraction - beginingBarSize) * t;
 			if (AnimateColor)

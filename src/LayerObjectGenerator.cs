@@ -18,9 +18,9 @@ internal class LevelLayerObject : MonoBehaviour
 	{
 		Sprite = GetComponent<SpriteRenderer>();
 		Available = false;
-		// The x position past which the object is off screen: the camera's half height plus half
+		// The x position past which the object is off screen: the camera's half width plus half
 		// the sprite width, scaled, mirrored to the left.
-		diePosition = -(Camera.main.orthographicSize + Sprite.bounds.size.x / 2f * StaticData.ScaleWidth);
+		diePosition = -(Camera.main.orthographicSize * Camera.main.aspect + Sprite.bounds.size.x / 2f * StaticData.ScaleWidth);
 	}
 }
 
@@ -37,7 +37,7 @@ class BuffObjectGenerator : LayerObjectGenerator
 	{
 		if (ActiveQueue.Any())
 		{
-			ParentObject.transform.Translate(-delta * MovementSpeed, 0, 0);
+			ParentObject.transform.Translate(-delta, 0, 0);
 
 			// Only the front object is checked each call; after the check it goes to the back of
 			// the queue unless it was destroyed.
@@ -100,8 +100,8 @@ class BuffObjectGenerator : LayerObjectGenerator
 		newController.Rank = rng + 1;
 
 
-		// Both handlers call HealDumpyPercent, so one pickup heals twice; the sound plays only
-		// when health is below maximum.
+		// The first handler heals, the second shows the particles; the sound plays only when
+		// health is below maximum.
 		newController.OnObjectReached += () =>
 		{
 			if(Camera.main.GetComponent<GameLogic>().SessionHP < Camera.main.GetComponent<GameLogic>().SessionMaxHP)
@@ -113,8 +113,6 @@ class BuffObjectGenerator : LayerObjectGenerator
 		{
 			GameObject healParticles = Object.Instantiate(HealParticleSystem, newController.transform.position, Quaternion.identity) as GameObject;
 			healParticles.transform.parent = newController.transform.parent;
-
-			Camera.main.GetComponent<GameLogic>().HealDumpyPercent(newController.PercentageHealed);
 		};
 
 		newController.Sprite = renderer;
@@ -197,7 +195,7 @@ class LayerObjectGenerator
 	{
 		if (ActiveQueue.Count > 0)
 		{
-			ParentObject.transform.position -= new Vector3(delta*MovementSpeed, 0);
+			ParentObject.transform.position -= new Vector3(delta, 0);
 			var toCheck = ActiveQueue.Peek();
 
 			if (toCheck.transform.position.x < toCheck.diePosition)

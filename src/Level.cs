@@ -83,18 +83,16 @@ public class Level {
                     }
                     IsFirstEnemy = false;
                 }
-                // Draws within the sum of the kept shares, so the cumulative walk below can reach
-                // val.
+                // Draws within the sum of the kept shares, which the cumulative walk below adds up to.
                 float val = UnityEngine.Random.Range(0, currentWeight);
                 float cumulativeWeight = 0;
                 foreach (var pair in availableEnemies.ToArray()) {
                     if (!StaticData.MushroomUnlocked && StaticData.Monsters[pair.Key].Type == EnemyType.Door) {
                         continue;
                     }
-                    // Each share is divided by currentWeight, so the cumulative values end at 1
-                    // while val can be as large as currentWeight; picks are only uniform over kept
-                    // shares when currentWeight is 1.
-                    cumulativeWeight += (pair.Value / currentWeight);
+                    // The cumulative values end at currentWeight, the top of val's range, so each
+                    // kept monster is picked in proportion to its share.
+                    cumulativeWeight += pair.Value;
                     if (val <= cumulativeWeight) {
                         nextKey = pair.Key;
                         break;

@@ -324,14 +324,14 @@ public class LevelGenerator : MonoBehaviour {
         LevelUpNotification.transform.GetChild(0).GetComponent<Text>().text = "Level " + nextLevel.ToString();
         LevelUpNotification.SetTrigger("LevelUp");
 
-        // The callback must be set before Begin, as Begin can end the level at once when it has a
-        // single enemy.
-        CurrentLevel.OnAllEnemiesDead = EndLevel;
-        CurrentLevel.Begin();
-
-        // Progress is saved only after the next level has started.
+        // Progress is saved and the following level prepared before the next level starts, as
+        // Begin can end the level at once when it has a single enemy.
         PlayerPrefs.SetInt("CurrentLevel", nextLevel);
 
         NextLevel = new Level(nextLevel + 1);
+
+        // The callback must be set before Begin.
+        CurrentLevel.OnAllEnemiesDead = EndLevel;
+        CurrentLevel.Begin();
     }
 }

@@ -152,6 +152,7 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize { get; set; } = 5f;
+        public float aspect => (float)Screen.width / Screen.height;
         /// <summary>The enabled camera tagged MainCamera.</summary>
         public static Camera main => Engine.FindComponents(typeof(Camera), false).Cast<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera"));
         private float UnitsPerPixel => 2f * orthographicSize / Screen.height;

@@ -107,6 +107,7 @@ public class EndTests : BattleTest
         DieAfterALevel();
         ToTheEndScreen();
         int rock = logic.SessionRock;
+        var oldNext = logic.nextObstacle.theObstacle;
         Run.Click("Continue");
         Run.Click("Continue");
         Assert.Equal(1, Animator("VictoryScreen").Triggers.Count(t => t == "Return"));
@@ -116,6 +117,7 @@ public class EndTests : BattleTest
         Assert.NotEqual((int)GameLogic.PlayerState.Dead, logic.currentState);
         Assert.Equal(logic.SessionMaxHP, logic.SessionHP, 0);
         Assert.Equal(rock, logic.SessionRock);
+        Assert.True(oldNext == null);
     }
 
     [Fact]
@@ -192,6 +194,25 @@ public class EndTests : BattleTest
         Assert.False(logic.OnPause);
         Assert.False(StaticData.ChargeTutorialEnabled);
         Assert.True(StaticData.VillageTutorialEnabled);
+    }
+
+    [Fact]
+    public void WithTheChargeTutorialOffTheMatchTutorialEndsTheTeaching()
+    {
+        PlayerPrefs.SetInt("GAME_VERSION", StaticData.GAME_VERSION);
+        PlayerPrefs.SetInt("Charge_Tutorial_On", 0);
+        Run.Load("Game");
+        Run.Wait(5f);
+        logic = Camera.main.GetComponent<GameLogic>();
+        board = Camera.main.GetComponent<Bejewed>();
+        Run.Swap(0, 3, 1, 3);
+        Run.Wait(2f);
+        WaitFor(() => { Run.Wait(0.1f); return logic.currentState == (int)GameLogic.PlayerState.Moving; });
+        Match((byte)TileType.Attack);
+        UntilFighting();
+        Run.Wait(1f);
+        Assert.False(logic.OnPause);
+        Assert.False(StaticData.VillageTutorialEnabled);
     }
 
     [Fact]

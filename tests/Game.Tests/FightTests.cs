@@ -50,6 +50,26 @@ public class FightTests : BattleTest
     }
 
     [Fact]
+    public void ADamageOverTimeSkillDealsItsDamageAcrossItsTicks()
+    {
+        var skill = StaticData.Skills["Spell-1-Skill-2"];
+        int chance = skill.Chance;
+        skill.Chance = 100;
+        try
+        {
+            Battle(save: () => { PlayerPrefs.SetString("Player-Weapon-Spell", "Spell-Weapon-1"); PlayerPrefs.SetInt(skill.Id, 1); });
+            UntilFighting();
+            var enemy = logic.currentObstacle;
+            enemy.HP = 1000;
+            logic.SessionHP = logic.SessionMaxHP = 10000;
+            Match((byte)TileType.Spell);
+            Run.Wait(2f + skill.NumberOfTicks * skill.TickTime);
+            Assert.Equal(1000 - StaticData.CurrentPlayerDamage(TileType.Spell) - skill.NumberOfTicks * (skill.Damage / skill.NumberOfTicks), enemy.HP);
+        }
+        finally { skill.Chance = chance; }
+    }
+
+    [Fact]
     public void TheEnemyHitsOnItsTimerAndTheShieldTakesTheHitFirst()
     {
         Battle();
@@ -174,6 +194,38 @@ public class FightTests : BattleTest
     }
 
     [Fact]
+    public void ALevelDrawsItsLastKeptMonsterInProportionToItsWeight()
+    {
+        UnityEngine.Random.InitState(3);
+        float number = new Level(42).LevelNumber;
+        var kept = StaticData.Monsters.Where(m => m.ChanceByLevel(number) > 4f && m.Type != EnemyType.Door).ToList();
+        var last = kept.Last();
+        var drawn = Enumerable.Range(0, 100).SelectMany(_ =>
+        {
+            var level = new Level(42) { OnAllEnemiesDead = () => { } };
+            level.Begin();
+            return level.EnemyIds;
+        }).ToList();
+        float expected = last.ChanceByLevel(number) / kept.Sum(m => m.ChanceByLevel(number));
+        Assert.True(drawn.Count(id => id == last.Id) > expected / 2 * drawn.Count);
+    }
+
+    [Fact]
+    public void EachLayerScrollsByTheMoveTimesItsOwnSpeed()
+    {
+        Battle();
+        var layers = (System.Collections.IDictionary)typeof(LevelGenerator).GetField("levelGeneratorsByLayer",
+            System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(logic.LvlGen);
+        foreach (LayerObjectGenerator layer in layers.Values)
+        {
+            layer.GenerateObject();
+            float x = layer.ParentObject.transform.position.x;
+            layer.PlayerMove(0.5f);
+            Assert.Equal(x - 0.5f * layer.MovementSpeed, layer.ParentObject.transform.position.x, 4);
+        }
+    }
+
+    [Fact]
     public void ReachingFoodHealsTheHero()
     {
         Battle();
@@ -188,7 +240,7 @@ public class FightTests : BattleTest
         logic.currentObstacle.HP = 0;
         logic.SessionHP = 100;
         WaitFor(() => { Run.Wait(0.1f); return !food; });
-        Assert.Equal(100 + 2 * food.PercentageHealed / 100f * logic.SessionMaxHP, logic.SessionHP, 1);
+        Assert.Equal(100 + food.PercentageHealed / 100f * logic.SessionMaxHP, logic.SessionHP, 1);
     }
 
     [Fact]
