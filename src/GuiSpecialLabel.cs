@@ -185,9 +185,9 @@ public class GuiSpecialLabel : GuiElement {
 			}
 			else{
 				Rect pos = CharacterMap[(int)chars[i]];
-				// GetPixels counts rows from the bottom of the texture, so the row is flipped from
-				// the top-based map coordinate.
-				Color[] pixels = fontTexture.GetPixels((int)pos.x, 280 - (int)pos.y, (int)pos.width, (int)pos.height);
+				// GetPixels counts rows from the bottom of the 320 px sheet, so the row is flipped
+				// from the top-based map coordinate: 320 - 36 - y.
+				Color[] pixels = fontTexture.GetPixels((int)pos.x, 284 - (int)pos.y, (int)pos.width, (int)pos.height);
 				// A glyph that would overrun the width is skipped without advancing x, so a later,
 				// narrower glyph may still be written.
 				if(x + (int)pos.width > boundries.width)

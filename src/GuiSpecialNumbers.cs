@@ -61,6 +61,7 @@ public class GuiSpecialNumbers : GuiElement {
 		if(status)
 		{
 			EffectCountingEnabled = true;
+			EffectCountingProgress = 0f;
 			// countTo / 7000 is integer division, then clamped to 2.5-6 s. So 21000 gives 3 s,
 			// 10000 gives 1 and then 2.5 s, and 60000 gives 8 and then 6 s.
 			EffectCountingDuration = Mathf.Clamp(countTo / 7000, 2.5f, 6f);
@@ -168,9 +169,9 @@ public class GuiSpecialNumbers : GuiElement {
 			else
 			{
 				float cd = EffectCountingProgress / EffectCountingDuration;
-				// Shows the fraction of the target reached, with group separators; for example, cd
-				// 0.5 of 21000 gives "10,500".
-				t = (cd * EffectCountingCountTo).ToString("N0");
+				// Shows the fraction of the target reached, with comma group separators in any
+				// culture; for example, cd 0.5 of 21000 gives "10,500".
+				t = (cd * EffectCountingCountTo).ToString("N0", System.Globalization.CultureInfo.InvariantCulture);
 				// Size pulses linearly. It peaks at 1.25x scale halfway through and is back at
 				// scale at both ends.
 				if(cd > 0.5f)

@@ -17,6 +17,7 @@ public class GuiTextBox : GuiElement {
 	GUIStyle style;
 	public Action Validate;
 	public Action Confirm;
+	int confirmedFrame = -1;
 	private bool isTextEresed;
 	private bool isControlOnFocus;
 	private bool isActiveStateTextureLoaded;
@@ -100,9 +101,11 @@ public class GuiTextBox : GuiElement {
 				Validate();
 		}
 
-		// Enter fires Confirm whether or not this field has focus.
-		if(Input.GetKeyDown(KeyCode.KeypadEnter) || Input.GetKeyDown(KeyCode.Return))
+		// Enter fires Confirm whether or not this field has focus, once a frame however often the
+		// GUI is drawn in it.
+		if((Input.GetKeyDown(KeyCode.KeypadEnter) || Input.GetKeyDown(KeyCode.Return)) && confirmedFrame != Time.frameCount)
 		{
+			confirmedFrame = Time.frameCount;
 			if(Confirm != null)
 				Confirm();
 		}

@@ -49,9 +49,9 @@ public class GuiTextureAnimatedFromSprite : GuiElement
 		if(duration != -1)
 		{
 			deltaTime += Time.deltaTime;
-			// Maps time within one cycle to a frame: duration 2, 8 frames, speed 1, 2.5 s elapsed
-			// gives (0.5 / 2) * 8 = frame 2.
-			currentFrameIndex = (byte)(((deltaTime % duration) / duration) * frames * animationSpeed);
+			// Maps time, sped up by the speed, within one cycle to a frame: duration 2, 8 frames,
+			// speed 1, 2.5 s elapsed gives (0.5 / 2) * 8 = frame 2.
+			currentFrameIndex = (byte)((((deltaTime * animationSpeed) % duration) / duration) * frames);
 		}
 
 		// -10 means no time limit.

@@ -121,14 +121,14 @@ internal class LanguageManager
         {
             // The file is loaded once and cached; later calls only re-parse its text.
             translationFile = Resources.Load<TextAsset>("Text/Languages");
+        }
 
-            // An empty file returns before any language is applied, so StaticData.ActiveLanguage
-            // stays unchanged and no event fires.
-            if (string.IsNullOrEmpty(translationFile.text))
-            {
-                GenerateEmptyTranslationFile();
-                return;
-            }
+        // An empty file returns before any language is applied, so StaticData.ActiveLanguage
+        // stays unchanged and no event fires.
+        if (string.IsNullOrEmpty(translationFile.text))
+        {
+            GenerateEmptyTranslationFile();
+            return;
         }
 
         var truc = Json.Deserialize(translationFile.text);

@@ -31,6 +31,8 @@ public class MovingItem
 		{
 			GuiButton button = element as GuiButton;
 			if(button.isEnabled) button.isEnabled = false;
+			// A button that was already disabled stays disabled at the end of the move.
+			else this.disableClickWhileMove = false;
 		}
 	}
 

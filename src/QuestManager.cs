@@ -55,6 +55,7 @@ internal static class QuestManager
                     // earned reward.
                     if (StaticData.ActiveQuests[i].IsComplete && !StaticData.IsQuestFinnish(i + 1))
                     {
+                        StaticMethods.OnServerTimeUpdated -= action;
                         return;
                     }
                 }

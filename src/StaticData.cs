@@ -235,10 +235,10 @@ public static class StaticData {
 		get {
 			// Activity is asked of BoosterManager here, not of IsBoosterActive below.
 			if( BoosterManager.BoosterIsActive( BoosterType.Health ) ) {
-				// The booster branch scales only the per-level part by Amount / 100, and the cast
-				// truncates. Example: at level 40 with Amount 30, 250 + 1 * 40 * 0.30 = 262; the
+				// The booster branch raises only the per-level part by Amount percent, and the cast
+				// truncates. Example: at level 40 with Amount 30, 250 + 1 * 40 * 1.30 = 302; the
 				// branch below gives 250 + 40 = 290.
-				return (int)( dumpyHealth + dumpyHealthPerLevel * CurrentPlayerLevel * ( (float)Boosters[BoosterType.Health].Amount / 100f ) );
+				return (int)( dumpyHealth + dumpyHealthPerLevel * CurrentPlayerLevel * ( 1f + (float)Boosters[BoosterType.Health].Amount / 100f ) );
 			} else {
 				return dumpyHealth + dumpyHealthPerLevel * CurrentPlayerLevel;
 			}
@@ -1006,7 +1006,7 @@ public static class StaticData {
                 EffectingType  = BoosterType.Dino,
                 Id = "Dino-Roachsaur",
                 PositionInHierarchy = 0,
-                Name = "Wind Spell",
+                Name = "Roachsaur",
                 BaseDamage = 47
             }
         },
@@ -1284,7 +1284,7 @@ public static class StaticData {
 				Id               = "Shield",
 				BackpanelTexture = "GUI/Buildings/shield-backplate",
 				BuildingLevels   = new string[] {
-					"GUI/Buildings/shield-lv-0 ",
+					"GUI/Buildings/shield-lv-0",
 					"GUI/Buildings/shield-lv-1",
 					"GUI/Buildings/shield-lv-2",
 					"GUI/Buildings/shield-lv-3"

@@ -196,7 +196,8 @@ public class StatsLabels : MonoBehaviour {
 		CountDown = false;
 		TransitionOut = false;
 		isEnabled = true;
-		Resize = true;
+		// Enlarge starts here, so Update does not start it a second time.
+		Resize = false;
 		timeOut = TimeOut;
 		
 		this.StartCoroutine(Enlarge());

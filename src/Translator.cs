@@ -12,6 +12,10 @@ internal class Translator : MonoBehaviour
     public void Awake()
     {
         // Keeps the text authored in the scene as the fallback for missing or empty translations.
+        if (Text == null)
+        {
+            Text = gameObject.GetComponent<Text>();
+        }
         defaultText = Text.text;
     }
 

@@ -150,6 +150,15 @@ public class FightTests : BattleTest
     }
 
     [Fact]
+    public void TheHealthBoosterRaisesTheHerosHealth()
+    {
+        Battle(save: () => { PlayerPrefs.SetInt("CurrentLevel", 40); PlayerPrefs.SetInt("booster-Health", 1); });
+        Assert.True(BoosterManager.BoosterIsActive(BoosterType.Health));
+        // 250 and 1 a level without the booster.
+        Assert.True(logic.SessionMaxHP > 250 + 40);
+    }
+
+    [Fact]
     public void MatchesWhileWalkingStoreChargesThatAnOrbSpendsInAFight()
     {
         Battle();
