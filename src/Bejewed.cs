@@ -1226,10 +1226,11 @@ public class Bejewed : MonoBehaviour
             Tiles[randomPositiveX, randomPositiveY].check = true;
 
             Vector3 position = new Vector3(Tiles[randomPositiveX, randomPositiveY].transform.position.x, Tiles[randomPositiveX, randomPositiveY].transform.position.y, 1f);
-            Destroy(Tiles[randomPositiveX, randomPositiveY]);
+            Destroy(Tiles[randomPositiveX, randomPositiveY].gameObject);
 
-            int randType = UnityEngine.Random.Range(0, AvailableTypes.Count);
-            GameObject TheTileObject = (GameObject)Instantiate(AvailableTiles[AvailableTypes[randType]], new Vector3(
+            // The new tile is made from the prefab of the type chosen above.
+            byte newType = Tiles[randomPositiveX, randomPositiveY].type;
+            GameObject TheTileObject = (GameObject)Instantiate(AvailableTiles[newType], new Vector3(
                 startPosition.x + (randomPositiveX * tileWidth),
                 (3 * theGameLogic.ScaleHeight) + ((boardHeight * theGameLogic.ScaleHeight) - (randomPositiveY * tileHeight)),
                 1f
@@ -1239,6 +1240,11 @@ public class Bejewed : MonoBehaviour
 
             tile.x = randomPositiveX;
             tile.y = randomPositiveY;
+            tile.type = newType;
+            tile.check = true;
+            // It drops from above the board into its slot, as in GenerateTiles.
+            tile.move = true;
+            tile.MoveTo = new Vector2(startPosition.x + (randomPositiveX * tileWidth), startPosition.y - (randomPositiveY * tileHeight));
 
             Tiles[randomPositiveX, randomPositiveY].GetComponent<SpriteRenderer>().sortingLayerName = "UI";
             Tiles[randomPositiveX, randomPositiveY].transform.parent = Container.transform;
@@ -1280,7 +1286,7 @@ public class Bejewed : MonoBehaviour
         for (byte i = 0; i < boardWidth; i++)
             for (byte j = 0; j < boardHeight; j++)
             {
-                Destroy(Tiles[i, j]);
+                Destroy(Tiles[i, j].gameObject);
                 Tiles[i, j] = null;
             }
 

@@ -56,11 +56,11 @@ internal static class MoveCounter {
             matches += pair.Value;
             if (FinalResultsList.ContainsKey(pair.Key)) {
                 FinalResultsList[pair.Key] += pair.Value;
-                // Entries already in the totals are zeroed after merging; first-time entries keep
-                // their count, so they are merged again on the next call.
+                // Entries are zeroed after merging, so the next call adds only new matches.
                 MatchesByTile[pair.Key] = 0;
             } else {
                 FinalResultsList.Add(pair.Key, pair.Value);
+                MatchesByTile[pair.Key] = 0;
             }
         }
         TotalMatched += matches;

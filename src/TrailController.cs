@@ -26,15 +26,14 @@ class TrailController : MonoBehaviour
     
     public void CreateTrail(Vector3 StartPosition, Vector3 EndPosition, TileType type, float animationTime = 0.3f)
     {
-        // Shared by every running trail, so this call's duration also changes the speed of trails
-        // already in flight.
+        // Each trail reads this when it starts, so trails already in flight keep their speed.
         this.animationTime = animationTime;
         GameObject t;
-        // Dequeue throws when the pool is empty; only 16 trails of each kind exist.
+        // A new trail is made when every pooled one of the kind is in flight.
         if (type == TileType.Spell)
-            t = UnusedSpellTrails.Dequeue();
+            t = UnusedSpellTrails.Count > 0 ? UnusedSpellTrails.Dequeue() : (GameObject) Instantiate(SpellRenderer);
         else
-            t = UnusedTrails.Dequeue();
+            t = UnusedTrails.Count > 0 ? UnusedTrails.Dequeue() : (GameObject) Instantiate(Renderer);
         t.transform.position = new Vector3(StartPosition.x, StartPosition.y, -1);
 
         ChangeSystemColors(t, type);
@@ -48,7 +47,7 @@ class TrailController : MonoBehaviour
     
     public void CreatePools()
     {
-        // Sixteen of each kind are made once; the pools never grow.
+        // Sixteen of each kind are made at start; CreateTrail adds more when all are in flight.
         for (var i = 0; i < 16; i++)
         {
             var t = (GameObject) Instantiate(Renderer, new Vector3(0, 0, -1), Quaternion.identity);
@@ -72,7 +71,7 @@ class TrailController : MonoBehaviour
     public void CreateTrail(Vector3 StartPosition, TileType EndPosition, float animationTime = 0.3f)
     {
         this.animationTime = animationTime;
-        GameObject t = UnusedTrails.Dequeue();
+        GameObject t = UnusedTrails.Count > 0 ? UnusedTrails.Dequeue() : (GameObject) Instantiate(Renderer);
         t.transform.position = new Vector3(StartPosition.x, StartPosition.y, -1);
         
         Vector3 endPos = new Vector3(0,0,0);
@@ -131,6 +130,7 @@ class TrailController : MonoBehaviour
     public IEnumerator MoveTrail(GameObject obj, Vector3 endpoint, int orb = -1)
     {
         float t = 0.0f;
+        float duration = animationTime;
         obj.SetActive(true);
         obj.transform.GetChild(0).GetComponent<ParticleSystem>().Play();
         
@@ -154,14 +154,14 @@ class TrailController : MonoBehaviour
             {
                 // Alpha ramps 0 to 1 over the first quarter of the time, holds above 1 until three
                 // quarters, then falls: at coef 3.5 it becomes 0.5, at 4 it is 0.
-                var coef = currentTime/animationTime/.25f;
+                var coef = currentTime/duration/.25f;
                 if (coef > 3) coef = 4 - coef;
                 sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, coef);
             }
 
-            // The loop ends once elapsed time reaches animationTime, so an animationTime of zero
-            // or less ends it after the first frame.
-            t = currentTime/animationTime;
+            // The loop ends once elapsed time reaches the duration, so a duration of zero or less
+            // ends it after the first frame.
+            t = currentTime/duration;
             obj.transform.position = Vector3.Lerp(startPosition, endpoint, SpeedCruve.Evaluate(t));
 
             yield return new WaitForEndOfFrame();
@@ -182,14 +182,15 @@ class TrailController : MonoBehaviour
         obj.transform.GetChild(0).GetComponent<ParticleSystem>().Stop();
         
         // The trail goes back in the pool now but stays active until its last particles expire; a
-        // trail reused within that window is switched off while in flight.
+        // trail reused within that window is left flying.
         StartCoroutine(CleanUpObject(obj));
     }
 
     public IEnumerator CleanUpObject(GameObject go)
     {
         yield return new WaitForSeconds(go.transform.GetChild(0).GetComponent<ParticleSystem>().startLifetime);
-        go.SetActive(false);
+        if (UnusedTrails.Contains(go) || UnusedSpellTrails.Contains(go))
+            go.SetActive(false);
     }
 
 }

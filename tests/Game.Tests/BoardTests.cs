@@ -86,8 +86,10 @@ public class BoardTests : BattleTest
         MoveCounter.FinalResultsList.Clear();
         Run.Swap(0, 5, 1, 5);
         Run.Wait(3f);
-        Assert.True(MoveCounter.MatchesByTile[5] >= 3);
-        Assert.True(MoveCounter.MatchesByTile[6] >= 3);
+        // A round's results move the counts into the totals.
+        int Matched(int type) => MoveCounter.MatchesByTile.GetValueOrDefault(type) + MoveCounter.FinalResultsList.GetValueOrDefault(type);
+        Assert.True(Matched(5) >= 3);
+        Assert.True(Matched(6) >= 3);
         Assert.False(AnyRun(Types()));
     }
 
@@ -120,6 +122,33 @@ public class BoardTests : BattleTest
         Run.Wait(2f);
         Assert.False(board.DestroyAllSelected);
         Assert.True(MoveCounter.MatchesByTile[3] >= 7);
+    }
+
+    [Fact]
+    public void ClearingMoreTilesThanTheTrailPoolHoldsSendsATrailForEach()
+    {
+        Battle();
+        SetBoard("666666", "666666", "666666", "666666", "666666", "666666");
+        int rock = logic.SessionRock;
+        board.DestroyAllOf(6);
+        Run.Wait(3f);
+        Assert.True(logic.SessionRock > rock);
+        // One trail a rock: the sixteen pooled ones and twenty more, all back in the pool.
+        Assert.Equal(36, Camera.main.GetComponent<TrailController>().UnusedTrails.Count);
+    }
+
+    [Fact]
+    public void EachRoundCountsItsMatchesOnce()
+    {
+        MoveCounter.MatchesByTile.Clear();
+        MoveCounter.FinalResultsList.Clear();
+        MoveCounter.StartTimer();
+        MoveCounter.AddTiles(3, 6);
+        int total = MoveCounter.TotalMatched;
+        MoveCounter.GetRoundResults();
+        MoveCounter.GetRoundResults();
+        Assert.Equal(total + 3, MoveCounter.TotalMatched);
+        Assert.Equal(3, MoveCounter.FinalResultsList[6]);
     }
 
     [Fact]
