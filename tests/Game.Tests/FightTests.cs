@@ -232,6 +232,13 @@ public class FightTests : BattleTest
             layer.PlayerMove(0.5f);
             Assert.Equal(x - 0.5f * layer.MovementSpeed, layer.ParentObject.transform.position.x, 4);
         }
+        // Past the screen's left edge (half its width from the middle) an object is free again.
+        var trees = (LayerObjectGenerator)layers.Values.Cast<object>().First(l => !(l is BuffObjectGenerator));
+        var first = trees.ActiveQueue.Peek();
+        var camera = Camera.main;
+        first.transform.position = new Vector3(-camera.orthographicSize * camera.aspect - first.Sprite.bounds.size.x * StaticData.ScaleWidth, first.transform.position.y);
+        trees.MoveChildren(0f);
+        Assert.True(first.Available);
     }
 
     [Fact]
