@@ -167,14 +167,21 @@ public class EndTests : BattleTest
         Assert.Contains("\"score\":1", saved);
     }
 
-    [Fact]
-    public void TheFirstBattleTeachesTheMatchThenTheChargeAndClearsItsFlags()
+    /// <summary>A first battle, with the tutorials the save leaves on.</summary>
+    private void TutorialBattle(Action save = null)
     {
         PlayerPrefs.SetInt("GAME_VERSION", StaticData.GAME_VERSION);
+        save?.Invoke();
         Run.Load("Game");
         Run.Wait(5f);
         logic = Camera.main.GetComponent<GameLogic>();
         board = Camera.main.GetComponent<Bejewed>();
+    }
+
+    [Fact]
+    public void TheFirstBattleTeachesTheMatchThenTheChargeAndClearsItsFlags()
+    {
+        TutorialBattle();
         Assert.Equal("411330", string.Concat(Enumerable.Range(0, 6).Select(x => board.Tiles[x, 0].type)));
         Assert.True(logic.OnPauseTutorial);
         Run.Swap(0, 3, 1, 3);
@@ -199,12 +206,7 @@ public class EndTests : BattleTest
     [Fact]
     public void WithTheChargeTutorialOffTheMatchTutorialEndsTheTeaching()
     {
-        PlayerPrefs.SetInt("GAME_VERSION", StaticData.GAME_VERSION);
-        PlayerPrefs.SetInt("Charge_Tutorial_On", 0);
-        Run.Load("Game");
-        Run.Wait(5f);
-        logic = Camera.main.GetComponent<GameLogic>();
-        board = Camera.main.GetComponent<Bejewed>();
+        TutorialBattle(() => PlayerPrefs.SetInt("Charge_Tutorial_On", 0));
         Run.Swap(0, 3, 1, 3);
         Run.Wait(2f);
         WaitFor(() => { Run.Wait(0.1f); return logic.currentState == (int)GameLogic.PlayerState.Moving; });

@@ -30,43 +30,47 @@ public class FightTests : BattleTest
         Assert.Equal(hp - StaticData.CurrentPlayerDamage(TileType.Attack), enemy.HP);
     }
 
-    [Fact]
-    public void ALearnedSkillStrikesWithTheWeaponsBlow()
+    /// <summary>A fight with the weapon equipped and its skill learned and always cast.</summary>
+    private void FightWithSkill(string slot, string weapon, SkillV2 skill, Action fight)
     {
-        var skill = StaticData.Skills["Weapon-1-Skill-1"];
         int chance = skill.Chance;
         skill.Chance = 100;
         try
         {
-            Battle(save: () => { PlayerPrefs.SetString("Player-Weapon-Attack", "Attack-Weapon-1"); PlayerPrefs.SetInt(skill.Id, 1); });
+            Battle(save: () => { PlayerPrefs.SetString("Player-Weapon-" + slot, weapon); PlayerPrefs.SetInt(skill.Id, 1); });
             UntilFighting();
+            fight();
+        }
+        finally { skill.Chance = chance; }
+    }
+
+    [Fact]
+    public void ALearnedSkillStrikesWithTheWeaponsBlow()
+    {
+        var skill = StaticData.Skills["Weapon-1-Skill-1"];
+        FightWithSkill("Attack", "Attack-Weapon-1", skill, () =>
+        {
             var enemy = logic.currentObstacle;
             float hp = enemy.HP;
             Match((byte)TileType.Attack);
             Run.Wait(2f);
             Assert.Equal(hp - StaticData.CurrentPlayerDamage(TileType.Attack) - skill.Damage, enemy.HP);
-        }
-        finally { skill.Chance = chance; }
+        });
     }
 
     [Fact]
     public void ADamageOverTimeSkillDealsItsDamageAcrossItsTicks()
     {
         var skill = StaticData.Skills["Spell-1-Skill-2"];
-        int chance = skill.Chance;
-        skill.Chance = 100;
-        try
+        FightWithSkill("Spell", "Spell-Weapon-1", skill, () =>
         {
-            Battle(save: () => { PlayerPrefs.SetString("Player-Weapon-Spell", "Spell-Weapon-1"); PlayerPrefs.SetInt(skill.Id, 1); });
-            UntilFighting();
             var enemy = logic.currentObstacle;
             enemy.HP = 1000;
             logic.SessionHP = logic.SessionMaxHP = 10000;
             Match((byte)TileType.Spell);
             Run.Wait(2f + skill.NumberOfTicks * skill.TickTime);
             Assert.Equal(1000 - StaticData.CurrentPlayerDamage(TileType.Spell) - skill.NumberOfTicks * (skill.Damage / skill.NumberOfTicks), enemy.HP);
-        }
-        finally { skill.Chance = chance; }
+        });
     }
 
     [Fact]
