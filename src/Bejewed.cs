@@ -71,7 +71,7 @@ public class Bejewed : MonoBehaviour
 
     Vector3 startPosition;
     private float lastBoom = 0f;
-    private byte multyMatchCount = 0;
+    private byte multiMatchCount = 0;
     private byte Chain;
     private int SessionsCount;
     public bool isReady;
@@ -141,7 +141,7 @@ public class Bejewed : MonoBehaviour
     /// Endless loop that polls round results every TrackingInterval seconds until the coroutine is
     /// stopped or this object is disabled.
     /// </summary>
-    public System.Collections.IEnumerator MeasurePlayerPerfomrance() {
+    public System.Collections.IEnumerator MeasurePlayerPerformance() {
         while (true)
         {
             MoveCounter.GetRoundResults();
@@ -179,7 +179,7 @@ public class Bejewed : MonoBehaviour
         UpdateTileSprites();
         MoveCounter.StartTimer();
 
-        StartCoroutine(MeasurePlayerPerfomrance());
+        StartCoroutine(MeasurePlayerPerformance());
 
         tileWidth = 1.25f * theGameLogic.ScaleWidth;
         tileHeight = 1.25f * theGameLogic.ScaleHeight;
@@ -204,7 +204,7 @@ public class Bejewed : MonoBehaviour
     public void InitActiveTile()
     {
 
-        ActiveTile = (GameObject)Instantiate(ActiveTile, new Vector3(
+        ActiveTile = Instantiate(ActiveTile, new Vector3(
             0f,
             0f,
             1f
@@ -232,7 +232,7 @@ public class Bejewed : MonoBehaviour
                 // into place.
                 int randType = UnityEngine.Random.Range(0, AvailableTypes.Count);
                 // Check for tiles and if there are not three in a row create new tile in this place
-                GameObject theTileObject = (GameObject)Instantiate(AvailableTiles[AvailableTypes[randType]], new Vector3(
+                GameObject theTileObject = Instantiate(AvailableTiles[AvailableTypes[randType]], new Vector3(
                     startPosition.x + (i * tileWidth),
                     (3 * theGameLogic.ScaleHeight) + ((boardHeight * theGameLogic.ScaleHeight) - (j * tileHeight)),
                     1f
@@ -257,7 +257,7 @@ public class Bejewed : MonoBehaviour
                 // The first object was only a probe for matchCheck. Its prefab matches the first
                 // random type, so it is replaced by an instance of the prefab for the final type.
                 Destroy(Tiles[i, j].gameObject);
-                theTileObject = (GameObject)Instantiate(AvailableTiles[AvailableTypes[randType]], new Vector3(
+                theTileObject = Instantiate(AvailableTiles[AvailableTypes[randType]], new Vector3(
                     startPosition.x + (i * tileWidth),
                     (3 * theGameLogic.ScaleHeight) + ((boardHeight * theGameLogic.ScaleHeight) - (j * tileHeight)),
                     1f
@@ -288,13 +288,13 @@ public class Bejewed : MonoBehaviour
     /// </summary>
     private void PredefinedTiles()
     {
-        int[] typesArray = new int[36] { 4, 1, 1, 3, 3, 0, 6, 1, 3, 0, 4, 6, 4, 0, 6, 1, 0, 4, 0, 1, 6, 1, 6, 4, 3, 0, 4, 0, 1, 6, 3, 0, 3, 3, 4, 6 };
+        int[] typesArray = new int[boardWidth * boardHeight] { 4, 1, 1, 3, 3, 0, 6, 1, 3, 0, 4, 6, 4, 0, 6, 1, 0, 4, 0, 1, 6, 1, 6, 4, 3, 0, 4, 0, 1, 6, 3, 0, 3, 3, 4, 6 };
 
         int iterator = 0;
         for (byte i = 0; i < boardHeight; i++)
             for (byte j = 0; j < boardWidth; j++)
             {
-                GameObject theTileObject = (GameObject)Instantiate(AvailableTiles[AvailableTypes[AvailableTypes.IndexOf(typesArray[iterator])]], new Vector3(
+                GameObject theTileObject = Instantiate(AvailableTiles[AvailableTypes[AvailableTypes.IndexOf(typesArray[iterator])]], new Vector3(
                 startPosition.x + (j * tileWidth),
                 (3 * theGameLogic.ScaleHeight) + ((boardHeight * theGameLogic.ScaleHeight) - (i * tileHeight)),
                 1f
@@ -354,8 +354,7 @@ public class Bejewed : MonoBehaviour
             else
             {
                 AnimationTimeout = 0;
-                // Perfomrace Animation
-                bool movement = false;
+                                bool movement = false;
 
                 // Each axis moves by AnimationSpeed × deltaTime scaled to the screen. When a step
                 // overshoots, the tile is clamped to the target, so a tile always ends exactly on
@@ -515,7 +514,7 @@ public class Bejewed : MonoBehaviour
                         startPosition.y - (j * tileHeight),
                         1f) + UnityEngine.Random.insideUnitSphere * 0.015f * theGameLogic.ScaleWidth;
 
-        #region Bananna
+        #region Banana
         if (theGameLogic.currentState != (int)GameLogic.PlayerState.Dead)
         {
             // Runs a no-move check about every checkInterval seconds. currentInterval grows by 0.2
@@ -1025,28 +1024,28 @@ public class Bejewed : MonoBehaviour
     }
 
     /// <summary>
-    /// Cycles through pool slots 0 to 4, so flamePool needs at least five entries.
+    /// Cycles through the pool's slots.
     /// </summary>
     private void effectFlameAt(Vector3 position, bool horizontal)
     {
         flamePool[flamePoolCurrent].FlameAt(position, horizontal);
         flamePoolCurrent++;
-        if (flamePoolCurrent > 4)
+        if (flamePoolCurrent >= flamePool.Length)
             flamePoolCurrent = 0;
     }
 
     /// <summary>
     /// Clears every tile marked boom, drops the tiles above into the gaps and refills from the top.
-    /// Within 3 s of the previous clear, multyMatchCount keeps growing; otherwise it restarts at 1.
+    /// Within 3 s of the previous clear, multiMatchCount keeps growing; otherwise it restarts at 1.
     /// </summary>
     private void boomTiles(bool makeItCount = true, bool isScroll = false, bool isAmberSpirit = false, bool finalBoom = false)
     {
         if (Time.time - lastBoom <= 3f)
-            multyMatchCount++;
+            multiMatchCount++;
         else
         {
-            multyMatchCount = 0;
-            multyMatchCount++;
+            multiMatchCount = 0;
+            multiMatchCount++;
         }
         lastBoom = Time.time;
         byte addition = 1;
@@ -1061,8 +1060,7 @@ public class Bejewed : MonoBehaviour
         int[] destroyedTiles = new int[12];
         List<Vector3>[] destroyedTilesPositions = new List<Vector3>[12];
 
-        Vector3 startPosition;
-        Vector3 destinationPosition;
+        Vector3 tilePosition;
         //boomTiles
         for (byte i = 0; i < boardWidth; i++)
         {
@@ -1096,13 +1094,12 @@ public class Bejewed : MonoBehaviour
                     // top. Example: after two clears in a column, the new tile starts two rows
                     // above row 0 and falls two rows.
                     moveSkip++;
-                    startPosition = Tiles[i, j].transform.position;
-                    destinationPosition = new Vector3(startPosition.x,startPosition.y,1f);
+                    tilePosition = Tiles[i, j].transform.position;
 
                     StartCoroutine(RemoveTile(Tiles[i, j]));
                     int randType = UnityEngine.Random.Range(0, AvailableTypes.Count);
-                    GameObject TheTileObject = (GameObject)Instantiate(AvailableTiles[AvailableTypes[randType]], new Vector3(
-                        this.startPosition.x + (i * tileWidth),
+                    GameObject TheTileObject = Instantiate(AvailableTiles[AvailableTypes[randType]], new Vector3(
+                        startPosition.x + (i * tileWidth),
                         (3 * theGameLogic.ScaleHeight) + ((boardHeight * theGameLogic.ScaleHeight) - (j * tileHeight)),
                         1f
                     ), Quaternion.Euler(new Vector3(0f, 0f, 0f)));
@@ -1128,10 +1125,10 @@ public class Bejewed : MonoBehaviour
                     {
                         Tiles[i, j - addition].check = true;
                         Tiles[i, j - addition].move = true;
-                        Tiles[i, j - addition].MoveTo = new Vector2(startPosition.x,
+                        Tiles[i, j - addition].MoveTo = new Vector2(tilePosition.x,
                             Tiles[i, j - addition].transform.position.y - (moveSkip * tileHeight));
 
-                        startPosition = Tiles[i, j - addition].transform.position;
+                        tilePosition = Tiles[i, j - addition].transform.position;
 
                         swapTiles(Tiles[i, moveDownIndex], Tiles[i, j - addition],true);
 
@@ -1142,8 +1139,8 @@ public class Bejewed : MonoBehaviour
 
                     Tiles[i, moveDownIndex].gameObject.SetActive(false);
                     Tiles[i, moveDownIndex].transform.position = new Vector3(
-                        this.startPosition.x + (i * tileWidth),
-                        this.startPosition.y + (moveSkip * tileHeight),
+                        startPosition.x + (i * tileWidth),
+                        startPosition.y + (moveSkip * tileHeight),
                         1f );
                     Tiles[i, moveDownIndex].check = true;
                     Tiles[i, moveDownIndex].move = true;
@@ -1225,12 +1222,11 @@ public class Bejewed : MonoBehaviour
             }
             Tiles[randomPositiveX, randomPositiveY].check = true;
 
-            Vector3 position = new Vector3(Tiles[randomPositiveX, randomPositiveY].transform.position.x, Tiles[randomPositiveX, randomPositiveY].transform.position.y, 1f);
             Destroy(Tiles[randomPositiveX, randomPositiveY].gameObject);
 
             // The new tile is made from the prefab of the type chosen above.
             byte newType = Tiles[randomPositiveX, randomPositiveY].type;
-            GameObject TheTileObject = (GameObject)Instantiate(AvailableTiles[newType], new Vector3(
+            GameObject TheTileObject = Instantiate(AvailableTiles[newType], new Vector3(
                 startPosition.x + (randomPositiveX * tileWidth),
                 (3 * theGameLogic.ScaleHeight) + ((boardHeight * theGameLogic.ScaleHeight) - (randomPositiveY * tileHeight)),
                 1f
@@ -1319,7 +1315,7 @@ public class Bejewed : MonoBehaviour
     /// </summary>
     public void AddBlinker(byte x, byte y)
     {
-        GameObject theBlinker = (GameObject)Instantiate(Blinker, Vector3.zero, Quaternion.Euler(Vector3.zero));
+        GameObject theBlinker = Instantiate(Blinker, Vector3.zero, Quaternion.Euler(Vector3.zero));
         theBlinker.GetComponent<SpriteRenderer>().sortingLayerName = "UI";
         theBlinker.GetComponent<SpriteRenderer>().sortingOrder = 101;
         theBlinker.transform.parent = Tiles[x, y].transform;

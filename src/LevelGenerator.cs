@@ -291,7 +291,7 @@ public class LevelGenerator : MonoBehaviour {
                     {CustomMetric.MatchedShield, MoveCounter.MatchesByTile.ContainsKey(4) ? MoveCounter.MatchesByTile[4].ToString() : "0" },
                     {CustomMetric.MatchedDino, MoveCounter.MatchesByTile.ContainsKey(2) ? MoveCounter.MatchesByTile[2].ToString() : "0" },
                     {CustomMetric.MatchedMushroom, MoveCounter.MatchesByTile.ContainsKey(5) ? MoveCounter.MatchesByTile[5].ToString() : "0" },
-                    {CustomMetric.MatchedRock, MoveCounter.Rok.ToString() },
+                    {CustomMetric.MatchedRock, MoveCounter.Rock.ToString() },
                     {CustomMetric.MatchedTar, MoveCounter.Tar.ToString() },
                     {CustomMetric.Level, StaticData.CurrentPlayerLevel.ToString() }
             };

@@ -9,7 +9,7 @@ internal static class MoveCounter {
     public static Dictionary<TileType, int> ChargesByType = new Dictionary<TileType, int>();
     
     public static int Tar = 0;
-    public static int Rok = 0;
+    public static int Rock = 0;
 
     public static Timer timer = new Timer();
 
@@ -17,7 +17,7 @@ internal static class MoveCounter {
     /// Divides by elapsed seconds; before any time has passed the result is infinite or NaN.
     /// </summary>
     public static float MatchesPerSecond {
-        get { return (float)TotalMatched / (float)timer.Elapsed.TotalSeconds; }
+        get { return TotalMatched / (float)timer.Elapsed.TotalSeconds; }
     }
 
     public static TimeSpan elapsedTime {

@@ -3,7 +3,7 @@ using UnityEngine;
 class ParticleScaler : MonoBehaviour {
     void Start()
     {
-        var scale = StaticData.ScaleWidth * 1.0f;
+        var scale = StaticData.ScaleWidth;
         // Scales particle size and speed by screen width so effects match the layout.
         transform.GetComponent<ParticleSystem>().startSize *= scale;
         transform.GetComponent<ParticleSystem>().startSpeed *= scale;

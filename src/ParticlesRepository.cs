@@ -21,22 +21,21 @@ internal class ParticlesRepository : MonoBehaviour {
         var skillsByElement = new Dictionary<string, List<GameObject>>() {
             { "Attack", AttackSkills }, { "Spell", SpellSkills }, { "Dino", DinoSkills }, { "Shield", ShieldSkills }
         };
-        // Lists hold three skills per weapon tier in order; j counts 1 to 3 in a tier and i is the
-        // tier.
-        foreach (var weaponId in skillsByElement) {
-            int j = 1;
-            int i = 1;
+        // Lists hold three skills per weapon tier in order.
+        foreach (var element in skillsByElement) {
+            int skillNumber = 1;
+            int tier = 1;
             // Key name must parse as a TileType member or Enum.Parse throws.
-            int currentwep = StaticData.CurrentWeapon((TileType)Enum.Parse(typeof(TileType), weaponId.Key)).PositionInHierarchy;
-            foreach (var skill in weaponId.Value) {
+            int currentTier = StaticData.CurrentWeapon((TileType)Enum.Parse(typeof(TileType), element.Key)).PositionInHierarchy;
+            foreach (var skill in element.Value) {
                 // Only the equipped tier is stored, keyed like "Attack-2-Skill-3".
-                if (currentwep == i) {
-                    ParticlesBySkill.Add(weaponId.Key + "-" + i + "-Skill-" + j, skill);
+                if (currentTier == tier) {
+                    ParticlesBySkill.Add(element.Key + "-" + tier + "-Skill-" + skillNumber, skill);
                 }
-                j++;
-                if (j == 4) {
-                    j = 1;
-                    i++;
+                skillNumber++;
+                if (skillNumber == 4) {
+                    skillNumber = 1;
+                    tier++;
                 }
             }
         }

@@ -24,7 +24,7 @@ public class TileEffect : MonoBehaviour {
         gameObject.transform.position = originalPosition;
     }
 	
-    public void setTileDimentions(float width, float height){
+    public void setTileDimensions(float width, float height){
         tileWidth = width;
         tileHeight = height;
     }
@@ -40,7 +40,7 @@ public class TileEffect : MonoBehaviour {
 		
         gameObject.transform.localScale = new Vector3(scale, scale, 0);
         // At scale 0.5 the offset is a quarter of the width right and a quarter of the height
-        // down. The offset is zero until setTileDimentions is called.
+        // down. The offset is zero until setTileDimensions is called.
         gameObject.transform.position = originalPosition + 
 			new Vector3( tileWidth * (1 - scale) / 2, - tileHeight * (1- scale) / 2, 0);
 		

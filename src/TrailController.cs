@@ -31,9 +31,9 @@ class TrailController : MonoBehaviour
         GameObject t;
         // A new trail is made when every pooled one of the kind is in flight.
         if (type == TileType.Spell)
-            t = UnusedSpellTrails.Count > 0 ? UnusedSpellTrails.Dequeue() : (GameObject) Instantiate(SpellRenderer);
+            t = UnusedSpellTrails.Count > 0 ? UnusedSpellTrails.Dequeue() : Instantiate(SpellRenderer);
         else
-            t = UnusedTrails.Count > 0 ? UnusedTrails.Dequeue() : (GameObject) Instantiate(Renderer);
+            t = UnusedTrails.Count > 0 ? UnusedTrails.Dequeue() : Instantiate(Renderer);
         t.transform.position = new Vector3(StartPosition.x, StartPosition.y, -1);
 
         ChangeSystemColors(t, type);
@@ -50,10 +50,10 @@ class TrailController : MonoBehaviour
         // Sixteen of each kind are made at start; CreateTrail adds more when all are in flight.
         for (var i = 0; i < 16; i++)
         {
-            var t = (GameObject) Instantiate(Renderer, new Vector3(0, 0, -1), Quaternion.identity);
+            var t = Instantiate(Renderer, new Vector3(0, 0, -1), Quaternion.identity);
             UnusedTrails.Enqueue(t);
             
-            t = (GameObject) Instantiate(SpellRenderer, new Vector3(0, 0, -1), Quaternion.identity);
+            t = Instantiate(SpellRenderer, new Vector3(0, 0, -1), Quaternion.identity);
             UnusedSpellTrails.Enqueue(t);
         }
         
@@ -68,17 +68,17 @@ class TrailController : MonoBehaviour
         }
     }
 
-    public void CreateTrail(Vector3 StartPosition, TileType EndPosition, float animationTime = 0.3f)
+    public void CreateTrail(Vector3 StartPosition, TileType type, float animationTime = 0.3f)
     {
         this.animationTime = animationTime;
-        GameObject t = UnusedTrails.Count > 0 ? UnusedTrails.Dequeue() : (GameObject) Instantiate(Renderer);
+        GameObject t = UnusedTrails.Count > 0 ? UnusedTrails.Dequeue() : Instantiate(Renderer);
         t.transform.position = new Vector3(StartPosition.x, StartPosition.y, -1);
         
         Vector3 endPos = new Vector3(0,0,0);
         int orb = 0;
         
         // Tile kinds not listed here fly to the origin with orb 0 and still charge the first orb.
-        switch (EndPosition)
+        switch (type)
         {
             case TileType.Attack:
             endPos = Orbs[0].transform.position;
@@ -105,7 +105,7 @@ class TrailController : MonoBehaviour
             break;
         }
 
-        ChangeSystemColors(t, EndPosition);
+        ChangeSystemColors(t, type);
 
         StartCoroutine(MoveTrail(t, endPos, orb));
     }
@@ -134,10 +134,10 @@ class TrailController : MonoBehaviour
         obj.SetActive(true);
         obj.transform.GetChild(0).GetComponent<ParticleSystem>().Play();
         
-        var PosTwo = Camera.main.WorldToScreenPoint(endpoint);
+        var endpointPos = Camera.main.WorldToScreenPoint(endpoint);
         var objectPos = Camera.main.WorldToScreenPoint(obj.transform.position);
         // The angle is measured in screen space so the trail points along its on-screen path.
-        var wantedPos = new Vector3(PosTwo.x - objectPos.x, PosTwo.y - objectPos.y);
+        var wantedPos = new Vector3(endpointPos.x - objectPos.x, endpointPos.y - objectPos.y);
  
         float angle = Mathf.Atan2(wantedPos.y, wantedPos.x)*Mathf.Rad2Deg ;
         obj.transform.rotation = Quaternion.Euler(0f, 0f, angle);
