@@ -44,7 +44,7 @@ public class GameLogic : MonoBehaviour
                   DeadTimeout = 1,
                   flyToOrbTime = 0.45f,      // how long does it fly from the match to the center of the hud
                   flyToOrbTimeFast = 0.35f;  // faster flight, used for trails towards the enemy
-    private int ObsticlesTillBossSpawn = 9;
+    private int ObstaclesTillBossSpawn = 9;
     public float MatchResourcesScale = 2;
     private bool ItemAnimation;
     public GameObject devmenu;
@@ -54,7 +54,7 @@ public class GameLogic : MonoBehaviour
     private Queue<TileType> queuedAttacks = new Queue<TileType>();
     private Monster deadMonster;
     private ParticlesRepository particles;
-    private int maxCharachterOnLine = 35,
+    private int maxCharacterOnLine = 35,
         continuePlayPrice = 200;
 	private float CurrentEnemyNextHitTimeout, NextEnemyNextHitTimeout,
                   EnemyOnScreenTime, OnPauseTime, 
@@ -94,20 +94,20 @@ public class GameLogic : MonoBehaviour
                  SessionFourInARowWithWild, 
                  SessionFiveInARowWithWild, 
                  SessionKillMonsterWithScroll, 
-                 SessionKillArmoredWithPhisicalOnly, 
-                 SessionKillRangedWithPhisicalOnly,
+                 SessionKillArmoredWithPhysicalOnly, 
+                 SessionKillRangedWithPhysicalOnly,
                  SessionKillMonsterWithMegaclub, 
                  SessionKillMonsterWithMegamagic, 
                  SessionOpenChestWithScroll,
                  SessionMatchWithScroll, 
-                 SessionCurrentMonsterOnlyPhisical, 
+                 SessionCurrentMonsterOnlyPhysical, 
                  WaitForTheCave;
     private int SessionHitCount;
     private ushort SessionCollectedItems;
     private float sessionTime;
     public float SessionPoints;
     public float SessionHP;
-    private float SessionStartTime, LastTimeMoving, TotalTimeMooving;
+    private float SessionStartTime, LastTimeMoving, TotalTimeMoving;
     public int SessionMaxHP;
     private int SessionShield;
     private bool SessionBossSpawned;
@@ -199,10 +199,10 @@ public class GameLogic : MonoBehaviour
     public float delayOrbTime;
     bool isImmortal;
     bool skipObstacles;
-    bool isRessurecting;
+    bool isResurrecting;
     #region rewardScreen
 
-    private Vector2 beginingPos;
+    private Vector2 beginningPos;
     private bool touchHasMoved;
     private bool rewardsOngoing;
 
@@ -222,12 +222,12 @@ public class GameLogic : MonoBehaviour
         get { return PlayerAmber >= continuePlayPrice && !isPayToContinueUsed; }
     }
 
-    private IEnumerator Ressurect()
+    private IEnumerator Resurrect()
     {
         PermanentBlurTexture.SetActive(false);
         // Hero movement stays blocked until the revive animation ends.
         yield return new WaitForSeconds(HeroSkeleton.state.GetCurrent(0).EndTime);
-        isRessurecting = false;
+        isResurrecting = false;
     }
 
     #region Fail
@@ -348,13 +348,13 @@ public class GameLogic : MonoBehaviour
         {
             if (Input.touches[0].phase == TouchPhase.Began)
             {
-                beginingPos = Input.touches[0].position;
+                beginningPos = Input.touches[0].position;
             }
             else if (Input.touches[0].phase == TouchPhase.Moved)
             {
                 // A touch that moved more than 10 pixels is a swipe and does not advance the
                 // rewards. The flag clears only once all fingers are lifted.
-                if ((beginingPos - Input.touches[0].position).magnitude > 10f)
+                if ((beginningPos - Input.touches[0].position).magnitude > 10f)
                 {
                     Debug.Log("MOVED A LOT !!!");
                     touchHasMoved = true;
@@ -439,8 +439,8 @@ public class GameLogic : MonoBehaviour
         SessionData.TimesUsedRessurection.SessionVal++;
         currentState = 0;
         SessionHP = SessionMaxHP;
-        isRessurecting = true;
-        StartCoroutine(Ressurect());
+        isResurrecting = true;
+        StartCoroutine(Resurrect());
         GameSoundsManager.Instance.PlayMusic(GameSoundsManager.Instance.BackgroundMusic);
     }
     private void OnPauseClick()
@@ -587,9 +587,9 @@ public class GameLogic : MonoBehaviour
     }
     private void InitPools()
     {
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < PoolLabels.Length; i++)
         {
-            PoolLabels[i] = (GameObject)Instantiate(ChainLabel, new Vector3(-10f, -10f, -1f), Quaternion.Euler(new Vector3(0,0,0)));
+            PoolLabels[i] = Instantiate(ChainLabel, new Vector3(-10f, -10f, -1f), Quaternion.Euler(new Vector3(0,0,0)));
             // Passing false keeps local values when re-parenting; the scale is then reset to 1.
             PoolLabels[i].transform.SetParent(LabelPoolParent.transform,false);//reset their local scales to 1!!!
             PoolLabels[i].transform.localScale = Vector3.one;
@@ -611,7 +611,7 @@ public class GameLogic : MonoBehaviour
         if (StaticData.DinoUnlocked && TheDino == null)
         {
             var lvl = StaticData.CurrentWeaponDino().PositionInHierarchy;
-            TheDino = (GameObject)Instantiate(DinoLevels[lvl]);
+            TheDino = Instantiate(DinoLevels[lvl]);
             var rend = TheDino.GetComponent<Renderer>();
             rend.sortingLayerName = "Character";
             rend.sortingOrder = 9;
@@ -650,11 +650,11 @@ public class GameLogic : MonoBehaviour
         SessionFiveInARowWithWild = false;
         SessionKillMonsterWithScroll = false;
 
-        SessionKillArmoredWithPhisicalOnly = false;
-        SessionKillRangedWithPhisicalOnly = false;
+        SessionKillArmoredWithPhysicalOnly = false;
+        SessionKillRangedWithPhysicalOnly = false;
         SessionKillMonsterWithMegaclub = false;
         SessionKillMonsterWithMegamagic = false;
-        SessionCurrentMonsterOnlyPhisical = false;
+        SessionCurrentMonsterOnlyPhysical = false;
         SessionOpenChestWithScroll = false;
         SessionMatchWithScroll = false;
 
@@ -680,7 +680,7 @@ public class GameLogic : MonoBehaviour
         GameSpeed = 1;
         OnPauseTime = 0;
         SessionBossSpawned = false;
-        ObsticlesTillBossSpawn = 9;
+        ObstaclesTillBossSpawn = 9;
 
         bananaProgress = 0;
         // The banana bomb needs 10 + rank matches to fill. The bonus flag starts it half full, for
@@ -691,7 +691,7 @@ public class GameLogic : MonoBehaviour
             bananaProgress = (byte) Mathf.Ceil(bananaProgressMax/2);
         }
 
-        for (int i = 0; i < 7; i++)
+        for (int i = 0; i < SessionTiles.Length; i++)
         {
             SessionTiles[i] = 0;
         }
@@ -762,7 +762,7 @@ public class GameLogic : MonoBehaviour
             currentObstacle.HP = currentObstacle.theMonster.HP;
             currentObstacle.InitialHP = currentObstacle.theMonster.HP;
             currentObstacle.MonsterId = currentObstacle.theMonster.Id;
-            currentObstacle.theObstacle = (GameObject)Instantiate(AvailableObstacles[currentObstacle.MonsterId], new Vector3(4.0f * ScaleWidth, (EnemyY + StaticData.Monsters[currentObstacle.MonsterId].OffsetY) * ScaleHeight, -5), Quaternion.Euler(new Vector3(0, 0, 0)));
+            currentObstacle.theObstacle = Instantiate(AvailableObstacles[currentObstacle.MonsterId], new Vector3(4.0f * ScaleWidth, (EnemyY + StaticData.Monsters[currentObstacle.MonsterId].OffsetY) * ScaleHeight, -5), Quaternion.Euler(new Vector3(0, 0, 0)));
 
             // Re-parenting under the scaled container would change the scale, so the prefab's own
             // scale is put back.
@@ -800,7 +800,7 @@ public class GameLogic : MonoBehaviour
         nextObstacle.MonsterId = nextObstacle.theMonster.Id;
         nextObstacle.HP = nextObstacle.theMonster.HP;
         nextObstacle.InitialHP = nextObstacle.theMonster.HP;
-        nextObstacle.theObstacle = (GameObject)Instantiate(AvailableObstacles[nextObstacle.theMonster.Id], new Vector3(currentObstacle.theObstacle.transform.position.x + sizeBetween, (EnemyY + nextObstacle.theMonster.OffsetY) * ScaleHeight, -5), Quaternion.Euler(new Vector3(0, 0, 0)));
+        nextObstacle.theObstacle = Instantiate(AvailableObstacles[nextObstacle.theMonster.Id], new Vector3(currentObstacle.theObstacle.transform.position.x + sizeBetween, (EnemyY + nextObstacle.theMonster.OffsetY) * ScaleHeight, -5), Quaternion.Euler(new Vector3(0, 0, 0)));
 
         var nsize = nextObstacle.theObstacle.transform.localScale;
         nextObstacle.theObstacle.transform.parent = Container.transform;
@@ -829,7 +829,7 @@ public class GameLogic : MonoBehaviour
         currentState = 0;
         // Stays true until a non-physical hit on this monster clears it; EnemyDead reads it for
         // the physical-only kill records.
-        SessionCurrentMonsterOnlyPhisical = true;
+        SessionCurrentMonsterOnlyPhysical = true;
     }
 
     #region Saving before death
@@ -942,14 +942,14 @@ public class GameLogic : MonoBehaviour
         // (1.25 * 0.5). At zero HP the second part is 0.125 instead of 0.625. The factor maps the
         // camera span, from -CameraSizeWidth to +CameraSizeWidth, so a wounded hero drifts to the
         // left.
-        var percentageThingy = (CameraSizeWidth * 0.015f) + ((SessionHP + (float)SessionMaxHP / 4) / SessionMaxHP) * 0.5f;
+        var healthFactor = (CameraSizeWidth * 0.015f) + ((SessionHP + (float)SessionMaxHP / 4) / SessionMaxHP) * 0.5f;
         // For example, with CameraSizeWidth 3.6 and full HP: factor 0.054 + 0.625 = 0.679, and the
         // goal is 7.2 * 0.679 - 3.6, about 1.29.
-        var widthGoalThing = (CameraSizeWidth * 2) * percentageThingy - CameraSizeWidth;
+        var heroGoalX = (CameraSizeWidth * 2) * healthFactor - CameraSizeWidth;
         // The step is proportional to the distance from the goal, so the hero eases in and slows
         // as it gets close. It is positive when the hero is right of the goal and is subtracted
         // from the position.
-        var HeroMoveSpeed = (TheHero.transform.position.x - widthGoalThing) * Time.deltaTime;
+        var HeroMoveSpeed = (TheHero.transform.position.x - heroGoalX) * Time.deltaTime;
 
         var DinoMoveSpeed = 0.0f;
 
@@ -957,7 +957,7 @@ public class GameLogic : MonoBehaviour
         if (StaticData.DinoUnlocked)
             DinoMoveSpeed =  (TheDino.transform.position.x - (TheHero.transform.position.x - ((TheDino.GetComponent<Renderer>().bounds.size.x / 2) + (TheHero.GetComponent<Renderer>().bounds.size.x / 2)))) * Time.fixedDeltaTime;
 
-        if (currentState == (int) PlayerState.Moving && !isRessurecting)
+        if (currentState == (int) PlayerState.Moving && !isResurrecting)
         {
             ChangeHeroAnimation(0, "walk", true, true);
 
@@ -1181,15 +1181,15 @@ public class GameLogic : MonoBehaviour
         {
             if (currentObstacle.theMonster.Weapon == "Ranged")
             {
-                if (SessionCurrentMonsterOnlyPhisical)
-                    SessionKillRangedWithPhisicalOnly = true;
+                if (SessionCurrentMonsterOnlyPhysical)
+                    SessionKillRangedWithPhysicalOnly = true;
                 if (SessionKillRangedTime > EnemyOnScreenTime)
                     SessionKillRangedTime = EnemyOnScreenTime;
             }
             if (currentObstacle.theMonster.Armor > 0)
             {
-                if (SessionCurrentMonsterOnlyPhisical)
-                    SessionKillArmoredWithPhisicalOnly = true;
+                if (SessionCurrentMonsterOnlyPhysical)
+                    SessionKillArmoredWithPhysicalOnly = true;
                 if (SessionKillArmoredTime > EnemyOnScreenTime)
                     SessionKillArmoredTime = EnemyOnScreenTime;
             }
@@ -1492,10 +1492,8 @@ public class GameLogic : MonoBehaviour
             pitchModifier += pitchStep;
             ModulatingPitch = true;
             BoardSoundsManager.Instance.PlayMusicWithIncreasedPitch(BoardSoundsManager.Instance.MatchTar, 1 + pitchModifier);
-            var sss = tiles[7];
-
-            AddTar(sss);
-            AddRock(sss);
+            AddTar(tiles[7]);
+            AddRock(tiles[7]);
         }
 
         if (tiles[0] > 0) //Attack
@@ -1511,7 +1509,7 @@ public class GameLogic : MonoBehaviour
                 // A match of n tiles gives n-2 charges: 3 tiles give 1 charge, 5 tiles give 3.
                 // Attack, spell and dino charges are only stored while walking or at a door; in a
                 // regular fight the match becomes a queued attack instead.
-                int value = (int)tiles[0] - 2;
+                int value = tiles[0] - 2;
                 ChargeManager.AddCharge(value, (int)TileType.Attack);
             }
         }
@@ -1525,7 +1523,7 @@ public class GameLogic : MonoBehaviour
             BoardSoundsManager.Instance.PlayMusicWithIncreasedPitch(BoardSoundsManager.Instance.MatchDino, 1 + pitchModifier);
             if (currentState == 0 || currentObstacle.theMonster.Type == EnemyType.Door)
             {
-                int value = (int)tiles[1] - 2;
+                int value = tiles[1] - 2;
                 ChargeManager.AddCharge(value, (int)TileType.Spell);
             }
         }
@@ -1539,7 +1537,7 @@ public class GameLogic : MonoBehaviour
             BoardSoundsManager.Instance.PlayMusicWithIncreasedPitch(BoardSoundsManager.Instance.MatchDino, 1 + pitchModifier);
             if (currentState == 0 || currentObstacle.theMonster.Type == EnemyType.Door)
             {
-                int value = (int)tiles[2] - 2;
+                int value = tiles[2] - 2;
                 ChargeManager.AddCharge(value, (int)TileType.Dino);
             }
         }
@@ -1566,7 +1564,7 @@ public class GameLogic : MonoBehaviour
             // QueueAttack below.
             if (SessionShield >= ShieldMax - ShieldMax / 6)
             {
-                int value = (int)tiles[4] - 2;
+                int value = tiles[4] - 2;
                 ChargeManager.AddCharge(value, (int)TileType.Shield);
             }
         }
@@ -1576,7 +1574,7 @@ public class GameLogic : MonoBehaviour
             // facing a door, where mushroom matches damage the door instead.
             if (currentState == 0 || currentObstacle.theMonster.Type != EnemyType.Door)
             {
-                int value = (int)tiles[5] - 2;
+                int value = tiles[5] - 2;
                 ChargeManager.AddCharge(value, (int)TileType.Mushroom);
             }
         }
@@ -1815,7 +1813,7 @@ public class GameLogic : MonoBehaviour
             {
                 playerIsAttacking = false;
 
-                #region casing skills
+                #region casting skills
 
                 SkillV2 SkillToCast = null;
                 bool willUseSkill = false;
@@ -1898,7 +1896,7 @@ public class GameLogic : MonoBehaviour
                         DinoTriggerAttack = true;
                         // If the dino is already forward, it only waits for part of its current
                         // animation before the blow.
-                        if (DinoCanGo == false)
+                        if (!DinoCanGo)
                         {
                             StartCoroutine(HeroAnimActions.SetTimeout(DinoSkeleton.state.GetCurrent(0).EndTime/1.5f));
                         }
@@ -2074,8 +2072,7 @@ public class GameLogic : MonoBehaviour
         // 12 and ShieldMax 36, 20 + 12 gives 32, and a further charge caps at 36.
         if (SessionShield <= ShieldMax)
         {
-            int val = StaticData.CurrentWeaponShield().Damage * charges;
-            SessionShield += val;
+            SessionShield += StaticData.CurrentWeaponShield().Damage * charges;
         }
 
         if (SessionShield > ShieldMax)
@@ -2186,7 +2183,7 @@ public class GameLogic : MonoBehaviour
 
         // The dino stays forward and plays an attack for each dino charge until AttackEnemy has
         // run out of attacks.
-        while (DinoCanReturn == false)
+        while (!DinoCanReturn)
         {
             if (DinoTriggerAttack)
             {

@@ -42,7 +42,7 @@ internal class GameTutorialController : MonoBehaviour
 	public GameObject Spotlight;
 
 	/// <summary>
-	/// The spawner.
+	/// The board.
 	/// </summary>
 	public Bejewed Jewed;
 
@@ -82,7 +82,7 @@ internal class GameTutorialController : MonoBehaviour
 	public Image FingerPointer;
 
 	/// <summary>
-	/// The animtor for the finger.
+	/// The animator for the finger.
 	/// </summary>
 	public Animator FingerAnimator;
 
@@ -254,7 +254,7 @@ internal class GameTutorialController : MonoBehaviour
 			elapsed += Time.deltaTime;
 			// t can go slightly past 1 on the last frame; Color.Lerp clamps it, so the alpha ends
 			// exactly at finalAlpha.
-			var t = ((elapsed) / animationTime);    
+			var t = elapsed / animationTime;
 		    
 			DarkBackground.color = Color.Lerp(startColor, endColor, t);
 			yield return new WaitForEndOfFrame();
@@ -392,7 +392,7 @@ internal class GameTutorialController : MonoBehaviour
 		while (true)
 		{
 			elapsed += Time.deltaTime;
-			var t = ((elapsed) / animationTime);
+			var t = elapsed / animationTime;
 			// t is clamped and the loop runs one last frame at t = 1, so the spotlight lands
 			// exactly on the curve's final value.
 			if (t > 1f) t = 1f;
@@ -411,7 +411,7 @@ internal class GameTutorialController : MonoBehaviour
 			orb.Icon.sortingOrder = 2;
 			foreach (var notch in orb.Notches)
 			{
-				notch.GetComponent<SpriteRenderer>().sortingOrder = 1;
+				notch.sortingOrder = 1;
 			}
 		}
 	}

@@ -58,17 +58,17 @@ public class Healthbar : MonoBehaviour
 	{
 		float animationTime = 0.4f;
 		float elapsedTime = 0;
-		float beginingBarSize = Bar.size;
+		float beginningBarSize = Bar.size;
 
 		Color startColor = Image.color;
 		float t = 0;
 		while (t < 1)
 		{
 			elapsedTime += Time.deltaTime;
-			// This works out to elapsedTime / animationTime, held at 1 on the last frame.
-			t = Mathf.Clamp01((animationTime - (animationTime - elapsedTime)) / animationTime);
+			// Held at 1 on the last frame.
+			t = Mathf.Clamp01(elapsedTime / animationTime);
 
-			Bar.size = beginingBarSize + (HealthFraction - beginingBarSize) * t;
+			Bar.size = beginningBarSize + (HealthFraction - beginningBarSize) * t;
 			if (AnimateColor)
 			{
 				Image.color = Color.Lerp(startColor, HealthColor(), t);

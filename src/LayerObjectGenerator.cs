@@ -41,28 +41,28 @@ class BuffObjectGenerator : LayerObjectGenerator
 
 			// Only the front object is checked each call; after the check it goes to the back of
 			// the queue unless it was destroyed.
-			var x = ActiveQueue.Dequeue();
+			var pickup = ActiveQueue.Dequeue();
 
 			// Pickups pass once behind the hero's x position; the hero object is found by the name
 			// "Hero".
-			if(x.transform.position.x < GameObject.Find("Hero").transform.position.x)
+			if(pickup.transform.position.x < GameObject.Find("Hero").transform.position.x)
 			{
-				x.OnObjectReached();
-				Object.Destroy(x.gameObject);
+				pickup.OnObjectReached();
+				Object.Destroy(pickup.gameObject);
 			}
 			else
 			{
-				ActiveQueue.Enqueue(x);
+				ActiveQueue.Enqueue(pickup);
 			}
 
-			// After Destroy, x stays usable this frame, so this check still runs on a pickup that
-			// was just reached.
-			if(x.transform.position.x < x.diePosition)
+			// After Destroy, the pickup stays usable this frame, so this check still runs on a
+			// pickup that was just reached.
+			if(pickup.transform.position.x < pickup.diePosition)
 			{
-				if(x.OnObjectDestroyed != null)
-					x.OnObjectDestroyed();
-				x.gameObject.SetActive(false);
-				x.Available = true;
+				if(pickup.OnObjectDestroyed != null)
+					pickup.OnObjectDestroyed();
+				pickup.gameObject.SetActive(false);
+				pickup.Available = true;
 			}
 		}
 	}
@@ -74,7 +74,7 @@ class BuffObjectGenerator : LayerObjectGenerator
 
 	public override void GenerateNewObject(int rng)
 	{
-		var go = new GameObject(ObjectSprites[rng].name.ToString());
+		var go = new GameObject(ObjectSprites[rng].name);
 		go.transform.parent = ParentObject.transform;
 
 		if (theLogic == null)
@@ -111,7 +111,7 @@ class BuffObjectGenerator : LayerObjectGenerator
 
 		newController.OnObjectReached += () =>
 		{
-			GameObject healParticles = Object.Instantiate(HealParticleSystem, newController.transform.position, Quaternion.identity) as GameObject;
+			GameObject healParticles = Object.Instantiate(HealParticleSystem, newController.transform.position, Quaternion.identity);
 			healParticles.transform.parent = newController.transform.parent;
 		};
 
@@ -153,13 +153,11 @@ class LayerObjectGenerator
 		{
 			// Zero up to MinHorizontalSpacing, then grows linearly: with min 2, max 6 and distance
 			// 4 it gives 0.5, and it keeps growing past max.
-			var val = ((DistanceSinceLast - MinHorizontalSpacing)/(
+			return ((DistanceSinceLast - MinHorizontalSpacing)/(
 						   MaxHorizontalSpacing - MinHorizontalSpacing)) > 0
 					 ? ((DistanceSinceLast - MinHorizontalSpacing)/
 						(MaxHorizontalSpacing - MinHorizontalSpacing))
 					 : 0;
-
-			return val;
 		}
 	}
 
@@ -226,7 +224,7 @@ class LayerObjectGenerator
 
 	public virtual void GenerateNewObject(int rng)
 	{
-		var go = new GameObject(ObjectSprites[rng].name.ToString());
+		var go = new GameObject(ObjectSprites[rng].name);
 		go.transform.parent = ParentObject.transform;
 		go.transform.position = new Vector3(
 			RandomPosition.x + ObjectSprites[rng].bounds.size.x /1.2f * StaticData.ScaleWidth,

@@ -242,11 +242,11 @@ public class LevelGenerator : MonoBehaviour {
             while (true) {
                 // Random extra gap added to the minimum spacing, doubled on the next use; the
                 // shift is between Min and 2*Max - Min.
-                var _rand = UnityEngine.Random.Range(0, pair.Value.MaxHorizontalSpacing - pair.Value.MinHorizontalSpacing);
+                var extraSpacing = UnityEngine.Random.Range(0, pair.Value.MaxHorizontalSpacing - pair.Value.MinHorizontalSpacing);
                 pair.Value.GenerateObject();
                 
                 foreach (var obj in pair.Value.ActiveQueue) {
-                    obj.transform.Translate(-(pair.Value.MinHorizontalSpacing + _rand * 2), 0, 0);
+                    obj.transform.Translate(-(pair.Value.MinHorizontalSpacing + extraSpacing * 2), 0, 0);
                 }
 
                 if (pair.Value.ActiveQueue == null)
@@ -270,14 +270,14 @@ public class LevelGenerator : MonoBehaviour {
 
     public void BeginLevel() {
         // Saved level index, starting at 0 when nothing has been stored.
-        int i = PlayerPrefs.GetInt("CurrentLevel", 0);
-        CurrentLevel = new Level(i);
+        int level = PlayerPrefs.GetInt("CurrentLevel", 0);
+        CurrentLevel = new Level(level);
         CurrentLevel.OnAllEnemiesDead = EndLevel;
         CurrentLevel.Begin();
-        SignText.Text = "Lvl" + i;
+        SignText.Text = "Lvl" + level;
 
         // Prepared ahead so EndLevel can switch to it without delay.
-        NextLevel = new Level(i + 1);
+        NextLevel = new Level(level + 1);
 
     }
 

@@ -78,7 +78,7 @@ public static class LevelsManager
         if (TakesCash && building.ResourceCost != null)
         {
             // Dino unlocks as soon as a purchase is attempted, before the affordability checks.
-            if (building.Id == StaticData.BuildingId.Dino.ToString() && StaticData.DinoUnlocked == false)
+            if (building.Id == StaticData.BuildingId.Dino.ToString() && !StaticData.DinoUnlocked)
             {
                 StaticData.DinoUnlocked = true;
             }

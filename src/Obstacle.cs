@@ -11,7 +11,7 @@ public class Obstacle
     
     public SkeletonAnimation SkeletonAnimation
     {
-        get { return theObstacle.GetComponent<SkeletonAnimation>() as SkeletonAnimation; }
+        get { return theObstacle.GetComponent<SkeletonAnimation>(); }
     }
     
     /// <summary>
@@ -27,6 +27,6 @@ public class Obstacle
     public bool NotificationSpawned = false;
     
     public bool UsedPoison;
-    public bool UsedPhisical;
+    public bool UsedPhysical;
     public bool UsedMagical;
 }

@@ -172,12 +172,12 @@ public class ResourcePanel : MonoBehaviour
         // Toggle stays locked until the purchase dialog reports back.
         canToggle = false;
 
-        AmberBuyMenu.InititalizeAmberPurchase(new GameResources() { Amber = StaticData.DoveFlightAmberCost }, b =>
+        AmberBuyMenu.InititalizeAmberPurchase(new GameResources() { Amber = StaticData.DoveFlightAmberCost }, purchased =>
         {
 
             canToggle = true;
 
-            if (b)
+            if (purchased)
             {
                 // On a successful purchase, tries the buy again so the new amber is spent on the
                 // flight.
