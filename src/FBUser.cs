@@ -8,7 +8,7 @@ public class FBUser {
 	public string Gender;
     public string Email;
     public string PictureUrl;
-    public bool PictureIsShilouette;
+    public bool PictureIsSilhouette;
     public string FacebookId;
     public bool HasLikedDinoJack;
     public FBRanking Ranking;

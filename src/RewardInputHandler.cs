@@ -6,7 +6,7 @@ public class RewardInputHandler : MonoBehaviour {
 
 	private bool touchHasMoved = false;
 
-	private Vector2 beginingPos;
+	private Vector2 beginningPos;
 
 	void Start(){
 		if (Instance == null) {
@@ -23,11 +23,11 @@ public class RewardInputHandler : MonoBehaviour {
 	void HandleInput(){
 		if (Input.touches.Length > 0) {
 			if(Input.touches[0].phase == TouchPhase.Began){
-				beginingPos = Input.touches[0].position;
+				beginningPos = Input.touches[0].position;
 				touchHasMoved = false;
 			}
 			else if(Input.touches[0].phase == TouchPhase.Moved){
-				if((beginingPos - Input.touches[0].position).magnitude > 10.0f){
+				if((beginningPos - Input.touches[0].position).magnitude > 10.0f){
 					Debug.Log("MOVED A LOT !!!");
 					touchHasMoved = true;
 				}

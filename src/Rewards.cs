@@ -4,16 +4,16 @@ using UnityEngine;
 
 public static class Rewards {
 
-	static Queue<RewardData> datas = null;
+	static Queue<RewardData> rewards = null;
 	private static int oldRewardCount = 0;
 
 	public static int TotalCount {
 		get {
-			return datas.Count;
+			return rewards.Count;
 		}
 	}
 
-	public static int UnshowedCount {
+	public static int UnshownCount {
 		get {
 			return RewardsPanel.Instance.RewardCount;
 		}
@@ -35,19 +35,19 @@ public static class Rewards {
 
 		// The previous count is kept before re-evaluating, so MoreRewardsAvailable can tell
 		// whether this evaluation found more rewards than the last one.
-		oldRewardCount = datas == null ? 0 : datas.Count;
+		oldRewardCount = rewards == null ? 0 : rewards.Count;
 		
-		datas = RewardAsserter.EvaluateRewards ();
+		rewards = RewardAsserter.EvaluateRewards ();
 	}
 
 	public static void Show(){
 
 		// Nothing can be shown before the first Initialize. The panel takes a copy to draw from,
 		// so the counts here stay whole.
-		if (datas == null)
+		if (rewards == null)
 			return;
 		
-		Panel.BeginRewards (new Queue<RewardData>(datas));
+		Panel.BeginRewards (new Queue<RewardData>(rewards));
 	}
 
 	public static void Stop(){
@@ -60,7 +60,7 @@ public static class Rewards {
 
 	public static bool MoreRewardsAvailable {
 		get {
-			return datas.Count > oldRewardCount;
+			return rewards.Count > oldRewardCount;
 		}
 	}
 }

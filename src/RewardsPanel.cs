@@ -65,19 +65,19 @@ internal class RewardsPanel : MonoBehaviour {
 	/// if the queue has grown, and the first lastRewardCount entries are skipped. E.g. 3 before and
 	/// 5 now: 3 are dequeued and 2 are shown.
 	/// </summary>
-	public void BeginRewards(Queue<RewardData> datas){
-		if (ShouldShow && datas.Count > 0) {
+	public void BeginRewards(Queue<RewardData> rewards){
+		if (ShouldShow && rewards.Count > 0) {
 				
-			queuedRewards = datas;
+			queuedRewards = rewards;
 			lastRewardCount = queuedRewards.Count;
 
 			PanelAnimator.SetTrigger("Start");
 			UpdatePanel ();
 				
-		} else if (datas.Count > lastRewardCount) {
+		} else if (rewards.Count > lastRewardCount) {
 			ShouldShow = true;
 			
-				queuedRewards = datas;
+				queuedRewards = rewards;
 			int totalCount = queuedRewards.Count;
 				for (int i = lastRewardCount; i > 0 ; i--) {
 					queuedRewards.Dequeue();

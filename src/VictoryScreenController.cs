@@ -24,7 +24,7 @@ public class VictoryScreenController : MonoBehaviour
     public AnimationCurve ScoreLerpCurve;
     public bool CartogrpahyEnabled = false;
     public bool AlreadyLoaded = false;
-    private bool AlreadyRessurected = false;
+    private bool AlreadyResurrected = false;
     private bool AlreadyGoingHome = false;
     private bool freebie = false;
     
@@ -41,7 +41,7 @@ public class VictoryScreenController : MonoBehaviour
     public void InitDotPool()
     {
         Dots = new GameObject[10];
-        for(int i=0;i<10;++i)
+        for(int i=0;i<Dots.Length;++i)
         {
             Dots[i] = Instantiate(RedDot);
             Dots[i].transform.SetParent(Map.transform,true);
@@ -81,7 +81,6 @@ public class VictoryScreenController : MonoBehaviour
         }
         Debug.Log(points[199]);
         Map.GetComponent<RectTransform>().anchoredPosition = -points[199];
-        Flag.GetComponent<RectTransform>().localPosition = points[199];
         Flag.GetComponent<RectTransform>().localPosition = points[199];
     }
 
@@ -152,8 +151,8 @@ public class VictoryScreenController : MonoBehaviour
     {
         // Both resource counters start together when the transition ends, each running its own
         // coroutine.
-        StartCoroutine(ZiferblatScore(Camera.main.GetComponent<GameLogic>().SessionTar, TarText));
-        StartCoroutine(ZiferblatScore(Camera.main.GetComponent<GameLogic>().SessionRock, RockText));
+        StartCoroutine(CountUpScore(Camera.main.GetComponent<GameLogic>().SessionTar, TarText));
+        StartCoroutine(CountUpScore(Camera.main.GetComponent<GameLogic>().SessionRock, RockText));
     }
 
     public void InitializeMap()
@@ -161,7 +160,7 @@ public class VictoryScreenController : MonoBehaviour
         ZeroText();
         // Per-screen flags are cleared so a continue or go-home from an earlier showing does not
         // block this one.
-        AlreadyRessurected = false;
+        AlreadyResurrected = false;
         AlreadyGoingHome = false;
         // Shows the video option at once if an ad is already loaded, independently of the trail
         // animation.
@@ -362,7 +361,7 @@ public class VictoryScreenController : MonoBehaviour
 
     private void ReturnToGame()
     {
-        AlreadyRessurected = true;
+        AlreadyResurrected = true;
         GameSoundsManager.Instance.Play(GameSoundsManager.Instance.GenericButtonClick);
         GetComponent<Animator>().SetTrigger("Return");
     }
@@ -389,7 +388,7 @@ public class VictoryScreenController : MonoBehaviour
         GameSoundsManager.Instance.Play(GameSoundsManager.Instance.GenericButtonClick);
         // These guards stop a second continue once one has started or the player chose to go home.
         // The click sound still plays.
-        if (AlreadyRessurected || AlreadyGoingHome)
+        if (AlreadyResurrected || AlreadyGoingHome)
         {
             return;
         }
@@ -413,7 +412,7 @@ public class VictoryScreenController : MonoBehaviour
         }
     }
 
-    public IEnumerator ZiferblatScore(int score, Text field, float animationTime = 2.5f)
+    public IEnumerator CountUpScore(int score, Text field, float animationTime = 2.5f)
     {
         float elapsed = 0;
         // Resets the field so each count-up starts from zero even if the coroutine is restarted.

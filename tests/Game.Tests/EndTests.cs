@@ -76,7 +76,7 @@ public class EndTests : BattleTest
         Run.Tap("RewardsPanel");
         Run.Event("RewardsPanel", "OnTransitionCentered");
         Assert.False(Rewards.ShouldShow);
-        Assert.Equal(0, Rewards.UnshowedCount);
+        Assert.Equal(0, Rewards.UnshownCount);
         Assert.Equal(last, Text("RewardsPanel/Description"));
     }
 
