@@ -26,12 +26,12 @@ public class CreditsController : MonoBehaviour
 
 			for (int i = 0; i < Names.Count; i++) 
 			{
-				CreditsTemplate temp = GameObject.Instantiate(Template) as CreditsTemplate;
-				temp.transform.parent = PeopleContainer;
-	            temp.Name.text = Names[i];
+				CreditsTemplate row = GameObject.Instantiate(Template);
+				row.transform.parent = PeopleContainer;
+	            row.Name.text = Names[i];
 	            // An empty handle becomes a single space rather than a bare "@".
-	            temp.TwitterHandle.text = string.IsNullOrEmpty(Twitters[i]) ? " " : "@" + Twitters[i];
-	            temp.transform.localScale = Vector3.one;
+	            row.TwitterHandle.text = string.IsNullOrEmpty(Twitters[i]) ? " " : "@" + Twitters[i];
+	            row.transform.localScale = Vector3.one;
 			}
 
 			// The template is destroyed after copying, so the IsInit guard must stop a second

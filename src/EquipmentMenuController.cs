@@ -82,7 +82,7 @@ public class EquipmentMenuController : MonoBehaviour, IToggleablePanel
 
 		// Signs start unavailable; AnimateMenu marks each one available only after its intro
 		// trigger has fired, so an "Update" trigger never plays before "Start".
-		for (var i = 0; i < 5; i++)
+		for (var i = 0; i < signAnimatorsAvailable.Length; i++)
 			signAnimatorsAvailable[i] = false;
 
 		RefreshItems();
@@ -242,29 +242,29 @@ public class EquipmentMenuController : MonoBehaviour, IToggleablePanel
 		foreach (var kvp in buttonLevels)
 		{
 			var tileType = kvp.Key;
-			var UIElements = kvp.Value;
+			var buttons = kvp.Value;
 
 			int maxWeaponRank = StaticData.PlayerMaxWeaponRank(tileType);
 
-			for (int i = 0; i < UIElements.Length; i++)
+			for (int i = 0; i < buttons.Length; i++)
 			{
 
 				if (!StaticData.DinoUnlocked && tileType == TileType.Dino)
 				{
-					UIElements[i].transform.GetComponent<Image>().color = new Color(1, 1, 1, 0.4f);
-					UIElements[i].interactable = false;
+					buttons[i].transform.GetComponent<Image>().color = new Color(1, 1, 1, 0.4f);
+					buttons[i].interactable = false;
 					continue;
 				}
 
 				if (i <= maxWeaponRank)
 				{
-					UIElements[i].transform.GetComponent<Image>().color = new Color(1, 1, 1, 1);
-					UIElements[i].interactable = true;
+					buttons[i].transform.GetComponent<Image>().color = new Color(1, 1, 1, 1);
+					buttons[i].interactable = true;
 				}
 				else
 				{
-					UIElements[i].transform.GetComponent<Image>().color = new Color(1, 1, 1, 0.4f);
-					UIElements[i].interactable = false;
+					buttons[i].transform.GetComponent<Image>().color = new Color(1, 1, 1, 0.4f);
+					buttons[i].interactable = false;
 				}
 			}
 		}
@@ -335,7 +335,7 @@ public class EquipmentMenuController : MonoBehaviour, IToggleablePanel
 			selectedWeapon = i;
 
 			var dimension = new Dictionary<CustomDimension, string>();
-			dimension[CustomDimension.WeaponType] = StaticData.CurrentWeaponAttack().Name.ToString();
+			dimension[CustomDimension.WeaponType] = StaticData.CurrentWeaponAttack().Name;
 
 			StaticMethods.LogEvent("SelectWeapon",
 				"Player",
@@ -382,7 +382,7 @@ public class EquipmentMenuController : MonoBehaviour, IToggleablePanel
 			selectedSpell = i;
 
 			var dimension = new Dictionary<CustomDimension, string>();
-			dimension[CustomDimension.SpellType] = StaticData.CurrentWeaponSpell().Name.ToString();
+			dimension[CustomDimension.SpellType] = StaticData.CurrentWeaponSpell().Name;
 
 			StaticMethods.LogEvent("SelectWeapon",
 				"Player",
@@ -412,7 +412,7 @@ public class EquipmentMenuController : MonoBehaviour, IToggleablePanel
 			selectedShield = i;
 
 			var dimension = new Dictionary<CustomDimension, string>();
-			dimension[CustomDimension.ShieldType] = StaticData.CurrentWeaponShield().Name.ToString();
+			dimension[CustomDimension.ShieldType] = StaticData.CurrentWeaponShield().Name;
 
 			StaticMethods.LogEvent("SelectShield",
 				"Player",
@@ -444,7 +444,7 @@ public class EquipmentMenuController : MonoBehaviour, IToggleablePanel
 				selectedDino = i;
 
 				var dimension = new Dictionary<CustomDimension, string>();
-				dimension[CustomDimension.DinoType] = StaticData.CurrentWeaponDino().Name.ToString();
+				dimension[CustomDimension.DinoType] = StaticData.CurrentWeaponDino().Name;
 
 				StaticMethods.LogEvent("SelectDino",
 					"Player",
@@ -515,11 +515,8 @@ public class EquipmentMenuController : MonoBehaviour, IToggleablePanel
 	public IEnumerator AnimateSelectedEquipment()
 	{
 		//Rotates all the shine in the equipment grid, very slowly.
-		float delta = 1.25f;
-		float addedAmnt = 0;
 		while (true)
 		{
-			addedAmnt += delta * Time.deltaTime;
 			ShieldSelected.transform.Rotate(0, 0, -1);
 			AttackSelected.transform.Rotate(0, 0, -1);
 			SpellSelected.transform.Rotate(0, 0, -1);
@@ -533,7 +530,7 @@ public class EquipmentMenuController : MonoBehaviour, IToggleablePanel
 	public IEnumerator EnterDino(float animationTime = 0.35f)
 	{
 		float elapsed = 0;
-		Vector3 start = Vector3.zero, end = Vector3.zero;
+		Vector3 start, end;
 		if (!dinoAnimStarted)
 		{
 			dinoAnimStarted = true;
@@ -545,7 +542,6 @@ public class EquipmentMenuController : MonoBehaviour, IToggleablePanel
 		dinoRect.sizeDelta = dinoSize * (1 + (selectedDino * 0.1f));
 		DinoSkeleton.state.SetAnimation(0, "Running", true);
 
-		elapsed = 0;
 		start = dinoRect.anchoredPosition;
 		end = new Vector3(CaveAnimator.GetComponent<RectTransform>().anchoredPosition.x, dinoRect.anchoredPosition.y)
 			+ new Vector3(dinoRect.rect.width / 5, 0);
@@ -601,12 +597,12 @@ public class EquipmentMenuController : MonoBehaviour, IToggleablePanel
 
 	#region Particle
 
-	public void RenderSkull(bool val)
+	public void RenderSkull(bool show)
 	{
-		ParticleCamera.gameObject.SetActive(val);
-		ParticleImage.gameObject.SetActive(val);
+		ParticleCamera.gameObject.SetActive(show);
+		ParticleImage.gameObject.SetActive(show);
 		ParticleImage.color = new Color(1, 1, 1, 1);
-		if (val)
+		if (show)
 		{
 			SkullObject.SetActive(true);
 			SpellAnimator.SetTrigger("Start");
@@ -715,8 +711,8 @@ public class EquipmentMenuController : MonoBehaviour, IToggleablePanel
 			DumpyCamera.SetActive(false);
 		}, 0.6f));
 
-		foreach (Animator A in SignAnimators)
-			A.SetTrigger("Exit");
+		foreach (Animator animator in SignAnimators)
+			animator.SetTrigger("Exit");
 	}
 
 	#endregion

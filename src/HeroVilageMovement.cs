@@ -47,7 +47,7 @@ public class HeroVilageMovement : MonoBehaviour{
 	private float currentPointProgress;
 	private Vector3 defaultPosition;
 
-	private Vector3 heroCurrenPosition;
+	private Vector3 heroCurrentPosition;
 	private bool heroIsMoving;
 	private int heroIsGoingTo;
 	private int heroAtBuilding = (int)StaticData.BuildingId.Home;
@@ -66,10 +66,10 @@ public class HeroVilageMovement : MonoBehaviour{
 		// The idle start spot is the fourth waypoint of the base-to-trainer path, so that array
 		// needs at least four inspector entries or this throws.
 		defaultPosition = BaseToTrainer[3];
-		HideAllHeros();
+		HideAllHeroes();
 		HeroIdle.SetActive(true);
 		HeroIdle.transform.position = defaultPosition;
-		heroCurrenPosition = defaultPosition;
+		heroCurrentPosition = defaultPosition;
 		#endregion
 	}
 	void Update () {
@@ -94,23 +94,23 @@ public class HeroVilageMovement : MonoBehaviour{
 		if(currentPointProgress >= 1 ){
 			currentPointProgress = 1;
 		}
-		heroCurrenPosition = Vector3.Lerp (startPosition, points[currentPoint].moveTo, currentPointProgress);
+		heroCurrentPosition = Vector3.Lerp (startPosition, points[currentPoint].moveTo, currentPointProgress);
 		
 		// SHOW HERO AT CURRENT POINT
 		if(points[currentPoint].heroDirection == (byte)HeroDirection.Idle){
-			HeroIdle.transform.position = heroCurrenPosition;
+			HeroIdle.transform.position = heroCurrentPosition;
 		}
 		else if(points[currentPoint].heroDirection == (byte)HeroDirection.Forward){
-			HeroForward.transform.position = heroCurrenPosition;
+			HeroForward.transform.position = heroCurrentPosition;
 		}
 		else if(points[currentPoint].heroDirection == (byte)HeroDirection.Backward){
-			HeroBackward.transform.position = heroCurrenPosition;
+			HeroBackward.transform.position = heroCurrentPosition;
 		}
 		else if(points[currentPoint].heroDirection == (byte)HeroDirection.Left){
-			HeroLeft.transform.position = heroCurrenPosition;
+			HeroLeft.transform.position = heroCurrentPosition;
 		}
 		else if(points[currentPoint].heroDirection == (byte)HeroDirection.Right){
-			HeroRight.transform.position = heroCurrenPosition;
+			HeroRight.transform.position = heroCurrentPosition;
 		}
 		if(currentPointProgress == 1){
 			startPosition = points[currentPoint].moveTo;
@@ -122,7 +122,7 @@ public class HeroVilageMovement : MonoBehaviour{
 	/// <summary>
 	/// Tapping the building already targeted is ignored, and tapping the building the hero stands
 	/// at reopens its menu without moving. Otherwise a new path is built, starting from
-	/// heroCurrenPosition, which may be mid-leg.
+	/// heroCurrentPosition, which may be mid-leg.
 	/// </summary>
 	public void GoTo(int buildingId){
 		if(heroIsMoving && heroIsGoingTo == buildingId){
@@ -249,7 +249,7 @@ public class HeroVilageMovement : MonoBehaviour{
 		heroIsGoingTo = buildingId;
 		heroIsMoving = true;
 		currentPoint = 0;
-		startPosition = heroCurrenPosition;
+		startPosition = heroCurrentPosition;
 		PreparePoint();
 	}
 	private void InitPaths(){
@@ -426,7 +426,7 @@ public class HeroVilageMovement : MonoBehaviour{
 			heroAtBuilding = heroIsGoingTo;
 			heroIsMoving = false;
 			WeAreThere();
-			HideAllHeros();
+			HideAllHeroes();
 			ShowHero((byte)HeroDirection.Idle);
 			return;
 		}
@@ -458,7 +458,7 @@ public class HeroVilageMovement : MonoBehaviour{
 
 		
 		currentPointProgress = 0;
-		HideAllHeros();
+		HideAllHeroes();
 		ShowHero(points[currentPoint].heroDirection);
 	}
 	/// <summary>
@@ -467,38 +467,36 @@ public class HeroVilageMovement : MonoBehaviour{
 	/// branch is taken.
 	/// </summary>
 	private float ThreePointAngle(Vector3 A, Vector3 B, Vector3 C){
-		float angle = 0;
 		float AB = Vector3.Distance(A, B);
 		float BC = Vector3.Distance(B, C);
 		float AC = Vector3.Distance(A, C);
 		float value = Mathf.Pow(AC, 2) - Mathf.Pow(AB, 2) - Mathf.Pow(BC, 2);
 		value = value / (2 * AB * BC);
-		angle = Mathf.Acos(value) * 180 / Mathf.PI;
-		return angle;
+		return Mathf.Acos(value) * Mathf.Rad2Deg;
 	}
 	private void ShowHero(byte heroId){
 		if(heroId == (byte)HeroDirection.Idle){
-			HeroIdle.transform.position = heroCurrenPosition;
+			HeroIdle.transform.position = heroCurrentPosition;
 			HeroIdle.SetActive(true);
 		}
 		else if(heroId == (byte)HeroDirection.Forward){
-			HeroForward.transform.position = heroCurrenPosition;
+			HeroForward.transform.position = heroCurrentPosition;
 			HeroForward.SetActive(true);
 		}
 		else if(heroId == (byte)HeroDirection.Backward){
-			HeroBackward.transform.position = heroCurrenPosition;
+			HeroBackward.transform.position = heroCurrentPosition;
 			HeroBackward.SetActive(true);
 		}
 		else if(heroId == (byte)HeroDirection.Left){
-			HeroLeft.transform.position = heroCurrenPosition;
+			HeroLeft.transform.position = heroCurrentPosition;
 			HeroLeft.SetActive(true);
 		}
 		else if(heroId == (byte)HeroDirection.Right){
-			HeroRight.transform.position = heroCurrenPosition;
+			HeroRight.transform.position = heroCurrentPosition;
 			HeroRight.SetActive(true);
 		}
 	}
-	private void HideAllHeros(){
+	private void HideAllHeroes(){
 		HeroForward.SetActive(false);
 		HeroBackward.SetActive(false);
 		HeroLeft.SetActive(false);

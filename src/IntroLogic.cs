@@ -21,11 +21,11 @@ internal class IntroLogic : MonoBehaviour
     {
         // The main scene starts loading about 3 s after Start: 0.5 s, then 2 s for the logo, then
         // 0.5 s for the zoom. The zoom runs as its own coroutine and is not awaited.
-        StartCoroutine(this.IntoWithDelay());
+        StartCoroutine(this.IntroWithDelay());
     }
 
     //To make sure the animations play properly we'll do some delay time
-    private IEnumerator IntoWithDelay()
+    private IEnumerator IntroWithDelay()
     {
         yield return new WaitForSeconds(0.5f);
 

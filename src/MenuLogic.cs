@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 public class MenuLogic : MonoBehaviour {
 	#region Variable declaration
-	#region Minigame Unlock Requierements
+	#region Minigame Unlock Requirements
 	[HideInInspector]
 	private Texture2D btnGold;
 	#endregion
@@ -126,8 +126,8 @@ public class MenuLogic : MonoBehaviour {
 		// The width scale is based on a 750-wide layout. For aspect ratios wider than 0.5622189,
 		// which is about 750/1334, it is reduced by the excess ratio. For example, at 1080x1920
 		// (0.5625) the result is 1.44 minus 0.0003·1.44, so about 1.4396.
-		ScaleWidth = 0.5622189f < (float)Screen.width / (float)Screen.height
-			? Screen.width / 750f - (((float)Screen.width / (float)Screen.height) - 0.5622189f) * (Screen.width / 750f)
+		ScaleWidth = 0.5622189f < (float)Screen.width / Screen.height
+			? Screen.width / 750f - (((float)Screen.width / Screen.height) - 0.5622189f) * (Screen.width / 750f)
 			: Screen.width / 750f;
 		ScaleHeight = Screen.height / 1333f;
 		
@@ -281,7 +281,7 @@ public class MenuLogic : MonoBehaviour {
     /// after a repair. Trainer has 5 levels, four buildings have 4, and the alchemist has 2.
     /// </summary>
     private void ActivateBuildingsByLevel() {
-		#region "Disable The unnecesary areas"
+		#region "Disable The unnecessary areas"
 
 		for(int i = 0 ; i < 5 ; i++) {
 

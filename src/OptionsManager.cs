@@ -89,9 +89,9 @@ public class OptionsManager : MonoBehaviour
     /// Copying the event to a local first means a listener unsubscribing mid-check cannot null it
     /// between test and call.
     /// </summary>
-    protected virtual void OnSoundLevelsChangedHandler(float arg1, float arg2)
+    protected virtual void OnSoundLevelsChangedHandler(float music, float sound)
     {
         var handler = OnSoundLevelsChanged;
-        if (handler != null) handler(arg1, arg2);
+        if (handler != null) handler(music, sound);
     }
 }

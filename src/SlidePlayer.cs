@@ -34,7 +34,7 @@ public class SlidePlayer : MonoBehaviour {
         {
             elapsed += Time.deltaTime;
             var t = elapsed / animationTime;
-            Img.material.SetFloat("_SliceAmount", (1 - (1 * Curve.Evaluate(t))));
+            Img.material.SetFloat("_SliceAmount", 1 - Curve.Evaluate(t));
             yield return new WaitForEndOfFrame();
         }
 

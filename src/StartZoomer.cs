@@ -23,12 +23,11 @@ public class StartZoomer : MonoBehaviour {
         transform.localPosition = Offset;
         gameObject.SetActive(true);
         float elapsed = 0;
-        float t = 0;
         // Steps by fixed time per physics tick; the last step can overshoot t beyond 1, and Lerp
         // clamps it.
         while (elapsed < AnimationTime) {
             elapsed += Time.fixedDeltaTime;
-            t = elapsed / AnimationTime;
+            float t = elapsed / AnimationTime;
 
             transform.localScale = Vector3.Lerp(startScale, endScale, t);
             yield return new WaitForFixedUpdate();

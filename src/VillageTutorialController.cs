@@ -253,9 +253,9 @@ class VillageTutorialController : MonoBehaviour {
     {
         var condition = false;
         // Only a purchase of the Home building completes this step. Other purchases are ignored.
-        LevelsManager.OnBuildingPurchased += (v2) => 
+        LevelsManager.OnBuildingPurchased += (building) => 
         {
-            if (v2.BuildingNumber == StaticData.BuildingId.Home)
+            if (building.BuildingNumber == StaticData.BuildingId.Home)
             {
                 condition = true;
             }
@@ -344,9 +344,9 @@ class VillageTutorialController : MonoBehaviour {
     IEnumerator GetPlayerToRepairAttack(bool previouslyCompleted)
     {
         bool condition = false;
-        LevelsManager.OnBuildingPurchased += (v2) => 
+        LevelsManager.OnBuildingPurchased += (building) => 
         {
-            if (v2.BuildingNumber == StaticData.BuildingId.Attack)
+            if (building.BuildingNumber == StaticData.BuildingId.Attack)
             {
                 condition = true;
             }
@@ -383,7 +383,7 @@ class VillageTutorialController : MonoBehaviour {
     IEnumerator GetPlayerToBuyWeapon(bool previouslyCompleted)
     {
         bool condition = false;
-        LevelsManager.OnWeaponPurchased += (v2) => 
+        LevelsManager.OnWeaponPurchased += (weapon) => 
         {
             condition = true;
         };
@@ -418,7 +418,7 @@ class VillageTutorialController : MonoBehaviour {
         canStartNextStep = true;
     }
 
-    IEnumerator GetPlayerToCloseAttack(bool previouslyComplete)
+    IEnumerator GetPlayerToCloseAttack(bool previouslyCompleted)
     {
         bool condition = false;
         VillageInterfaceManager.OnVillagePanelClose += (villagePanel) => 
@@ -479,10 +479,10 @@ class VillageTutorialController : MonoBehaviour {
     public IEnumerator GetPlayerToSelectWeapon(bool previouslyCompleted)
     {
         bool condition = false;
-        EquipmentMenuController.OnWeaponChanged += (v2) => 
+        EquipmentMenuController.OnWeaponChanged += (weapon) => 
         {
             // Only choosing the weapon at hierarchy position 1 completes this step.
-            if (v2.PositionInHierarchy == 1)
+            if (weapon.PositionInHierarchy == 1)
             {
                 condition = true;
             }
