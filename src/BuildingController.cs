@@ -171,7 +171,7 @@ public class BuildingController : MonoBehaviour, IToggleablePanel
 		// Rows at or above the current level are greyed out, and also padlocked when the player
 		// level is below what that building level needs. Rows below the current level are shown at
 		// full colour.
-		if (currentLevel <= 3) 
+		if (currentLevel <= buildingLevelCount) 
 		{
 			for (int i = 0; i < buildingLevelCount; i++)
 			{
@@ -203,14 +203,14 @@ public class BuildingController : MonoBehaviour, IToggleablePanel
 
 		// The player level check comes first, so a building the player cannot yet raise shows
 		// "locked" even if it is affordable. A building at level 3 gets the tick and no costs.
-		if (currentBuilding.Level < 3 && StaticData.CurrentPlayerLevel < StaticData.LvlNeededToBuild(currentBuilding.BuildingNumber, currentBuilding.Level + 1))
+		if (currentBuilding.Level < buildingLevelCount && StaticData.CurrentPlayerLevel < StaticData.LvlNeededToBuild(currentBuilding.BuildingNumber, currentBuilding.Level + 1))
 		{
 			Upgrade.UpgradeText.text = LanguageManager.Get("locked");
 			Upgrade.UpgradeText.color = new Color32(176, 176, 176, 255);
 			Upgrade.ButtonTopPart.color = new Color32(0, 0, 0, 0);
 			Upgrade.UpgradeButton.interactable = false;
 		} 
-		else if (currentBuilding.Level < 3)
+		else if (currentBuilding.Level < buildingLevelCount)
 		{
 			Upgrade.ButtonTopPart.color = new Color32(255, 255, 255, 255);
 			Upgrade.UpgradeText.color = new Color32(8, 43, 5, 255);
@@ -228,15 +228,15 @@ public class BuildingController : MonoBehaviour, IToggleablePanel
 			Upgrade.RockCost.text = string.Empty;
 		}
 
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < tabCount; i++)
 		{
 			// Tab 1 starts non-interactable because it is treated as the selected tab.
-			TabsParent.transform.GetChild(i).FindChild("btn").GetComponent<Button>().interactable = i == 0 ? false : true;
+			TabsParent.transform.GetChild(i).FindChild("btn").GetComponent<Button>().interactable = i != 0;
 		}
 
 		for (int i = 0; i < weaponCount; i++)
 		{
-			TabsParent.transform.FindChild("Tab" + (i + 1).ToString()).FindChild("Text").GetComponent<Text>().text = currentBuilding.Weapons[i].Name.ToUpper();
+			TabsParent.transform.FindChild("Tab" + (i + 1)).FindChild("Text").GetComponent<Text>().text = currentBuilding.Weapons[i].Name.ToUpper();
 		}
 		
 		// The Home building falls through to the default and keeps Attack as its type.
@@ -279,28 +279,28 @@ public class BuildingController : MonoBehaviour, IToggleablePanel
 	{
 		yield return new WaitForSeconds(pauseBetweenTabs);
 
-		List<SkillController> contLst = new List<SkillController> { Weapon, Skills[0], Skills[1], Skills[2] };
-		contLst.RemoveRange(1 + currentWeapon.Skills.Length, 3 - currentWeapon.Skills.Length);
+		List<SkillController> cards = new List<SkillController> { Weapon, Skills[0], Skills[1], Skills[2] };
+		cards.RemoveRange(1 + currentWeapon.Skills.Length, skillCount - currentWeapon.Skills.Length);
 
-		for (int i = 0; i < contLst.Count; i++)
+		for (int i = 0; i < cards.Count; i++)
 		{
 			if (i == 0)
 			{
-				contLst[i].gameObject.GetComponent<Animator>().SetTrigger("FlyIn");
+				cards[i].gameObject.GetComponent<Animator>().SetTrigger("FlyIn");
 				yield return new WaitForSeconds(pauseBetweenTabs);
 				continue;
 			}
 
 			if (currentWeapon.Skills[i - 1].HasBeenUnlocked)
 			{
-				contLst[i].gameObject.GetComponent<Animator>().SetTrigger("FlyIn");
+				cards[i].gameObject.GetComponent<Animator>().SetTrigger("FlyIn");
 				yield return new WaitForSeconds(pauseBetweenTabs);
 			}
 			else if (!currentWeapon.Skills[i - 1].HasBeenUnlocked && currentWeapon.Skills[i - 1].IsUnlocked)
 			{
 				// Plays the unlock animation only once: SetUnlocked(true) marks it as seen, so
 				// later openings use FlyIn instead. The longer pause covers that animation.
-				contLst[i].Animator.SetTrigger("Unlock");
+				cards[i].Animator.SetTrigger("Unlock");
 				currentWeapon.Skills[i - 1].SetUnlocked(true);
 				yield return new WaitForSeconds(pauseBetweenTabs * 2);
 			}
@@ -309,7 +309,7 @@ public class BuildingController : MonoBehaviour, IToggleablePanel
 
 	public void UpdateSkill(int i)
 	{
-		Skills[i].transform.transform.GetComponent<Animator>().SetTrigger("Learn");
+		Skills[i].transform.GetComponent<Animator>().SetTrigger("Learn");
 	}
 
 	public void ChangeTab(int tab)
@@ -334,9 +334,8 @@ public class BuildingController : MonoBehaviour, IToggleablePanel
 
 		DisplayLockPanel(false);
 
-		// 13 is the maximum weapon level, the same as weaponLevelCount. At that level there is no
-		// further cost to read, so the costs are hidden.
-		if (currentWeapon.Level != 13)
+		// At the maximum weapon level there is no further cost to read, so the costs are hidden.
+		if (currentWeapon.Level != weaponLevelCount)
 		{
 			Weapon.RockCost.text = currentWeapon.ResourceCost[currentWeapon.Level].Rock.ToString();
 			Weapon.TarCost.text = currentWeapon.ResourceCost[currentWeapon.Level].Tar.ToString();
@@ -437,10 +436,10 @@ public class BuildingController : MonoBehaviour, IToggleablePanel
 		}
 	}
 
-	public void DisplaySkills(bool b)
+	public void DisplaySkills(bool show)
 	{
-		Skills[0].transform.parent.gameObject.SetActive(b);
-		Weapon.gameObject.SetActive(b);
+		Skills[0].transform.parent.gameObject.SetActive(show);
+		Weapon.gameObject.SetActive(show);
 
 		// Called on both show and hide, so the fly-in coroutine is started even when the panels
 		// are hidden.
@@ -452,7 +451,7 @@ public class BuildingController : MonoBehaviour, IToggleablePanel
 		SkillsLockedParent.gameObject.SetActive(toggle);
 	}
 
-	private void DisplayLockPanel(int tablevel)
+	private void DisplayLockPanel(int tabLevel)
 	{
 		DisplayLockPanel(true);
 		SkillsLockedParent.Header.text = currentWeapon.Name.ToUpper();
@@ -461,7 +460,7 @@ public class BuildingController : MonoBehaviour, IToggleablePanel
 
 		// Weapon tab N needs building level N. The third case is an owned building but an
 		// insufficient player level.
-		if (currentBuilding.Level >= tablevel && currentWeapon.IsUnlocked) //unlockbutton
+		if (currentBuilding.Level >= tabLevel && currentWeapon.IsUnlocked) //unlockbutton
 		{
 			SkillsLockedParent.ErrorText.gameObject.SetActive(false);
 			SkillsLockedParent.CostParent.gameObject.SetActive(true);
@@ -473,19 +472,19 @@ public class BuildingController : MonoBehaviour, IToggleablePanel
 			SkillsLockedParent.Button.onClick.AddListener(UnlockWeapon);
 
 			SkillsLockedParent.WeaponIcon.overrideSprite = StaticData
-				.GetImage(StaticData.Weapons[currentBuilding.Id + "-Weapon-" + tablevel].WeaponIconPath);
+				.GetImage(StaticData.Weapons[currentBuilding.Id + "-Weapon-" + tabLevel].WeaponIconPath);
 		}
-		else if (currentBuilding.Level < tablevel) //building too low level
+		else if (currentBuilding.Level < tabLevel) //building too low level
 		{
 			SkillsLockedParent.Button.gameObject.SetActive(false);
 			SkillsLockedParent.ErrorText.gameObject.SetActive(true);
 			// The localised string carries a literal "1" placeholder. Replace swaps every "1" in
 			// it, not just the placeholder.
-			SkillsLockedParent.ErrorText.text = LanguageManager.Get("building-level-1-required").Replace("1", tablevel.ToString()).ToUpper();
+			SkillsLockedParent.ErrorText.text = LanguageManager.Get("building-level-1-required").Replace("1", tabLevel.ToString()).ToUpper();
 			SkillsLockedParent.CostParent.SetActive(false);
 
 			SkillsLockedParent.WeaponIcon.overrideSprite = StaticData
-				.GetImage(StaticData.Weapons[currentBuilding.Id + "-Weapon-" + tablevel].WeaponIconPath);
+				.GetImage(StaticData.Weapons[currentBuilding.Id + "-Weapon-" + tabLevel].WeaponIconPath);
 		}
 		else //character level too low level
 		{
@@ -497,7 +496,7 @@ public class BuildingController : MonoBehaviour, IToggleablePanel
 			SkillsLockedParent.CostParent.SetActive(false);
 
 			SkillsLockedParent.WeaponIcon.overrideSprite = StaticData
-				.GetImage(StaticData.Weapons[currentBuilding.Id + "-Weapon-" + tablevel].WeaponIconPath);
+				.GetImage(StaticData.Weapons[currentBuilding.Id + "-Weapon-" + tabLevel].WeaponIconPath);
 		}
 	}
 

@@ -76,14 +76,14 @@ class DataExporeter : MonoBehaviour {
 
 	static int counter = 0;
 
-	public static void DoStuff()
+	public static void ExportUpgradeCurve()
 	{
-		var RocksBought = 0;
-		var TarBought = 0;
+		var rocksBought = 0;
+		var tarBought = 0;
 		var totalValueBought = 0f;
 		// Works on a copy, so marking nodes bought here leaves the static hierarchy unchanged
 		// between runs.
-		var tmpUpgradeHierarchy = upgradeHierarchy.DeepClone();
+		var hierarchyCopy = upgradeHierarchy.DeepClone();
 		var folder = Path.Combine(Application.persistentDataPath, "DJOutput");
 		Directory.CreateDirectory(folder);
 		var fs = new FileStream(Path.Combine(folder, "dumpyLevelCurve" + counter + ".txt"), FileMode.Create);
@@ -96,10 +96,10 @@ class DataExporeter : MonoBehaviour {
 		{
 			// A node is buyable when it is unbought and either has no parent or its parent is
 			// already bought.
-			var validBuys = tmpUpgradeHierarchy.Where(node => (node.ParentNode != null ?
+			var validBuys = hierarchyCopy.Where(node => (node.ParentNode != null ?
 					(!node.Node.AlreadyBought && (node.ParentNode.AlreadyBought)) :
 					!node.Node.AlreadyBought))
-				.ToArray().OrderByDescending(n => n.Node.TarCost + n.Node.RockCost).ToArray();
+				.OrderByDescending(n => n.Node.TarCost + n.Node.RockCost).ToArray();
 
 			// The int overload of Random.Range excludes its upper bound, so every candidate, the
 			// cheapest last one too, can come out.
@@ -108,15 +108,15 @@ class DataExporeter : MonoBehaviour {
 
 			// Marks the bought node by name, so every node needs a distinct name or the first
 			// match is marked instead.
-			tmpUpgradeHierarchy.Where(n => n.Node.Name == upgradeNodeToBuy.Node.Name).First().Node.AlreadyBought = true;
+			hierarchyCopy.Where(n => n.Node.Name == upgradeNodeToBuy.Node.Name).First().Node.AlreadyBought = true;
 
-			RocksBought += upgradeNodeToBuy.Node.RockCost;
-			TarBought += upgradeNodeToBuy.Node.TarCost;
+			rocksBought += upgradeNodeToBuy.Node.RockCost;
+			tarBought += upgradeNodeToBuy.Node.TarCost;
 			totalValueBought += upgradeNodeToBuy.Node.Value;
 
 			// One line per purchase holding running rocks, tar and value, then the item name,
 			// separated by pipes.
-			writer.WriteLine($"{RocksBought}|{TarBought}|{totalValueBought}|({upgradeNodeToBuy.Node.Name})");
+			writer.WriteLine($"{rocksBought}|{tarBought}|{totalValueBought}|({upgradeNodeToBuy.Node.Name})");
 		}
 
 		writer.Flush();
@@ -167,7 +167,7 @@ class DataExporeter : MonoBehaviour {
 	static Tree<UpgradeNode> AddUpgrade(Tree<UpgradeNode> parent, string name, GameResources cost)
 	{
 		var node = new UpgradeNode();
-		node.GetValues(name, cost.Rock, cost.Tar);
+		node.SetValues(name, cost.Rock, cost.Tar);
 		var tree = new Tree<UpgradeNode>(node);
 		parent.AddNode(tree);
 		return tree;
@@ -175,7 +175,7 @@ class DataExporeter : MonoBehaviour {
 
 	void Start()
 	{
-		DoStuff();
+		ExportUpgradeCurve();
 	}
 }
 
@@ -188,7 +188,7 @@ public class UpgradeNode
 	public int TarCost;
 	public bool AlreadyBought;
 
-	public void GetValues(string name, int rockCost, int tarCost)
+	public void SetValues(string name, int rockCost, int tarCost)
 	{
 		this.Name = name;
 		this.Value = 0f;

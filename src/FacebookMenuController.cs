@@ -70,9 +70,9 @@ public class FacebookMenuController : MonoBehaviour, IToggleablePanel
 			if (acceptedFriends == null)
             {
 				acceptedFriends = new List<string>();
-				for (int i = 0; i < StaticData.InvitedUsersLimit && PlayerPrefs.HasKey("AcceptedPlayer" + i + "Id"); i++)
+				for (int i = 0; i < StaticData.InvitedUsersLimit && PlayerPrefs.HasKey("AcceptedPlayer" + i + "id"); i++)
 				{
-					acceptedFriends.Add(PlayerPrefs.GetString("AcceptedPlayer" + i + "Id"));
+					acceptedFriends.Add(PlayerPrefs.GetString("AcceptedPlayer" + i + "id"));
 				}
 			}
 			return acceptedFriends;
@@ -102,7 +102,7 @@ public class FacebookMenuController : MonoBehaviour, IToggleablePanel
             // Each joined friend fills the next free slot, up to the limit, and grants amber once.
             if (!AcceptedFriends.Contains(id) && AcceptedFriends.Count < StaticData.InvitedUsersLimit)
             {
-                PlayerPrefs.SetString("AcceptedPlayer" + AcceptedFriends.Count.ToString() + "Id", id);
+                PlayerPrefs.SetString("AcceptedPlayer" + AcceptedFriends.Count.ToString() + "id", id);
                 AcceptedFriends.Add(id);
                 CurrencyManager.AddResources(new GameResources { Amber = StaticData.FacebookAmberRewardPerFriend });
             }
@@ -150,10 +150,10 @@ public class FacebookMenuController : MonoBehaviour, IToggleablePanel
 	/// <summary>
 	/// Reads friends.bin first if it has not been read; an id already there is not added again.
 	/// </summary>
-	public static void AddInvitationalId(string Id)
+	public static void AddInvitationalId(string id)
 	{
-		if (!InvitedFriends.Contains(Id))
-			InvitedFriends.Add(Id);
+		if (!InvitedFriends.Contains(id))
+			InvitedFriends.Add(id);
 	}
 
 	static bool isOpen = false;

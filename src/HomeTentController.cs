@@ -81,36 +81,36 @@ public class HomeTentController : MonoBehaviour, IToggleablePanel
     {
         get
         {
-            Zone num = Zone.GreenMeadow;
+            Zone zone = Zone.GreenMeadow;
             if (StaticData.CurrentPlayerLevel < 14)
             {
-                num = Zone.GreenMeadow;
+                zone = Zone.GreenMeadow;
             }
             else if (StaticData.CurrentPlayerLevel < 34)
             {
-                num = Zone.WildForest;
+                zone = Zone.WildForest;
             }
             else if (StaticData.CurrentPlayerLevel < 66)
             {
-                num = Zone.Waterfalls;
+                zone = Zone.Waterfalls;
             }
             else if (StaticData.CurrentPlayerLevel < 95)
             {
-                num = Zone.Wasteland;
+                zone = Zone.Wasteland;
             }
             else if (StaticData.CurrentPlayerLevel < 119)
             {
-                num = Zone.MesozoicRuins;
+                zone = Zone.MesozoicRuins;
             }
             else if (StaticData.CurrentPlayerLevel < 144)
             {
-                num = Zone.Hills;
+                zone = Zone.Hills;
             }
             else if (StaticData.CurrentPlayerLevel < 200)
             {
-                num = Zone.TheIslands;
+                zone = Zone.TheIslands;
             }
-            return num;
+            return zone;
         }
     }
 
@@ -120,7 +120,7 @@ public class HomeTentController : MonoBehaviour, IToggleablePanel
         {
             // Fraction of the current zone already done. E.g. level 50 is in zone 2: (50 - 34) /
             // (66 - 34) = 0.5.
-            return (float) (StaticData.CurrentPlayerLevel - this.LevelCountsByZone[this.ZoneNum])/(float) (this.LevelCountsByZone[this.ZoneNum + 1] - LevelCountsByZone[ZoneNum]);
+            return (float) (StaticData.CurrentPlayerLevel - this.LevelCountsByZone[this.ZoneNum])/(this.LevelCountsByZone[this.ZoneNum + 1] - LevelCountsByZone[ZoneNum]);
         }
     }
 
@@ -159,12 +159,11 @@ public class HomeTentController : MonoBehaviour, IToggleablePanel
     {
         yield return new WaitForSeconds(0.4f);
 
-        float t = 0f;
         float elapsed = 0;
         while (elapsed < animationTime)
         {
             elapsed += Time.deltaTime;
-            t = elapsed / animationTime;
+            float t = elapsed / animationTime;
             
             this.ProgressBar.size = this.ZoneCompletedAmount*Curve.Evaluate(t);
 

@@ -232,8 +232,6 @@ internal class LeaderboardController : MonoBehaviour {
         UpdatePanels();
         FillPool();
 
-        containerTf.anchoredPosition += new Vector2(0, 0);
-
         // Start filling from the first entry.
         RefreshPanels(1);
     }

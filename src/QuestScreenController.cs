@@ -45,7 +45,7 @@ class QuestScreenController : MonoBehaviour
 
     public void UpdatePanels()
     {
-        bool questsFinnish = true;
+        bool questsFinished = true;
 
         // Panel i shows ActiveQuests[i], and finished state is looked up with the 1-based number i
         // + 1.
@@ -75,7 +75,7 @@ class QuestScreenController : MonoBehaviour
                 Panels[i].SuccessButton.interactable = true;
                 // Only reached for unfinished quests, so any open quest clears the flag; the big
                 // reward shows only when every panel is finished.
-                questsFinnish = questsFinnish && StaticData.IsQuestFinnish(i + 1);
+                questsFinished = questsFinished && StaticData.IsQuestFinnish(i + 1);
             }
             else
             {
@@ -92,8 +92,8 @@ class QuestScreenController : MonoBehaviour
             }
         }
 
-        GuideText.gameObject.SetActive(!questsFinnish);
-        BigRewardButton.gameObject.SetActive(questsFinnish);
+        GuideText.gameObject.SetActive(!questsFinished);
+        BigRewardButton.gameObject.SetActive(questsFinished);
     }
 
     public void FinishQuest(int num)

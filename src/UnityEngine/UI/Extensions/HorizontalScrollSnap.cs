@@ -93,7 +93,7 @@ namespace UnityEngine.UI.Extensions
             for (var i = 0; i < ContentHolder.transform.childCount; i++)
             {
                 ChildrenHolder.Add(ContentHolder.transform.GetChild(i).gameObject);
-                ContentHolder.transform.GetChild(i).transform.localPosition = new Vector3(tempPadding, 0f);
+                ContentHolder.transform.GetChild(i).localPosition = new Vector3(tempPadding, 0f);
                 tempPadding += Spacing;
             }
 
@@ -103,7 +103,7 @@ namespace UnityEngine.UI.Extensions
             // index; if none matches it ends equal to the child count.
             for (var i = 0; i < ChildrenHolder.Count; i++)
             {
-                if (ChildrenHolder[i].gameObject.GetComponent<LanguageFlag>().Type != StaticData.ActiveLanguage)
+                if (ChildrenHolder[i].GetComponent<LanguageFlag>().Type != StaticData.ActiveLanguage)
                 {
                     initialCenter++;
                     continue;
@@ -119,7 +119,7 @@ namespace UnityEngine.UI.Extensions
             CurrentChildIndex = initialCenter;
 
             // Set the ContentHolder properties
-            ContentHolder.transform.Translate(Target.transform.position.Subvector().X + ChildrenHolder.ToArray()[initialCenter].transform.position.Subvector().X * -1);
+            ContentHolder.transform.Translate(Target.transform.position.Subvector().X + ChildrenHolder[initialCenter].transform.position.Subvector().X * -1);
         }
 
         /// <summary>
@@ -180,8 +180,8 @@ namespace UnityEngine.UI.Extensions
 		
             CurrentChildIndex++;
             CurrentActiveChild = ChildrenHolder[CurrentChildIndex];
-            var diff = CurrentActiveChild.transform.position.Subvector().X;	// Position of the flag
-            StartCoroutine(GetToFlag(diff));
+            var flagPosition = CurrentActiveChild.transform.position.Subvector().X;
+            StartCoroutine(GetToFlag(flagPosition));
         }
 
         /// <summary>
@@ -195,19 +195,19 @@ namespace UnityEngine.UI.Extensions
 		
             CurrentChildIndex--;
             CurrentActiveChild = ChildrenHolder[CurrentChildIndex];
-            var diff = CurrentActiveChild.transform.position.Subvector().X;	// Position of the flag
-            StartCoroutine(GetToFlag(diff));
+            var flagPosition = CurrentActiveChild.transform.position.Subvector().X;
+            StartCoroutine(GetToFlag(flagPosition));
         }
 
         /// <summary>
         /// Center the box on the desired flag
         /// </summary>
-        public void CenterOnFlag(GameObject Flag)
+        public void CenterOnFlag(GameObject flag)
         {
-            CurrentActiveChild = Flag;
+            CurrentActiveChild = flag;
 
-            var diff = Flag.transform.position.Subvector().X;	// Position of the flag
-            StartCoroutine(GetToFlag(diff));
+            var flagPosition = flag.transform.position.Subvector().X;
+            StartCoroutine(GetToFlag(flagPosition));
         }
 
         /// <summary>
