@@ -70,9 +70,9 @@ public class FacebookMenuController : MonoBehaviour, IToggleablePanel
 			if (acceptedFriends == null)
             {
 				acceptedFriends = new List<string>();
-				for (int i = 0; i < StaticData.InvitedUsersLimit && PlayerPrefs.HasKey("AcceptedPlayer" + i + "id"); i++)
+				for (int i = 0; i < StaticData.InvitedUsersLimit && PlayerPrefs.HasKey("AcceptedPlayer" + i + "Id"); i++)
 				{
-					acceptedFriends.Add(PlayerPrefs.GetString("AcceptedPlayer" + i + "id"));
+					acceptedFriends.Add(PlayerPrefs.GetString("AcceptedPlayer" + i + "Id"));
 				}
 			}
 			return acceptedFriends;
@@ -102,7 +102,7 @@ public class FacebookMenuController : MonoBehaviour, IToggleablePanel
             // Each joined friend fills the next free slot, up to the limit, and grants amber once.
             if (!AcceptedFriends.Contains(id) && AcceptedFriends.Count < StaticData.InvitedUsersLimit)
             {
-                PlayerPrefs.SetString("AcceptedPlayer" + AcceptedFriends.Count.ToString() + "id", id);
+                PlayerPrefs.SetString("AcceptedPlayer" + AcceptedFriends.Count.ToString() + "Id", id);
                 AcceptedFriends.Add(id);
                 CurrencyManager.AddResources(new GameResources { Amber = StaticData.FacebookAmberRewardPerFriend });
             }
