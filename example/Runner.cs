@@ -224,10 +224,10 @@ public class Runner
             Console.WriteLine("  equipped: " + string.Join(", ", new[] { TileType.Attack, TileType.Spell, TileType.Shield, TileType.Dino }.Select(t => StaticData.CurrentWeapon(t).Id)));
             Console.WriteLine("  boosters active: " + string.Join(", ", StaticData.Boosters.Keys.Where(BoosterManager.BoosterIsActive)));
             Console.WriteLine("  volumes: music " + PlayerPrefs.GetFloat("VOLUME_MUSIC", 100) + ", sound " + PlayerPrefs.GetFloat("VOLUME_SOUND", 100)
-                + "; language " + StaticData.ActiveLanguage + "; quests " + string.Join(", ", StaticData.ActiveQuests.Select((q, i) => q.Type + " " + q.Value() + "/" + q.Threshold + (StaticData.IsQuestFinnish(i + 1) ? " claimed" : ""))));
+                + "; language " + StaticData.ActiveLanguage + "; quests " + string.Join(", ", StaticData.ActiveQuests.Select((q, i) => q.Type + " " + q.Value() + "/" + q.Threshold + (StaticData.IsQuestFinished(i + 1) ? " claimed" : ""))));
             Console.WriteLine("  village tutorial: " + (StaticData.VillageTutorialEnabled ? "on, " + Enumerable.Range(0, 20).Count(i => PlayerPrefs.GetInt("village-tutorial-step-" + i + "-started") > 0) + " steps started, pointer " + (AllObjects().FirstOrDefault(g => g.name == "Pointer")?.activeSelf == true ? "shown" : "hidden") : "off")
                 + "; match tutorial: " + (StaticData.MatchTutorialEnabled ? "on" : "off"));
-            Console.WriteLine("  started: " + StaticData.GameStarted + ", intro comic: " + StaticData.BeginingIntroEnabled
+            Console.WriteLine("  started: " + StaticData.GameStarted + ", intro comic: " + StaticData.BeginningIntroEnabled
                 + ", panel open: " + VillageInterfaceManager.ThereIsActivePanel + " (" + VillageInterfaceManager.SelectedBuilding + ")");
             var hero = new[] { "Hero_Idle", "Hero_Forward", "Hero_Backward", "Hero_Left", "Hero_Right" }.Select(n => AllObjects().FirstOrDefault(g => g.name == n)).FirstOrDefault(g => g != null && g.activeSelf);
             if (hero != null) Console.WriteLine("  hero: " + hero.name + " at " + hero.transform.position);

@@ -11,6 +11,6 @@ public static class AchievementController
         {
             Debug.Log("Social platform authenticated: " + success);
         });
-        StaticData.SocialInitialzied = true;
+        StaticData.SocialInitialized = true;
     }
 }

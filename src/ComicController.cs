@@ -19,7 +19,7 @@ public class ComicController : MonoBehaviour {
 
     public void Initialize () 
     {
-        if (!StaticData.BeginingIntroEnabled)
+        if (!StaticData.BeginningIntroEnabled)
         {
             gameObject.SetActive(false);
             WoodBG.gameObject.SetActive(false);
@@ -89,7 +89,7 @@ public class ComicController : MonoBehaviour {
                     {
                         // Clearing this flag releases SendPlayerToJungleAfterComics, which waits
                         // on it.
-                        StaticData.BeginingIntroEnabled = false;
+                        StaticData.BeginningIntroEnabled = false;
                         WoodBG.gameObject.SetActive(false);
                         break;
                     }

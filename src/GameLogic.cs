@@ -436,7 +436,7 @@ public class GameLogic : MonoBehaviour
         // Rebuilds the obstacles for the revived hero; if the current enemy is dead or skipped, it
         // is replaced first.
         CreateObstacles();
-        SessionData.TimesUsedRessurection.SessionVal++;
+        SessionData.TimesUsedResurrection.SessionVal++;
         currentState = 0;
         SessionHP = SessionMaxHP;
         isResurrecting = true;

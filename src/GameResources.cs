@@ -31,8 +31,7 @@ public class GameResources
 
     public static GameResources Lerp(GameResources one, GameResources two, float t)
     {
-        one = one * (1 - t) + two * t;
-        return one;
+        return one * (1 - t) + two * t;
     }
 
 

@@ -6,8 +6,8 @@ using UnityEngine;
 /// </summary>
 public class GuiElement
 {
-	public Rect boundries;
-	public Rect initialBoundries;
+	public Rect boundaries;
+	public Rect initialBoundaries;
 	public bool isHidden;
 	public bool skipGuiEffects;
 	public bool gui_EffectScaleUp;
@@ -26,7 +26,7 @@ public class GuiElement
 	/// GUI coordinates start at the top left; the mouse's at the bottom left.
 	/// </summary>
 	public bool IsMouseOver {
-		get { return boundries.Contains(new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y)); }
+		get { return boundaries.Contains(new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y)); }
 	}
 
 	public virtual void DrawGuiElement() {}

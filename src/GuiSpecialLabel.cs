@@ -120,7 +120,7 @@ public class GuiSpecialLabel : GuiElement {
 		if (isHidden)
 			return;
 
-		float _x = boundries.x;
+		float _x = boundaries.x;
 		char[] chars = text.ToCharArray();
 		Rect texR;
 		for (int i = 0, n=chars.Length; i<n; i++) {
@@ -130,7 +130,7 @@ public class GuiSpecialLabel : GuiElement {
 				_x += 12f * scale;
 			}
 			else{
-				texR = CharacterMap[(int)chars[i]];
+				texR = CharacterMap[chars[i]];
 				texR.x *= scale;
 				texR.y *= scale;
 				texR.width *= scale;
@@ -139,7 +139,7 @@ public class GuiSpecialLabel : GuiElement {
 				// shifted by the glyph's offset, so only that glyph shows. Offsets and sheet size
 				// are scaled together so they stay aligned.
 				GUI.BeginGroup(new Rect(_x, 
-				                        boundries.y, 
+				                        boundaries.y, 
 				                        texR.width, 
 				                        texR.height));
 				
@@ -170,11 +170,11 @@ public class GuiSpecialLabel : GuiElement {
 		int x = 0;
 		char[] chars = text.ToCharArray();
 		int textLength = chars.Length;
-		finalTexture = new Texture2D((int)boundries.width, (int)boundries.height);
+		finalTexture = new Texture2D((int)boundaries.width, (int)boundaries.height);
 
 		// Cleared first so pixels not covered by glyphs stay transparent.
-		for(int row=0;row<boundries.width;row++){
-			for(int col=0;col<boundries.height;col++){
+		for(int row=0;row<boundaries.width;row++){
+			for(int col=0;col<boundaries.height;col++){
 				finalTexture.SetPixel(row, col, Color.clear);
 			}
 		}
@@ -184,13 +184,13 @@ public class GuiSpecialLabel : GuiElement {
 				x += 12;
 			}
 			else{
-				Rect pos = CharacterMap[(int)chars[i]];
+				Rect pos = CharacterMap[chars[i]];
 				// GetPixels counts rows from the bottom of the 320 px sheet, so the row is flipped
 				// from the top-based map coordinate: 320 - 36 - y.
 				Color[] pixels = fontTexture.GetPixels((int)pos.x, 284 - (int)pos.y, (int)pos.width, (int)pos.height);
 				// A glyph that would overrun the width is skipped without advancing x, so a later,
 				// narrower glyph may still be written.
-				if(x + (int)pos.width > boundries.width)
+				if(x + (int)pos.width > boundaries.width)
 					continue;
 				finalTexture.SetPixels(x, 0, (int)pos.width, (int)pos.height, pixels);
 				// The overlap here is 1 px, not the 2 px used when drawing.

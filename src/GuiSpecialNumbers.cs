@@ -152,7 +152,7 @@ public class GuiSpecialNumbers : GuiElement {
 		if (isHidden)
 			return;
 		string t = text;
-		float _x = boundries.x;
+		float _x = boundaries.x;
 		float _scale = scale;
 		if(EffectCountingEnabled)
 		{
@@ -188,7 +188,7 @@ public class GuiSpecialNumbers : GuiElement {
 		char[] chars = t.ToCharArray();
 		int len = chars.Length;
 		Vector2 nextChar;
-		// Right anchors treat boundries.x as the right edge and draw from the last character
+		// Right anchors treat boundaries.x as the right edge and draw from the last character
 		// backwards.
 		if(Anchor == TextAnchor.LowerRight || Anchor == TextAnchor.MiddleRight || Anchor == TextAnchor.UpperRight){
 			while(len > 0){
@@ -206,7 +206,7 @@ public class GuiSpecialNumbers : GuiElement {
 				// Each glyph advances by its width minus 2, scaled.
 				_x -= (nextChar.y - 2) * _scale;
 				
-				GUI.BeginGroup(new Rect(_x, boundries.y, nextChar.y * _scale, 40f * _scale));
+				GUI.BeginGroup(new Rect(_x, boundaries.y, nextChar.y * _scale, 40f * _scale));
 				
 				GUI.DrawTexture(new Rect(0 - nextChar.x * _scale, 0f, fontTexture.width * _scale, fontTexture.height * _scale), fontTexture);
 				
@@ -216,8 +216,8 @@ public class GuiSpecialNumbers : GuiElement {
 		else{
 
 			if(Anchor == TextAnchor.LowerCenter || Anchor == TextAnchor.MiddleCenter || Anchor == TextAnchor.UpperCenter){
-				// Center anchors start half the measured width left of boundries.x. Left anchors
-				// start at boundries.x itself.
+				// Center anchors start half the measured width left of boundaries.x. Left anchors
+				// start at boundaries.x itself.
 				float pw = PixelWidth(t, _scale);
 				_x -= pw/2;
 			}
@@ -230,7 +230,7 @@ public class GuiSpecialNumbers : GuiElement {
 					nextChar = CharacterMap(chars[i]-48);
 				}
 				
-				GUI.BeginGroup(new Rect(_x, boundries.y, nextChar.y * _scale, 40f * _scale));
+				GUI.BeginGroup(new Rect(_x, boundaries.y, nextChar.y * _scale, 40f * _scale));
 				
 				GUI.DrawTexture(new Rect(0 - nextChar.x * _scale, 0f, fontTexture.width * _scale, fontTexture.height * _scale), fontTexture);
 				

@@ -55,14 +55,14 @@ public class GuiTextArea : GuiElement {
 		}
 		
 		// draw the border
-		GUI.DrawTexture(new Rect(boundries.x, boundries.y, 1, boundries.height), _LeftLine);
+		GUI.DrawTexture(new Rect(boundaries.x, boundaries.y, 1, boundaries.height), _LeftLine);
 		// Right and bottom edges sit at xMax/yMax, one pixel outside the width and height.
-		GUI.DrawTexture(new Rect(boundries.xMax, boundries.y, 1, boundries.height), _RightLine);
-		GUI.DrawTexture(new Rect(boundries.x, boundries.y, boundries.width, 1), _TopLine);
-		GUI.DrawTexture(new Rect(boundries.x, boundries.yMax, boundries.width, 1), _TopLine);
+		GUI.DrawTexture(new Rect(boundaries.xMax, boundaries.y, 1, boundaries.height), _RightLine);
+		GUI.DrawTexture(new Rect(boundaries.x, boundaries.y, boundaries.width, 1), _TopLine);
+		GUI.DrawTexture(new Rect(boundaries.x, boundaries.yMax, boundaries.width, 1), _TopLine);
 		
 		// Text is inset 5 px from the border on every side.
-		string t =   GUI.TextArea(new Rect (boundries.x + 5, boundries.y + 5, boundries.width - 10, boundries.height - 10), text, style);
+		string t =   GUI.TextArea(new Rect (boundaries.x + 5, boundaries.y + 5, boundaries.width - 10, boundaries.height - 10), text, style);
 		// Validate runs only on an actual edit, after text already holds the new value.
 		if(t != text){
 			text = t;

@@ -18,7 +18,7 @@ public class GuiTextBox : GuiElement {
 	public Action Validate;
 	public Action Confirm;
 	int confirmedFrame = -1;
-	private bool isTextEresed;
+	private bool isTextErased;
 	private bool isControlOnFocus;
 	private bool isActiveStateTextureLoaded;
 
@@ -36,7 +36,7 @@ public class GuiTextBox : GuiElement {
 		style.normal.textColor = Color.white;
 
 		text = string.Empty;
-		isTextEresed = false;
+		isTextErased = false;
 		isControlOnFocus = false;
 		isActiveStateTextureLoaded = false;
 	}
@@ -53,25 +53,25 @@ public class GuiTextBox : GuiElement {
 		}
 		
 		// draw the frame
-		GUI.DrawTexture(new Rect(boundries.x, boundries.y, _textFieldLeft.width, _textFieldLeft.height), _textFieldLeft);
+		GUI.DrawTexture(new Rect(boundaries.x, boundaries.y, _textFieldLeft.width, _textFieldLeft.height), _textFieldLeft);
 		// The caps are drawn at native size, and the center is stretched to fill the width between
 		// them.
-		GUI.DrawTexture(new Rect(boundries.x + boundries.width - _textFieldRight.width, boundries.y, _textFieldRight.width, _textFieldRight.height), _textFieldRight);
-		GUI.DrawTexture(new Rect(boundries.x + _textFieldLeft.width, boundries.y, boundries.width - _textFieldLeft.width - _textFieldRight.width, _textFieldCenter.height), _textFieldCenter);
+		GUI.DrawTexture(new Rect(boundaries.x + boundaries.width - _textFieldRight.width, boundaries.y, _textFieldRight.width, _textFieldRight.height), _textFieldRight);
+		GUI.DrawTexture(new Rect(boundaries.x + _textFieldLeft.width, boundaries.y, boundaries.width - _textFieldLeft.width - _textFieldRight.width, _textFieldCenter.height), _textFieldCenter);
 		
 		// Names the TextField that follows so its focus can be checked by name below.
 		GUI.SetNextControlName(control_name);
-		string t =   GUI.TextField(new Rect (boundries.x + 10, boundries.y + 8, boundries.width - 20, boundries.height - 15), text, style);
+		string t =   GUI.TextField(new Rect (boundaries.x + 10, boundaries.y + 8, boundaries.width - 20, boundaries.height - 15), text, style);
 
 
 		if(GUI.GetNameOfFocusedControl() == control_name)
 		{
 			// The first time the field gains focus, its text is wiped. This happens once per
 			// instance, and the wipe itself triggers Validate.
-			if(!isTextEresed)
+			if(!isTextErased)
 			{
 				t = string.Empty;
-				isTextEresed = true;
+				isTextErased = true;
 			}
 			isControlOnFocus = true;
 		}
@@ -118,7 +118,7 @@ public class GuiTextBox : GuiElement {
 		_textFieldCenter = tCenter;
 		_textFieldRight = tRight;
 		// The box height always follows the left texture, overriding any earlier value.
-		boundries.height = _textFieldLeft.height;
+		boundaries.height = _textFieldLeft.height;
 		isTextureLoaded = true;
 	}
 

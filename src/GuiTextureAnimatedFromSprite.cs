@@ -62,7 +62,7 @@ public class GuiTextureAnimatedFromSprite : GuiElement
 			oldTime = Time.time;
 		}
 
-		float srcPosX = scaleWidth * ((float)(currentFrameIndex % columnsCnt));
+		float srcPosX = scaleWidth * (currentFrameIndex % columnsCnt);
 		// Texture V starts at the bottom, so row 0 is the top row: with 4 rows, a row 1 frame
 		// starts at 1 - 0.25 - 0.25 = 0.5.
 		float srcPosY = 1 - scaleHeight - (scaleHeight * (currentFrameIndex / columnsCnt));
@@ -79,7 +79,7 @@ public class GuiTextureAnimatedFromSprite : GuiElement
 			}
 		}
 
-		GUI.DrawTextureWithTexCoords (boundries, sprite, new Rect (srcPosX, srcPosY, scaleWidth, scaleHeight));
+		GUI.DrawTextureWithTexCoords (boundaries, sprite, new Rect (srcPosX, srcPosY, scaleWidth, scaleHeight));
 	}
 
 	void Deactivate()

@@ -14,8 +14,8 @@ public class GuiTextureWithCoords : GuiElement
 	{
 		texture = t;
 		if(t == null){Debug.LogError("NULL texture!");}
-		boundries.width = texture.width;
-		boundries.height = texture.height;
+		boundaries.width = texture.width;
+		boundaries.height = texture.height;
 	}
 
 	/// <summary>
@@ -35,22 +35,21 @@ public class GuiTextureWithCoords : GuiElement
 	public void SetTexture2D(Texture2D newTexture)
 	{
 		texture = newTexture;
-		boundries.width = texture.width;
-		boundries.height = texture.height;
+		boundaries.width = texture.width;
+		boundaries.height = texture.height;
 	}
 
 	public void SetSize(float w, float h)
 	{
-		boundries.width = w;
-		boundries.height = h;
+		boundaries.width = w;
+		boundaries.height = h;
 	}
 
 	public override void DrawGuiElement()
 	{
 		// Nothing is drawn until a texture is set, or after ClearTexture.
 		if(texture == null){return;}
-		bool isMouseOver = IsMouseOver;
-		GUI.DrawTextureWithTexCoords(boundries,texture,texCoords);
+		GUI.DrawTextureWithTexCoords(boundaries,texture,texCoords);
 	}
 
 	public void ClearTexture()

@@ -131,16 +131,15 @@ internal class LanguageManager
             return;
         }
 
-        var truc = Json.Deserialize(translationFile.text);
-        var dic = truc as Dictionary<string, object>;
+        var languages = Json.Deserialize(translationFile.text) as Dictionary<string, object>;
 
         // The JSON root must be an object keyed by LanguageType names, each holding a key-to-text
         // object.
-        var activedic = dic[lang.ToString()] as Dictionary<string, object>;
+        var translations = languages[lang.ToString()] as Dictionary<string, object>;
 
         // Entries are merged in, not replaced, so keys missing from the new language keep the
         // previous language's text.
-        foreach (KeyValuePair<string, object> kv in activedic)
+        foreach (KeyValuePair<string, object> kv in translations)
         {
             if (ActiveLanguage.ContainsKey(kv.Key))
             {
@@ -256,9 +255,9 @@ internal class LanguageManager
     {
         // Matches by enum name, so a LanguageType member must be spelled exactly like the
         // SystemLanguage member.
-        foreach (object var in Enum.GetValues(typeof(LanguageType)))
+        foreach (object language in Enum.GetValues(typeof(LanguageType)))
         {
-            if (var.ToString() == lang.ToString())
+            if (language.ToString() == lang.ToString())
             {
                 return true;
             }

@@ -7,7 +7,7 @@ using UnityEngine;
 public static class ListExtensions<T> {
 	//Will make the last item the first one
 	//Note: even though lists are reference types,
-	//if you assing a list to a local method param list,
+	//if you assign a list to a local method param list,
 	//this list param wont be the same list as the outer one,
 	//so the rotated items are put back into the given list.
 	public static void LoopLast(List<T> list) {

@@ -88,7 +88,7 @@ public class MenuLogic : MonoBehaviour {
 
     public void ShowAchievements(){
 
-        if( StaticData.SocialInitialzied == false )
+        if( !StaticData.SocialInitialized )
         {
             AchievementController.InitSocialPlatform();
         }
@@ -245,7 +245,7 @@ public class MenuLogic : MonoBehaviour {
 		if (Input.touchCount > 0 && Input.touches[0].phase == TouchPhase.Began){
 			RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.touches[0].position), Vector2.zero);
 			if (hit.collider != null){
-				if(VillageInterfaceManager.ThereIsActivePanel || !StaticData.GameStarted || StaticData.BeginingIntroEnabled || DinoPopup.HasPoppedUp || VillageTutorialController.BonkoIsActive || EquipmentMenuController.LoadIsStarting)
+				if(VillageInterfaceManager.ThereIsActivePanel || !StaticData.GameStarted || StaticData.BeginningIntroEnabled || DinoPopup.HasPoppedUp || VillageTutorialController.BonkoIsActive || EquipmentMenuController.LoadIsStarting)
 				{
 					return;
 				}

@@ -23,7 +23,7 @@ public class MovingItem
 		this.delay = delay;
 		// Per-call step so the trip takes time seconds at one call per fixed step; e.g. distance
 		// 100, fixedDeltaTime 0.02, time 0.5 gives 4 units per call.
-		this.moveStep = Vector2.Distance(element.boundries.position, destination) * Time.fixedDeltaTime / time;
+		this.moveStep = Vector2.Distance(element.boundaries.position, destination) * Time.fixedDeltaTime / time;
 		this.removeAtEnd = removeOnEnd;
 		this.disableClickWhileMove = disableClickWhileMove;
 
@@ -47,20 +47,20 @@ public class MovingItem
 		}
 		if ((element.gui_EffectScaleDown || element.gui_EffectScaleUp) && !(element is GuiSpecialLabel) && !(element is GuiSpecialNumbers))
 		{
-			element.initialBoundries.position = Vector2.MoveTowards(element.initialBoundries.position, destinationCoordinates, moveStep);
+			element.initialBoundaries.position = Vector2.MoveTowards(element.initialBoundaries.position, destinationCoordinates, moveStep);
 		}
 		else
 		{
-			element.boundries.position = Vector2.MoveTowards(element.boundries.position, destinationCoordinates, moveStep);
+			element.boundaries.position = Vector2.MoveTowards(element.boundaries.position, destinationCoordinates, moveStep);
 		}
 		
 		time-=Time.fixedDeltaTime;
 
-		// Scaling elements move initialBoundries instead, so the timer running out is what
-		// finishes them; boundries is then snapped to the destination.
-		if (element.boundries.position == destinationCoordinates || time <= 0)
+		// Scaling elements move initialBoundaries instead, so the timer running out is what
+		// finishes them; boundaries is then snapped to the destination.
+		if (element.boundaries.position == destinationCoordinates || time <= 0)
 		{
-			element.boundries.position = destinationCoordinates;
+			element.boundaries.position = destinationCoordinates;
 			if (removeAtEnd) element.removeDelay = -1;
 
 			if (callback != null)

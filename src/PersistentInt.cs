@@ -7,16 +7,16 @@ public class PersistentInt
 
     private int sessionVal;
 
-    public PersistentInt(string Id)
+    public PersistentInt(string id)
     {
-        this.Id = Id;
+        this.Id = id;
         this.SessionVal = 0;
     }
 
-    public PersistentInt(string Id, int Value)
+    public PersistentInt(string id, int value)
     {
-        this.Id = Id;
-        sessionVal = Value;
+        this.Id = id;
+        sessionVal = value;
     }
 
 	public int SessionVal

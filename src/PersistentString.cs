@@ -7,15 +7,15 @@ public class PersistentString
 
     private string sessionVal;
 
-    public PersistentString(string Id)
+    public PersistentString(string id)
     {
-        this.Id = Id;
+        this.Id = id;
     }
 
-    public PersistentString(string Id, string Value)
+    public PersistentString(string id, string value)
     {
-        this.Id = Id;
-        sessionVal = Value;
+        this.Id = id;
+        sessionVal = value;
     }
 
     public string SessionVal

@@ -35,7 +35,7 @@ internal static class QuestManager
             PlayerPrefs.SetInt("ActiveQuest" + i + "Completed", 0);
         }
 
-        StaticData.IsBigQuestFinnish = false;
+        StaticData.IsBigQuestFinished = false;
     }
 
     public static void CheckActiveQuests()
@@ -53,7 +53,7 @@ internal static class QuestManager
                 {
                     // A complete but unclaimed quest blocks renewal, so the player cannot lose an
                     // earned reward.
-                    if (StaticData.ActiveQuests[i].IsComplete && !StaticData.IsQuestFinnish(i + 1))
+                    if (StaticData.ActiveQuests[i].IsComplete && !StaticData.IsQuestFinished(i + 1))
                     {
                         StaticMethods.OnServerTimeUpdated -= action;
                         return;

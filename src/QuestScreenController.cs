@@ -35,12 +35,12 @@ class QuestScreenController : MonoBehaviour
     public void CollectBigReward()
     {
         // Makes the big reward collectable only once.
-        if (StaticData.IsBigQuestFinnish) return;
+        if (StaticData.IsBigQuestFinished) return;
 
         RewardButtonText.text = string.Empty;
         BigRewardButton.GetComponent<Animator>().SetTrigger("Finish");
         CurrencyManager.AddResources(StaticData.BigRewardResources, 0f, 1.5f);
-        StaticData.IsBigQuestFinnish = true;
+        StaticData.IsBigQuestFinished = true;
     }
 
     public void UpdatePanels()
@@ -53,7 +53,7 @@ class QuestScreenController : MonoBehaviour
         {
             Quest quest = StaticData.ActiveQuests[i];
 
-            if (!StaticData.IsQuestFinnish(i + 1))
+            if (!StaticData.IsQuestFinished(i + 1))
             {
                 Panels[i].QuestObjective.text = quest.ObjectiveString;
                 Panels[i].RewardAmount.text = quest.RewardAmount.ToString();
@@ -75,7 +75,7 @@ class QuestScreenController : MonoBehaviour
                 Panels[i].SuccessButton.interactable = true;
                 // Only reached for unfinished quests, so any open quest clears the flag; the big
                 // reward shows only when every panel is finished.
-                questsFinished = questsFinished && StaticData.IsQuestFinnish(i + 1);
+                questsFinished = questsFinished && StaticData.IsQuestFinished(i + 1);
             }
             else
             {
@@ -103,7 +103,7 @@ class QuestScreenController : MonoBehaviour
         // num is 0-based; the finished check and later lookups use num + 1.
         Panels[num].GetComponent<Animator>().SetTrigger("Finish");
 
-        if (!StaticData.IsQuestFinnish(num + 1))
+        if (!StaticData.IsQuestFinished(num + 1))
         {
             QuestManager.CompleteQuest(num);
         }

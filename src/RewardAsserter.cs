@@ -28,7 +28,7 @@ public static class RewardAsserter {
 			// Quest ids are one-based, so the quest at index 0 is checked as id 1.
 			int id = i + 1;
 
-			if(StaticData.ActiveQuests[i].IsComplete && !StaticData.IsQuestFinnish(id))
+			if(StaticData.ActiveQuests[i].IsComplete && !StaticData.IsQuestFinished(id))
 				queuedRewards.Enqueue(new RewardData{Quest = StaticData.ActiveQuests[i], RewardType = RewardType.Quest});
 		}
 

@@ -18,7 +18,7 @@ public static class SessionData
     public static PersistentInt EnemiesKilledWithDinoOnly = new PersistentInt("EnemiesKilledWithDinoOnly");
     public static PersistentInt EnemiesKilledWithSpellOnly = new PersistentInt("EnemiesKilledWithSpellOnly");
     public static PersistentInt EnemiesKilledWithAttackOnly = new PersistentInt("EnemiesKilledWithAttackOnly");
-    public static PersistentInt TimesUsedRessurection = new PersistentInt("TimesUsedRessurection");
+    public static PersistentInt TimesUsedResurrection = new PersistentInt("TimesUsedRessurection");
     public static PersistentInt TimesUsedDoveBoots = new PersistentInt("TimesUsedDoveBoots");
     public static PersistentInt ChainCount = new PersistentInt("ChainCount");
     public static PersistentInt TimesUsedAllOffensiveBoosters = new PersistentInt("TimesUsedAllOffensiveBoosters");

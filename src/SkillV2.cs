@@ -64,9 +64,9 @@ public class SkillV2
             return PlayerPrefs.GetInt(Id + "-unlocked", 0) > 0;
         }
     }
-    public void SetUnlocked(bool b)
+    public void SetUnlocked(bool unlocked)
     {
-        PlayerPrefs.SetInt(Id + "-unlocked", b ? 1 : 0);
+        PlayerPrefs.SetInt(Id + "-unlocked", unlocked ? 1 : 0);
     }
     public string Description
     {

@@ -93,11 +93,11 @@ public static class StaticData {
 	/// </summary>
 	public static int TripleMatchesKindCount{
 		get{ 
-			int a = 0;
-			a += Matched3Attack?1:0;
-			a += Matched3Shield?1:0;
-			a += Matched3Spell?1:0;
-			return a;
+			int count = 0;
+			count += Matched3Attack?1:0;
+			count += Matched3Shield?1:0;
+			count += Matched3Spell?1:0;
+			return count;
 		}
 	}
 
@@ -150,7 +150,7 @@ public static class StaticData {
 
     public static float DumpyMoveSpeed = 2;
 
-    public static bool BeginingIntroEnabled {
+    public static bool BeginningIntroEnabled {
         get { return PlayerPrefs.GetInt("Intro_On", 1) > 0; }
         set { PlayerPrefs.SetInt("Intro_On", value ? 1 : 0); }
     }
@@ -238,7 +238,7 @@ public static class StaticData {
 				// The booster branch raises only the per-level part by Amount percent, and the cast
 				// truncates. Example: at level 40 with Amount 30, 250 + 1 * 40 * 1.30 = 302; the
 				// branch below gives 250 + 40 = 290.
-				return (int)( dumpyHealth + dumpyHealthPerLevel * CurrentPlayerLevel * ( 1f + (float)Boosters[BoosterType.Health].Amount / 100f ) );
+				return (int)( dumpyHealth + dumpyHealthPerLevel * CurrentPlayerLevel * ( 1f + Boosters[BoosterType.Health].Amount / 100f ) );
 			} else {
 				return dumpyHealth + dumpyHealthPerLevel * CurrentPlayerLevel;
 			}
@@ -1325,7 +1325,7 @@ public static class StaticData {
 	/// IndexOutOfRangeException for every building except Home and Booster. Example: Attack with
 	/// Level 2 gives Weapons[1] = "Attack-Stone-Axe", which unlocks at 9.
 	/// </summary>
-	public static int LvlNeededToBuild( StaticData.BuildingId building, int Level ) {
+	public static int LvlNeededToBuild( StaticData.BuildingId building, int level ) {
 		// Home and Booster are handled first because the Booster building has Weapons = null and
 		// Home has none, so the indexed path would throw for them. Home always returns 0; Booster
 		// returns the "booster-unlock-lvl" entry, 108.
@@ -1334,7 +1334,7 @@ public static class StaticData {
 		} else {
             
             // The weapon Id must be present in UnlockLevelsById, otherwise KeyNotFoundException.
-            return UnlockLevelsById[VillageBuildings[building.ToString()].Weapons[Level-1].Id];
+            return UnlockLevelsById[VillageBuildings[building.ToString()].Weapons[level-1].Id];
 		}
 	}
 
@@ -1838,7 +1838,7 @@ public static class StaticData {
 
 	// ---- END SWEET SETTINGS ---
 
-	#region Platform Utilites
+	#region Platform Utilities
 
 	public static Sprite GetImage( string str ) {
 		return (Sprite)Resources.Load( str, typeof(Sprite) );
@@ -2164,15 +2164,15 @@ public static class StaticData {
 	#region Player Data
 
 	private static int lastKnownPlayerLevel = 0;
-    public static bool SocialInitialzied { get; set; }
+    public static bool SocialInitialized { get; set; }
     /// <summary>
     /// i is the quest slot number, 1 to 3, matching the ActiveQuest1..3 keys read by ActiveQuests.
     /// </summary>
-    public static bool IsQuestFinnish( int i ) {
+    public static bool IsQuestFinished( int i ) {
         return PlayerPrefs.GetInt( "ActiveQuest" + i + "Completed", 0 ) > 0;
     }
 
-	public static bool IsBigQuestFinnish{
+	public static bool IsBigQuestFinished{
 		get{ return PlayerPrefs.GetInt( "BigQuestFinished", 0) > 0; }
 		set{PlayerPrefs.SetInt( "BigQuestFinished", value? 1 : 0);}
 	}
@@ -2302,11 +2302,11 @@ public static class StaticData {
 			// The reference ratio is 750:1334, which differs from the 888 GameWidth used by
 			// HorizontalMultiplier.
 			float originalRatio = 750f / 1334f;
-			if( originalRatio < (float)Screen.width / (float)Screen.height ) {
+			if( originalRatio < (float)Screen.width / Screen.height ) {
 				// Screens wider than the reference ratio shrink the width scale by the excess
 				// ratio. Example: 1500x1334 has ratio about 1.1244, excess 0.5622, so 2 - 0.5622 *
 				// 2 = 0.8756 instead of 2.
-				return Screen.width / 750f - ( (float)Screen.width / (float)Screen.height - originalRatio ) * ( Screen.width / 750f );
+				return Screen.width / 750f - ( (float)Screen.width / Screen.height - originalRatio ) * ( Screen.width / 750f );
 			}
 			return Screen.width / 750f;
 		}

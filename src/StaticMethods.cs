@@ -24,9 +24,9 @@ public static class StaticMethods {
     /// Kept in fields so each subscription refers to one delegate instance, which can later be
     /// removed with -=.
     /// </summary>
-    private static Action<WeaponV2> Weap2 = (WeaponV2 v2) => { LogPurchase(v2.Name); };
-    private static Action<VillageBuildingV2> Vill2 = (VillageBuildingV2 v2) => { LogPurchase(v2.Name); };
-    private static Action<SkillV2> Skill2 = (SkillV2 v2) => { LogPurchase(v2.Name); };
+    private static Action<WeaponV2> LogWeaponPurchase = (WeaponV2 weapon) => { LogPurchase(weapon.Name); };
+    private static Action<VillageBuildingV2> LogBuildingPurchase = (VillageBuildingV2 building) => { LogPurchase(building.Name); };
+    private static Action<SkillV2> LogSkillPurchase = (SkillV2 skill) => { LogPurchase(skill.Name); };
 
 	public static void InitAnalytics() {
         // IQUSDK
@@ -35,14 +35,14 @@ public static class StaticMethods {
 
         // Each call to InitAnalytics adds these handlers again, so a second call logs every
         // purchase twice.
-        LevelsManager.OnWeaponPurchased += Weap2;
-        LevelsManager.OnBuildingPurchased += Vill2;
-        LevelsManager.OnSkillPurchased += Skill2;
+        LevelsManager.OnWeaponPurchased += LogWeaponPurchase;
+        LevelsManager.OnBuildingPurchased += LogBuildingPurchase;
+        LevelsManager.OnSkillPurchased += LogSkillPurchase;
 		// FindObjectOfType returns null when no GoogleAnalyticsV3 is in the scene, and the lines
 		// below then throw.
 		GoogleAnalytics = GameObject.FindObjectOfType<GoogleAnalyticsV3>();
 		Mixpanel.Token = "YOUR_MIXPANEL_TOKEN";
-		Mixpanel.DistinctID = SystemInfo.deviceUniqueIdentifier.ToString();
+		Mixpanel.DistinctID = SystemInfo.deviceUniqueIdentifier;
 
 		GoogleAnalytics.bundleIdentifier = "com.torrobex.dinojack";
 		GoogleAnalytics.dispatchPeriod = 5;
@@ -53,7 +53,7 @@ public static class StaticMethods {
 		// a duplicate key.
 		if (!Mixpanel.SuperProperties.ContainsKey("platform")) {
 			Mixpanel.SuperProperties.Add("platform", Application.platform.ToString());
-			Mixpanel.SuperProperties.Add("device_model", SystemInfo.deviceModel.ToString());
+			Mixpanel.SuperProperties.Add("device_model", SystemInfo.deviceModel);
 			Mixpanel.SuperProperties.Add("device_type", SystemInfo.deviceType.ToString());
 			Mixpanel.SuperProperties.Add("resolution", Screen.width + "x" + Screen.height);
 		}
@@ -174,9 +174,8 @@ public class StatsLabels : MonoBehaviour {
 		{
 			elapsedTime -= Time.deltaTime;
 
-			// This reduces to 1 - elapsedTime / ScalingTime, so t runs from 0 to 1; with 0.3 s
-			// left of 0.6, t is 0.5.
-			float t = 1f - (ScalingTime - (ScalingTime - elapsedTime)) / ScalingTime;
+			// t runs from 0 to 1; with 0.3 s left of 0.6, t is 0.5.
+			float t = 1f - elapsedTime / ScalingTime;
 			
 			txt.transform.localScale = Vector3.Lerp(startSize, targetSize, SizeInCurve.Evaluate(t));
 			
@@ -240,8 +239,8 @@ public class StatsLabels : MonoBehaviour {
 			elapsedTime -= Time.deltaTime;
 			elapsedScaleTime -= Time.deltaTime;
 			
-			float t =  1f - (AnimationTime - (AnimationTime - elapsedTime)) / AnimationTime;
-			float tScale =  1f - (ScalingTime - (ScalingTime - elapsedScaleTime)) / ScalingTime;
+			float t =  1f - elapsedTime / AnimationTime;
+			float tScale =  1f - elapsedScaleTime / ScalingTime;
 			
 			txt.transform.localScale = Vector3.Lerp(startSize, targetSize, SizeOutCurve.Evaluate(tScale));
 			txt.transform.position = Vector3.Lerp(startPosition, targetPosition, MovementOutCurve.Evaluate(t));

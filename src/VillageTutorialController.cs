@@ -135,7 +135,7 @@ class VillageTutorialController : MonoBehaviour {
     /// </summary>
     public IEnumerator SendPlayerToJungleAfterComics()
     {
-        while (StaticData.BeginingIntroEnabled)
+        while (StaticData.BeginningIntroEnabled)
         {
             yield return new WaitForEndOfFrame();
         }

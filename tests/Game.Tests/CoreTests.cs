@@ -126,7 +126,7 @@ public class CoreTests : Play
         CheckQuests();
         Assert.NotEqual(old, StaticData.QuestsIssueDateTime);
         Assert.Equal(0, QuestData.NumberOfEnemiesKilledToday.PersistentVal);
-        Assert.False(StaticData.IsQuestFinnish(1));
+        Assert.False(StaticData.IsQuestFinished(1));
     }
 
     [Fact]

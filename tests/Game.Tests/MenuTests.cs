@@ -138,7 +138,7 @@ public class MenuTests : Play
         Run.Click("BigReward");
         Run.Click("BigReward");
         Assert.Equal(before.Rock + StaticData.BigRewardResources.Rock, CurrencyManager.Resources.Rock);
-        Assert.True(StaticData.IsBigQuestFinnish);
+        Assert.True(StaticData.IsBigQuestFinished);
     }
 
     /// <summary>The friends a run supplies in a file of its own: Ana and Bora have joined, Cem has not.</summary>

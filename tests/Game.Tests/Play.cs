@@ -47,7 +47,7 @@ public abstract class Play : IDisposable
     protected void EnterVillage(Action<int> seed = null)
     {
         PlayerPrefs.SetInt("GAME_VERSION", StaticData.GAME_VERSION);
-        StaticData.BeginingIntroEnabled = false;
+        StaticData.BeginningIntroEnabled = false;
         seed?.Invoke(0);
         Run.Load("Main");
         Run.Wait(0.1f);

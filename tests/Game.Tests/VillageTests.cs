@@ -26,18 +26,18 @@ public class VillageTests : Play
         Run.Click("Play");
         Run.Wait(1.2f);
         Assert.True(StaticData.GameStarted);
-        Assert.True(StaticData.BeginingIntroEnabled);
+        Assert.True(StaticData.BeginningIntroEnabled);
         var page1 = Named("ComicPage1").GetComponent<Animator>();
         var page2 = Named("ComicPage2").GetComponent<Animator>();
         Assert.Equal(new[] { "Start" }, page1.Triggers);
-        for (int tap = 0; tap < 4 && StaticData.BeginingIntroEnabled; tap++)
+        for (int tap = 0; tap < 4 && StaticData.BeginningIntroEnabled; tap++)
         {
             Run.Tap("Comic");
             Run.Wait(3f);
         }
         Assert.Equal(new[] { "Start", "Exit" }, page1.Triggers);
         Assert.Equal(new[] { "Start", "Exit" }, page2.Triggers);
-        Assert.False(StaticData.BeginingIntroEnabled);
+        Assert.False(StaticData.BeginningIntroEnabled);
         Assert.False(Named("Container").activeSelf);
     }
 
@@ -148,10 +148,10 @@ public class VillageTests : Play
     public void AchievementsGoThroughTheSocialPlatform()
     {
         EnterVillage();
-        StaticData.SocialInitialzied = false;
+        StaticData.SocialInitialized = false;
         int shown = Social.AchievementsShown;
         Run.Click("Achievements");
-        Assert.True(StaticData.SocialInitialzied);
+        Assert.True(StaticData.SocialInitialized);
         Assert.Equal(shown + 1, Social.AchievementsShown);
     }
 }
