@@ -354,7 +354,7 @@ public class Bejewed : MonoBehaviour
             else
             {
                 AnimationTimeout = 0;
-                                bool movement = false;
+                bool movement = false;
 
                 // Each axis moves by AnimationSpeed × deltaTime scaled to the screen. When a step
                 // overshoots, the tile is clamped to the target, so a tile always ends exactly on
@@ -1176,8 +1176,7 @@ public class Bejewed : MonoBehaviour
     }
 
     /// <summary>
-    /// Shrinks the tile to zero over animationTime and then destroys it. The progress value reduces
-    /// to elapsed / animationTime.
+    /// Shrinks the tile to zero over animationTime and then destroys it.
     /// </summary>
     public IEnumerator RemoveTile(Tile tile, float animationTime = 0.3f)
     {
@@ -1187,7 +1186,7 @@ public class Bejewed : MonoBehaviour
         {
 
             elapsed += Time.deltaTime;
-            float t = (animationTime - (animationTime - elapsed)) / animationTime;
+            float t = elapsed / animationTime;
             tile.transform.localScale = Vector3.Lerp(startScale, Vector3.zero, t);
             yield return new WaitForEndOfFrame();
         }    
